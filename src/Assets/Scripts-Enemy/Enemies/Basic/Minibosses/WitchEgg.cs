@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//The egg that the witch miniboss spawns.
+public class WitchEgg : Egg
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DecapGlow : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+	
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class GoldenKey : MonoBehaviour
+{
+	//---------------------------------
+	// Initialisation
+	//---------------------------------
+
+
+	void Start ()
+	{
+	
+	}
+
+
+
+
+	//---------------------------------
+	// Helpers
+	//---------------------------------
+
+	void Update ()
+	{
+	}
+}

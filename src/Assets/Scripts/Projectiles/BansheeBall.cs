@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BansheeBall : Projectile
+{
+    protected override float Speed
+    {
+        get { return 2.5f; }
+    }
+}

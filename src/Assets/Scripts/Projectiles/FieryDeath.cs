@@ -1,0 +1,8 @@
+/// <summary>
+/// Area of Effect
+/// </summary>
+using UnityEngine;
+
+public class FieryDeath : ParticleDamage
+{
+}

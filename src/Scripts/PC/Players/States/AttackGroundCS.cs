@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class AttackGroundCS : CharacterState {
+    public override bool IsAcceptingDirectionalInput {
+        get {
+            return false;
+        }
+    }
+    public override bool CanChangeFacingDirection {
+        get {
+            return false;
+        }
+    }
+    public override bool CanPlayStandardAnimations {
+        get {
+            return false;
+        }
+    }
+    public override bool IsAcceptingJumpInput {
+        get {
+            return true;
+        }
+    }
+    public override bool CanChangeWeapon {
+        get {
+            return false;
+        }
+    }
+}

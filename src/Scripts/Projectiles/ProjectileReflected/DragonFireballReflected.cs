@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class DragonFireballReflected : DragonFireball {
+    protected override bool CanHitPlayer { get { return false; } }
+    protected override bool CanHitEnemies { get { return true; } }
+    protected override bool DestroyOnLeavingFrame { get { return true; } }
+
+    public override void Launch(Vector2 dir, Vector2 pos, SoundPlayer soundPlayer)
+    {
+        base.Launch(dir, pos, soundPlayer);
+        SoundPlayer.PlaySound(SoundIdentifier.I_Plasma_0);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BeholderSpawner : MonoBehaviour {
+
+    void Start () {
+	
+	}
+	
+	void Update () {
+
+	}
+}

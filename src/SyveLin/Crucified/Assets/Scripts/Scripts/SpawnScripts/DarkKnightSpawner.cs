@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DarkKnightSpawner : MonoBehaviour {
+
+    void Start () {
+	
+	}
+	
+	void Update () {
+
+	}
+}

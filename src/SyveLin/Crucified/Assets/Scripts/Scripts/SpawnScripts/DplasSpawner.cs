@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DplasSpawner : MonoBehaviour {
+
+    void Start () {
+	
+	}
+	
+	void Update () {
+
+	}
+}

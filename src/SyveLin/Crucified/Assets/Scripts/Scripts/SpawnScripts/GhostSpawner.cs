@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class GhostSpawner : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LakeHorrorSpawner : MonoBehaviour {
+
+    void Start () {
+	
+	}
+	
+	void Update () {
+
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class VrollElementalShiftAL : ActionLogic {
+	
+	#region Properties
+	private LordVroll LordVroll { get; set; }
+
+    public LordVroll.VrollElementalMode ElementalMode { get; set; }
+	#endregion
+	
+	#region Constructor
+	/// <summary>
+	/// Initializes a new instance of the <see cref="VrollElementalShiftAL"/> class.
+	/// </summary>
+	public VrollElementalShiftAL() {
+		
+	}
+	#endregion
+	
+	#region Methods
+	/// <summary>
+	/// Initiate this instance.
+	/// </summary>
+	public override void Initiate(Character parent) {
+		base.Initiate(parent);
+
+		LordVroll = parent.GetComponent<LordVroll>();
+	}
+
+	/// <summary>
+	/// Runs the action.
+	/// </summary>
+	public override void RunAction() {
+        if (!Parent.IsDead) {
+            base.RunAction ();
+            Parent.SetState (new EnemyAttackCS ());
+
+		    Parent.PlayAnim("Summon");
+        }
+	}
+	#endregion
+}
