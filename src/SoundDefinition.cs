@@ -37,14 +37,14 @@ public class SoundDefinition {
 		set; 
 	}
 
-	public SoundDefinition(SFXCategory categoryA, SFXCategory categoryB, string filename, 
+	public SoundDefinition(SFXCategory sfx, SFXCategory subSfx, string fileName, 
 				    float volume = 1.0f, float pitch = 1.0f, bool needsLooping = false) {
 		Volume = volume;
-		FileName = filename;
+		FileName = fileName;
 		Pitch = pitch;
 		IsLooping = needsLooping;
-		CategoryA = categoryA;
-		CategoryB = categoryB;
+		CategoryA = sfx;
+		CategoryB = subSfx;
 	}
 
 	private string GetCategoryStr(SFXCategory category) {

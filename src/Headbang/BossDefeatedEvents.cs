@@ -148,7 +148,7 @@ public class BossDefeatedEvents : MonoBehaviour
     {
         yield return new WaitForSeconds(0.25f);
 
-        this.Player.Actions[(int)PlayerActions.HEADBANG].CancelAction();
+        this.Player.Actions[(int)PlayerActionOrder.HEADBANG].CancelAction();
         
         Stage.InputsActive = true;
 

@@ -110,7 +110,7 @@ public class Enemy : Character
 		
 		if (CharacterTrans.transform.Find("EnemyCollider")) { EnemyCollider = CharacterTrans.transform.Find("EnemyCollider").transform; }
 		
-		if (InitialDir == DirectionType.Left) { ForceDir(-1); } else { ForceDir(1); }
+		if (InitialDir == DirectionType.LEFT) { ForceDir(-1); } else { ForceDir(1); }
 		
 		if (FindGroundOnActivation) { FindGround(); }
 		

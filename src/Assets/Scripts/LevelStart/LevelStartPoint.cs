@@ -1,5 +1,4 @@
 using UnityEngine;
-using Script;
 
 public class LevelStartPoint : MonoBehaviour
 {
@@ -158,7 +157,7 @@ public class LevelStartPoint : MonoBehaviour
 
 		CanvasObject.transform.position = transform.position;
 
-		string stageName = LevelNames.GetLevelName(StageEntry);
+		string stageName = Script.LevelNames.GetLevelName(StageEntry);
 		if (StageAlreadyCleared)
 		{
 			stageName += " (Cleared)";
@@ -185,7 +184,7 @@ public class LevelStartPoint : MonoBehaviour
 	void CreateEnterStageMenu()
 	{
 		Stage.UISystem.CreateMenu(MenuType.ENTER_STAGE);
-		string text = "Enter " + LevelNames.GetLevelName(StageEntry) + "?";
+		string text = "Enter " + Script.LevelNames.GetLevelName(StageEntry) + "?";
 		if (StageAlreadyCleared)
 		{
 			text += " (Already Cleared)";

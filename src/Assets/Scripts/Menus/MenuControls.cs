@@ -15,7 +15,7 @@ public class MenuControls : MenuLayout
         InputManager = Stage.InputManager;
         Vector2 menuOffsetPos = new Vector2(0.0f, 50.0f);
 
-        if (Stage.SceneType == ESceneType.PRELUDE)
+        if (Stage.SceneType == SceneType.TITLE)
         {
             menuOffsetPos = new Vector2(0.0f, 10.0f);
         }

@@ -291,7 +291,7 @@ public class SpriteFX : MonoBehaviour
 		}
 	}
 
-	public void StartGlow(Color glowColour, float glowDuration, int numberOfGlows)
+	public void StartGlow(Color glowColour, float glowDuration, int numberOfGlows = 1)
 	{
 		IsGlowing = true;
 		GlowColour = glowColour;

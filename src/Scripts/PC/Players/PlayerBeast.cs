@@ -101,7 +101,7 @@ public class PlayerBeast : PlayableCharacter {
 
     public override void AttackPressed() {
         if (!Grounded || (Grounded && AttackCD == 0)) {
-            Actions[(int)ActionIndexes.ATTACK_COMBO].ActionPressed();
+            Actions[(int)PlayerActionOrder.ATTACK].ActionPressed();
         }
     }
 
@@ -154,6 +154,6 @@ public class PlayerBeast : PlayableCharacter {
         SoundPlayer.StopSound(SoundIdentifier.PW_Breath);
         SoundPlayer.StopSound(SoundIdentifier.PW_Footsteps);
         base.Die();
-        Actions[(int)ActionIndexes.DYING].RunAction();
+        Actions[(int)PlayerActionOrder.DYING].RunAction();
     }
 }

@@ -1,3 +1,65 @@
+public enum AchievementType
+{
+	DIED_ONCE,
+	DIED_MANY_TIMES,
+	AVOIDED_SPIKES,
+	HIVE_CLEARED_NO_MANA_USE,
+	BLOODGROUNDS_NO_DEATHS,
+	DEFEATED_THORN_BEAST,
+	BLOODTOWER_NO_PIT_DEATH,
+	BLOODTOWER_NO_HOUND_DAMAGE,
+	HIGHLANDS_SECRET_PASSAGE,
+	HIGHLANDS_NO_FLAME_KILLS,
+	DEFEATED_BANSHEE_QUEEN,
+	WOLF_GUARD_CRUSHED,
+	WOLF_RUN_NO_DAMAGE,
+	DEFEATED_WEREBEAST,
+	DEFEATED_MOTHER_BEHOLDER,
+	MOTHER_BEHOLDER_QUICK_KILL,
+	DEFEATED_ICE_BEAST,
+	DEFEATED_IMP,
+	DEFEATED_HOGRE,
+	VROLL_QUICK_KILL,
+	VROLL_NO_DAMAGE,
+	FINISHED_GAME_NO_DEATHS,
+	FINISHED_GAME_NO_MANA_USE,
+	HEAD_BANGED_TO_ALL_BOSSES,
+	CRITICAL_STRIKES,
+	ENEMIES_KILLED_BY_TRAPS,
+	ENEMIES_KILLED_BY_REFLECTED_PROJECTILES,
+	RETURNED_ICE_METEORS,
+	TALISMAN_COMPLETE,
+	MULTI_KILL
+}
+
+public enum AttackHeight
+{
+	HIGH,
+	LOW,
+	OMNI
+}
+
+public enum AttackPowerLevel
+{
+	NORMAL,
+	CRITICAL,
+	BRUTAL,
+	REFLECTED
+}
+
+public enum AttackType
+{
+	STANDING,
+	CROUCHING,
+	AERIAL
+}
+
+public enum BlockHeight
+{
+	UPPER,
+	LOWER
+}
+
 public enum BossType
 {
 	THORN_BEAST,
@@ -195,50 +257,6 @@ public enum EnemyType
 	BansheeQueen,
 	MotherBeholder
 }
-
-[System.Serializable]
-public struct EventScriptItem
-{
-	public enum EventScriptInstruction
-	{
-		Pause,
-		ShowText,
-		ActivateObject,
-		DestroyObject,
-		SendMessage,
-		SpawnObject,
-		DeactivateObject,
-		WaitForEnemyToDie,
-		CrossfadeLights,
-		MoveObjectTo,
-		ShakeCamera,
-		PlaySong,
-		StopMusic,
-		WaitForEnemyToHP,
-		HideDialogueBackdrop,
-		ShowDialogueBackdrop,
-		ShowTextLabel,
-		PlaySound,
-		FreezePlayer,
-		UnfreezePlayer,
-		GoToNextScene,
-		TransformIntoWolf,
-		TransformIntoHuman,
-		ShowTutorialText,
-		WaitForPlayerToReachPoint,
-		WaitForTalismanToBeCollected,
-		ChangeMood,
-        WaitForGroupToDie
-	};
-
-	public EventScriptInstruction Instruction;
-	public string StringParam;
-	public UnityEngine.GameObject ObjectParam1;
-	public UnityEngine.GameObject ObjectParam2;
-	public float FloatParam;
-	public bool Disable;
-	public SoundIdentifier Sound;
-};
 
 public enum FaderColourType
 {

@@ -23,7 +23,7 @@ public class EnemyBlockAL : ActionLogic
 
             Parent.SetState(new BlockCS());
 
-            if (Parent.BlockHeight == Hitcoin.Height.HIGH)
+            if (Parent.BlockHeight == BlockHeight.UPPER)
             {
                 Parent.PlayAnim("Block High");
             }

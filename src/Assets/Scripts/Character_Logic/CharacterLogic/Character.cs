@@ -1069,8 +1069,8 @@ public class Character : CharacterStats {
     protected virtual void KnockBack(int dir, int damage) {
         if (UsesPhysicsMovement) {
             BufferedAction = null;
-            Actions[(int)ACTION.KNOCKBACK].Dir = dir;
-            Actions[(int)ACTION.KNOCKBACK].RunAction();
+            Actions[(int)PlayerActionOrder.KNOCKBACK].Dir = dir;
+            Actions[(int)PlayerActionOrder.KNOCKBACK].RunAction();
         }
     }
 

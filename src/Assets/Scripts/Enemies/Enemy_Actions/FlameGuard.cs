@@ -253,7 +253,7 @@ public class FlameGuard : Enemy
 				}
 				if (correctRange)
 				{
-					if (!this.Player.Actions[(int)PlayerActionType.HURT].IsActive)
+					if (!this.Player.Actions[(int)PlayerActionOrder.KNOCKBACK].IsActive)
 					{
 						this.Player.Gsp -= dir * 7f * Time.deltaTime;
 					}

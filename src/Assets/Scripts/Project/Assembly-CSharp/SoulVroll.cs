@@ -324,7 +324,7 @@ public class SoulVroll : VrollBoss
 
 	protected override void KnockBack(int dir, int damage)
 	{
-		if (DamageType == DamageType.MELEE)
+		if (DamageType == DamageType.Melee)
 		{
 			int num = Mathf.RoundToInt((float)damage * 0.75f);
 			num = Mathf.Clamp(num, 0, 55);

@@ -51,4 +51,9 @@ public class MenuLayout : MonoBehaviour
 		MenuOptions.Add(option);
 		return option;
 	}
+
+	protected MenuOption CreateMenuOption(string str, Transform parent, Vector2 pos, Function function = null)
+	{
+		return CreateMenuOption(str, parent, pos, AnchorMiddle, function);
+	}
 }

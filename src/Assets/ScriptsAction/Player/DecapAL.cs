@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class DecapAL : ActionLogic 
+{
+	private PlayableCharacter PlayableCharacter {get; set;}
+
+	public override void Initiate(Character parent) 
+	{
+		base.Initiate(parent);
+		PlayableCharacter = parent.GetComponent<PlayableCharacter>();
+	}
+
+	public override void RunAction()
+	{
+		if(!Parent.IsDead)
+		{
+			base.RunAction();
+
+			Parent.MeleeDamageCoin.NewAttack();
+			Parent.IsAttacking = true;
+			Parent.MeleeDamageCoin.AttackPowerLevel = AttackPowerLevel.CRITICAL;
+
+			switch(PlayableCharacter.EquippedWeapon)
+			{
+			case WeaponType.SWORD:
+				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Melee;
+				break;
+			case WeaponType.FIRE_SWORD:
+				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Fire;
+				break;
+			case WeaponType.ICE_AXE:
+				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Ice;
+				break;
+			}
+
+			Parent.MeleeDamageCoin.AttackHeight = AttackHeight.HIGH;
+
+			Parent.UnCrouch();
+			Parent.Stage.SoundPlayer.PlaySound(SoundIdentifier.P_DecapAttack);
+			Parent.PlayAnimForced("decap");
+			Parent.SetState(new DecapCS());
+
+			IsAcceptingInputBuffer=false;
+		}
+	}
+
+	public override void CancelAction()
+	{
+		if(IsActive)
+		{
+			base.CancelAction();
+			Parent.IsAttacking = false;
+			Parent.MeleeDamageCoin.AttackPowerLevel = AttackPowerLevel.NORMAL;
+		}
+	}
+}

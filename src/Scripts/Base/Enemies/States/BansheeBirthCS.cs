@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class BansheeBirthCS : CharacterState {
+    public override bool IsAcceptingDirectionalInput {
+        get {
+            return false;
+        }
+    }
+    public override bool CanChangeFacingDirection {
+        get {
+            return false;
+        }
+    }
+    public override bool CanPlayStandardAnimations {
+        get {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BansheeFlyCS : CharacterState {
+    public override bool CanChangeFacingDirection {
+        get {
+            return false;
+        }
+    }
+}

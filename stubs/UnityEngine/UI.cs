@@ -1,0 +1,44 @@
+// Stand-in for Unity's engine (UnityEngine.UI): texts, images, buttons and shadows of the menus.
+// Nothing is drawn: each holds its values, so the start can read what the texts show.
+
+namespace UnityEngine
+{
+	public enum TextAnchor
+	{
+		UpperLeft, UpperCenter, UpperRight,
+		MiddleLeft, MiddleCenter, MiddleRight,
+		LowerLeft, LowerCenter, LowerRight,
+	}
+
+	public enum HorizontalWrapMode { Wrap, Overflow }
+}
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(RectTransform))]
+	public class Graphic : Behaviour
+	{
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class Text : Graphic
+	{
+		public string text { get; set; } = "";
+		public int fontSize { get; set; } = 14;
+		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
+		public HorizontalWrapMode horizontalOverflow { get; set; } = HorizontalWrapMode.Wrap;
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite { get; set; }
+	}
+
+	public class Button : Behaviour { }
+
+	public class Shadow : Behaviour
+	{
+		public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
+		public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
+	}
+}
