@@ -478,6 +478,7 @@ public class Player : PlayableCharacter
 		if (IsCrouching == false)
 		{
 			IsCrouching = true;
+			BlockHeight = BlockHeight.LOWER;
 			HitBox.offset = new Vector2(0, 0.115f);
 			HitBox.size = new Vector2(0.195f, 0.25f);
 		}
@@ -488,6 +489,7 @@ public class Player : PlayableCharacter
 		if (IsCrouching == true)
 		{
 			IsCrouching = false;
+			BlockHeight = BlockHeight.UPPER;
 			HitBox.offset = new Vector2(0, 0.17f);
 			HitBox.size = new Vector2(0.195f, 0.36f);
 		}
