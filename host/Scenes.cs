@@ -1,0 +1,406 @@
+// The game's scenes, one builder for each index of Constants.Scenes, holding just what the scripts look
+// up there (SCENES.md): the GameController with its Stage, and for a level the player, the camera,
+// ground, checkpoints and the objects that the stage's scripts find by name.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public const int Count = 19;
+
+    /// <summary>Where the training room (BattleTest.SpawnEnemy) puts its enemies.</summary>
+    public static readonly Vector2 TrainingSpawnPoint = new Vector2(3.56f, 1.5f);
+
+    /// <summary>BattleTest's enemy prefab fields and the classes they hold (the names have no class of their own).</summary>
+    static readonly string[,] TrainingEnemies =
+    {
+        { "BeholderObj", "Beholder" },
+        { "LakeHorrorObj", "LakeHorror" },
+        { "SkeletonWarriorObj", "DarkKnight" },
+        { "SkeletonWizardObj", "Hound" },
+        { "WitchObj", "Witch" },
+        { "WolfGardObj", "WolfGard" },
+        { "RedSkellyObj", "RedSkellyess" },
+        { "SpiritObj", "AncientSpirit" },
+        { "FireHoundObj", "FireHound" },
+        { "TyrantObj", "LakeHorrorTyrant" },
+        { "BloodHoundObj", "BloodHound" },
+        { "EllyObj", "Elly" },
+        { "SwampSkellyObj", "Crawler" },
+        { "PlagueSkellyObj", "PlagueSkelly" },
+        { "FlameGuardObj", "FlameGuard" },
+        { "WitchCasterObj", "WitchCaster" },
+        { "ThornBeastObj", "ThornBeast" },
+        { "IceBeastObj", "IceBeast" },
+        { "WerebeastObj", "Werebeast" },
+        { "VrollObj", "LordVroll" },
+    };
+
+    public static void Register()
+    {
+        for (int i = 0; i < Count; i++)
+        {
+            int index = i;
+            SceneManager.SetBuilder(index, () => BuildScene(index));
+        }
+    }
+
+    public static StageType StageOf(int index)
+    {
+        switch (index)
+        {
+            case Constants.Scenes.TheSkullPub: return StageType.SKULL_PUB;
+            case Constants.Scenes.Intro: return StageType.INTRO;
+            case Constants.Scenes.BloodGrounds: return StageType.BLOOD_GROUNDS;
+            case Constants.Scenes.BloodTower: return StageType.BLOOD_TOWER;
+            case Constants.Scenes.Highlands: return StageType.HIGHLANDS;
+            case Constants.Scenes.HighTower: return StageType.HIGH_TOWER;
+            case Constants.Scenes.WolfWoods: return StageType.WOLF_WOODS;
+            case Constants.Scenes.WolfTower: return StageType.WOLF_TOWER;
+            case Constants.Scenes.PetraWaste: return StageType.PETRA_WASTE;
+            case Constants.Scenes.Sewers: return StageType.SEWERS;
+            case Constants.Scenes.OldTown: return StageType.OLD_TOWN;
+            case Constants.Scenes.TheGreatHall: return StageType.THE_GREAT_HALL;
+            case Constants.Scenes.CastleBridge: return StageType.CASTLE_BRIDGE;
+            case Constants.Scenes.VrollsCastle: return StageType.VROLLS_CASTLE;
+            case Constants.Scenes.BattleTest: return StageType.BATTLE_TEST;
+        }
+        return StageType.NOT_ON_STAGE;
+    }
+
+    /// <summary>The checkpoints of each level (the level select's arrows less the start).</summary>
+    static int CheckpointsOf(StageType stage)
+    {
+        switch (stage)
+        {
+            case StageType.BLOOD_GROUNDS: return 7;
+            case StageType.BLOOD_TOWER: return 5;
+            case StageType.HIGHLANDS: return 6;
+            case StageType.HIGH_TOWER: return 3;
+            case StageType.WOLF_WOODS: return 6;
+            case StageType.WOLF_TOWER: return 6;
+            case StageType.SEWERS: return 8;
+            case StageType.OLD_TOWN: return 7;
+            case StageType.THE_GREAT_HALL: return 5;
+            case StageType.CASTLE_BRIDGE: return 5;
+        }
+        return 0;
+    }
+
+    static void BuildScene(int index)
+    {
+        switch (index)
+        {
+            case Constants.Scenes.GameIntro:
+                MakeStage(SceneType.FIRST_SCREEN, StageType.NOT_ON_STAGE);
+                MakeCamera(new Vector2(0f, 0f), false);
+                Build.Make("First Screen", null, typeof(FirstScreen));
+                break;
+            case Constants.Scenes.Title:
+                MakeStage(SceneType.TITLE, StageType.NOT_ON_STAGE);
+                MakeCamera(new Vector2(0f, 0f), false);
+                break;
+            case Constants.Scenes.Credits:
+                MakeStage(SceneType.CREDITS, StageType.NOT_ON_STAGE);
+                MakeCamera(new Vector2(0f, 0f), false);
+                break;
+            case Constants.Scenes.LevelIntro:
+                MakeStage(SceneType.STAGE_INTRO, StageType.NOT_ON_STAGE);
+                MakeCamera(new Vector2(0f, 0f), false);
+                GameObject intro = Build.Make("Intro Scene", null, typeof(IntroScene));
+                Build.Child(intro, "BG Sprite", typeof(SpriteRenderer));
+                break;
+            default:
+                BuildLevel(index, StageOf(index));
+                break;
+        }
+    }
+
+    //---------------------------------
+    // Levels
+    //---------------------------------
+
+    static void BuildLevel(int index, StageType stageType)
+    {
+        Stage stage = MakeStage(SceneType.STAGE, stageType);
+        float startX = StartX(stageType);
+
+        GameObject ground = Build.Make("Ground", null, typeof(BoxCollider2D));
+        ground.layer = Prefabs.LayerGround;
+        ground.tag = "Ground";
+        float right = stageType == StageType.BATTLE_TEST ? 9.5f : startX + 300f;
+        float left = startX - 2.5f;
+        Build.Box(ground, new Vector2(right - left, 2f), Vector2.zero, false);
+        ground.transform.position = new Vector3((left + right) * 0.5f, -1f, 0f);
+        Wall("Wall Left", left - 0.5f);
+        Wall("Wall Right", right + 0.5f);
+
+        var checkpoints = new List<OldCheckpoint>();
+        for (int i = 0; i < CheckpointsOf(stageType); i++)
+        {
+            checkpoints.Add(MakeCheckpoint(i + 1, new Vector2(startX + 8f * (i + 1), 0f)));
+        }
+        stage.CheckPoints = checkpoints;
+
+        GameObject player = UnityEngine.Object.Instantiate(Prefabs.Get("Player"));
+        player.name = "Player";
+        player.transform.position = new Vector3(startX, 0.5f, 0f);
+
+        MakeCamera(new Vector2(startX, 0.8f), true);
+
+        // Found by name by the bosses' and cutscenes' scripts.
+        Build.Make("Werebeast Node Left", null).transform.position = new Vector3(startX + 0.5f, 0f, 0f);
+        Build.Make("Werebeast Node Right", null).transform.position = new Vector3(startX + 6.5f, 0f, 0f);
+        Build.Make("Werebeast Shadows", null, typeof(ParticleSystem));
+        GameObject wolf = Build.Make("GREAT WOLF", null);
+        for (int i = 0; i < 12; i++)
+        {
+            Build.Child(wolf, "Run 0 Node " + i, new Vector2(startX + i, 0.2f));
+        }
+        for (int i = 0; i < 16; i++)
+        {
+            Build.Child(wolf, "Run 1 Node " + i, new Vector2(startX + i, 0.2f));
+        }
+
+        switch (stageType)
+        {
+            case StageType.SKULL_PUB:
+                StageType[] entries = { StageType.BLOOD_GROUNDS, StageType.HIGHLANDS, StageType.WOLF_WOODS, StageType.SEWERS, StageType.OLD_TOWN };
+                for (int i = 0; i < entries.Length; i++)
+                {
+                    MakeStartPoint(entries[i], new Vector2(startX + 2f + 2f * i, 0f));
+                }
+                break;
+            case StageType.INTRO:
+                MakeIntroCutscene();
+                break;
+            case StageType.VROLLS_CASTLE:
+                MakeEnding();
+                break;
+            case StageType.BATTLE_TEST:
+                MakeEnding();
+                MakeTrainingRoom();
+                break;
+        }
+    }
+
+    static float StartX(StageType stage)
+    {
+        switch (stage)
+        {
+            case StageType.INTRO: return 0.182f;
+            case StageType.WOLF_WOODS: return 3f;
+            case StageType.VROLLS_CASTLE: return 3f;
+            case StageType.BATTLE_TEST: return 1f;
+        }
+        return 1f;
+    }
+
+    static Stage MakeStage(SceneType sceneType, StageType stageType)
+    {
+        GameObject go = Build.Make("GameController", null);
+        go.tag = "GameController";
+        Stage stage = go.AddComponent<Stage>();
+        stage.SceneType = sceneType;
+        stage.StageType = stageType;
+        stage.CheckPoints = new List<OldCheckpoint>();
+        GameObject defeated = Build.Child(go, "Boss Defeated Event");
+        defeated.SetActive(false);
+        stage.BossDefeatedEvent = defeated;
+        return stage;
+    }
+
+    /// <summary>The camera; a level's follows the player (OldCameraFollow), the menus' stands still.</summary>
+    static void MakeCamera(Vector2 position, bool follows)
+    {
+        GameObject go = Build.Make("Main Camera", null, typeof(Camera));
+        go.tag = "MainCamera";
+        go.transform.position = new Vector3(position.x, position.y, -10f);
+        Camera camera = go.GetComponent<Camera>();
+        camera.orthographicSize = 1.2f;
+        if (follows)
+        {
+            OldCameraFollow follow = go.AddComponent<OldCameraFollow>();
+            Build.Set(follow, "AllCameras", new[] { camera });
+        }
+        go.AddComponent<CameraEffectsManager>();
+    }
+
+    static void Wall(string name, float x)
+    {
+        GameObject wall = Build.Make(name, null, typeof(BoxCollider2D));
+        wall.layer = Prefabs.LayerGround;
+        wall.tag = "Ground";
+        Build.Box(wall, new Vector2(1f, 40f), Vector2.zero, false);
+        wall.transform.position = new Vector3(x, 19f, 0f);
+    }
+
+    static OldCheckpoint MakeCheckpoint(int id, Vector2 position)
+    {
+        GameObject go = Build.Make("Checkpoint " + id, null, typeof(OldCheckpoint));
+        Build.Box(go, new Vector2(0.3f, 0.6f), new Vector2(0f, 0.3f), true);
+        go.transform.position = position;
+        OldCheckpoint checkpoint = go.GetComponent<OldCheckpoint>();
+        Parts(checkpoint);
+        return checkpoint;
+    }
+
+    static void MakeStartPoint(StageType entry, Vector2 position)
+    {
+        GameObject go = Build.Make("Start Point " + entry, null, typeof(LevelStartPoint));
+        go.tag = "StartPoint";
+        Build.Box(go, new Vector2(0.5f, 0.6f), new Vector2(0f, 0.3f), true);
+        go.transform.position = position;
+        Build.Set(go.GetComponent<LevelStartPoint>(), "StageEntry", entry);
+    }
+
+    /// <summary>The intro's cutscene: the spirit fairy, and an event script that runs it to the next scene.</summary>
+    static void MakeIntroCutscene()
+    {
+        GameObject intro = Build.Make("Intro", null, typeof(Intro));
+        Build.Make("Spirit Fairy", null, typeof(SpriteRenderer));
+        Build.Make("Spirit Fairy Trail", null, typeof(ParticleSystem));
+        Build.Make("Spirit Fairy Body", null, typeof(ParticleSystem));
+        Build.Make("Spirit Fairy Light", null, typeof(Light));
+
+        GameObject events = Build.Make("Intro Events", null, typeof(EventScript));
+        EventScript script = events.GetComponent<EventScript>();
+        script.StartEventsOnWake = true;
+        script.EventScriptList = new List<EventScriptItem>
+        {
+            Item(EventScriptItem.EventScriptInstruction.Pause, null, null, 2f),
+            Item(EventScriptItem.EventScriptInstruction.SendMessage, intro, "GreatSpiritBreakIn", 0.5f),
+            Item(EventScriptItem.EventScriptInstruction.SendMessage, intro, "RemoveSpiritFairy", 1f),
+            Item(EventScriptItem.EventScriptInstruction.SendMessage, intro, "PlayAwakenedSound", 1.5f),
+            Item(EventScriptItem.EventScriptInstruction.GoToNextScene, null, null, 0f),
+        };
+    }
+
+    static EventScriptItem Item(EventScriptItem.EventScriptInstruction instruction, GameObject target, string message, float seconds)
+    {
+        return new EventScriptItem { Instruction = instruction, ObjectParam1 = target, StringParam = message, FloatParam = seconds };
+    }
+
+    /// <summary>Vroll's ending: the objects it switches between forms are parts of the scene.</summary>
+    static void MakeEnding()
+    {
+        GameObject go = Build.Make("Ending", null, typeof(Ending));
+        Parts(go.GetComponent<Ending>());
+    }
+
+    /// <summary>The training room: BattleTest with its enemy prefabs, and one button per spawn method.</summary>
+    static void MakeTrainingRoom()
+    {
+        GameObject platforms = Build.Make("Platforms", null);
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject platform = Build.Child(platforms, "Platform " + i, new Vector2(2f + 3.5f * i, 0.75f), typeof(BoxCollider2D), typeof(IsPlatform));
+            platform.layer = Prefabs.LayerGround;
+            Build.Box(platform, new Vector2(1.2f, 0.1f), Vector2.zero, false);
+        }
+        platforms.SetActive(false);
+
+        GameObject go = Build.Make("BattleTest", null, typeof(BattleTest));
+        BattleTest battleTest = go.GetComponent<BattleTest>();
+        Build.Set(battleTest, "Platforms", platforms);
+        for (int i = 0; i < TrainingEnemies.GetLength(0); i++)
+        {
+            GameObject prefab = Prefabs.ForClass(TrainingEnemies[i, 1]);
+            if (prefab != null)
+            {
+                Build.Set(battleTest, TrainingEnemies[i, 0], prefab);
+            }
+        }
+
+        GameObject canvas = Build.Make("Training Buttons", null, typeof(Canvas));
+        foreach (MethodInfo method in typeof(BattleTest).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+        {
+            if (method.Name.StartsWith("Spawn") && method.GetParameters().Length == 0)
+            {
+                MakeButton(canvas, method.Name, battleTest, method.Name, null);
+            }
+        }
+        MakeButton(canvas, "PlatformsOn", battleTest, "SwitchPlatforms", true);
+        MakeButton(canvas, "PlatformsOff", battleTest, "SwitchPlatforms", false);
+    }
+
+    static void MakeButton(GameObject canvas, string name, MonoBehaviour target, string method, object argument)
+    {
+        GameObject button = Build.Child(canvas, name, typeof(Button), typeof(Text), typeof(ButtonAction));
+        button.GetComponent<Text>().text = name;
+        ButtonAction action = button.GetComponent<ButtonAction>();
+        action.Target = target;
+        action.Method = method;
+        action.Argument = argument == null ? "" : argument.ToString();
+    }
+
+    /// <summary>A scene object's empty inspector fields, filled with parts of its own: children that are
+    /// switched on later, particle systems, glows, lights and sprites.</summary>
+    static void Parts(Component c)
+    {
+        foreach (FieldInfo f in Build.SerializedFields(c.GetType()))
+        {
+            if (!Build.IsNull(f.GetValue(c)))
+            {
+                continue;
+            }
+            Type t = f.FieldType;
+            GameObject owner = c.gameObject;
+            if (t == typeof(GameObject))
+            {
+                GameObject child = Build.Child(owner, f.Name);
+                child.SetActive(false);
+                f.SetValue(c, child);
+            }
+            else if (t == typeof(ParticleSystem))
+            {
+                f.SetValue(c, Build.Child(owner, f.Name, typeof(ParticleSystem), typeof(SpriteRenderer)).GetComponent<ParticleSystem>());
+            }
+            else if (t == typeof(GlowControl))
+            {
+                f.SetValue(c, Build.Child(owner, f.Name, typeof(SpriteRenderer), typeof(GlowControl)).GetComponent<GlowControl>());
+            }
+            else if (t == typeof(Light))
+            {
+                f.SetValue(c, Build.Child(owner, f.Name, typeof(Light)).GetComponent<Light>());
+            }
+            else if (t == typeof(SpriteRenderer))
+            {
+                f.SetValue(c, Build.Child(owner, f.Name, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+            }
+            else if (t == typeof(Transform))
+            {
+                f.SetValue(c, Build.Child(owner, f.Name).transform);
+            }
+        }
+    }
+}
+
+/// <summary>What a UI Button's On Click list holds in the editor: the object and method it calls.</summary>
+public class ButtonAction : MonoBehaviour
+{
+    public MonoBehaviour Target;
+    public string Method;
+    public string Argument;
+
+    public void Click()
+    {
+        if (Target == null)
+        {
+            return;
+        }
+        bool flag;
+        if (bool.TryParse(Argument, out flag))
+        {
+            Target.SendMessage(Method, flag);
+        }
+        else
+        {
+            Target.SendMessage(Method);
+        }
+    }
+}
