@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Base of the tests: each runs the game through the start (host) with its own data folder.</summary>
+public abstract class GameTest : IDisposable
+{
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter Output = new StringWriter();
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_Dir);
+		Host.Out = Output;
+		UnityEngine.Random.InitState(1);
+	}
+
+	public virtual void Dispose()
+	{
+		Engine.Reset();
+		Host.Out = Console.Out;
+		if (Directory.Exists(m_Dir)) Directory.Delete(m_Dir, true);
+	}
+
+	protected string DataDir { get { return m_Dir; } }
+
+	/// <summary>Starts the game at a scene and lets it settle.</summary>
+	protected void Boot(int scene, int frames = 30)
+	{
+		Host.Boot(scene);
+		Host.Frames(frames);
+	}
+
+	/// <summary>Runs the start's typed commands.</summary>
+	protected void Do(params string[] lines)
+	{
+		foreach (string line in lines) Host.Execute(line);
+	}
+
+	protected void Frames(int n) { Host.Frames(n); }
+	protected void Hold(KeyCode key, int frames) { Input.SetKey(key, true); Host.Frames(frames); Input.SetKey(key, false); Host.Frames(1); }
+	protected void Tap(KeyCode key) { Do("tap " + key); }
+
+	protected static Stage Stage { get { GameObject go = GameObject.FindWithTag("GameController"); return go != null ? go.GetComponent<Stage>() : null; } }
+	protected static PlayableCharacter Player { get { GameObject go = GameObject.FindWithTag("Player"); return go != null ? go.GetComponent<PlayableCharacter>() : null; } }
+	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	/// <summary>Places a prefab of the class as a level would, and returns its component of that class.</summary>
+	protected T Spawn<T>(float x, float y) where T : Component
+	{
+		Do("spawn " + typeof(T).Name + " " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault();
+	}
+
+	/// <summary>Clip names played since the last call.</summary>
+	protected static List<string> Played()
+	{
+		List<string> played = AudioSource.Played.ToList();
+		AudioSource.Played.Clear();
+		return played;
+	}
+
+	protected static void AssertNoScriptErrors()
+	{
+		Assert.True(Engine.Exceptions.Count == 0, "script errors: " + string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Take(3)));
+	}
+}
