@@ -244,7 +244,7 @@ public static class Prefabs
         }
         if (key.StartsWith("Prefabs/UI/Gamepad Layout"))
         {
-            return Build.Asset(Name(key), typeof(RectTransform), typeof(Image));
+            return GamepadLayoutPrefab(Name(key));
         }
         if (key.StartsWith("Gore/Brutal Attack Impact"))
         {
@@ -815,6 +815,22 @@ public static class Prefabs
         ui.DeathScreenObj = Build.Asset("Death Screen", typeof(DeathEffectsController));
         Build.Child(ui.DeathScreenObj, "Camera");
         Filled(ui.DeathScreenObj);
+        return root;
+    }
+
+    /// <summary>A pad's picture with a GamepadButton on each button, stick and d-pad (where MenuGamepad draws its labels).</summary>
+    static GameObject GamepadLayoutPrefab(string name)
+    {
+        GameObject root = Build.Asset(name, typeof(RectTransform), typeof(Image));
+        for (int i = 0; i < 13; i++)
+        {
+            GameObject child = Build.Child(root, "Button " + i, new Vector2(-120f + 20f * i, 0f), typeof(RectTransform), typeof(Image), typeof(GamepadButton));
+            GamepadButton button = child.GetComponent<GamepadButton>();
+            button.GamepadInputType = i < 10 ? GamepadInputType.BUTTON : GamepadInputType.LEFT_STICK + (i - 10);
+            button.KeyCode = i < 10 ? KeyCode.JoystickButton0 + i : KeyCode.None;
+            button.UILineDirection = new[] { UILineDirectionType.UP };
+            button.LineLengths = new[] { 40f };
+        }
         return root;
     }
 

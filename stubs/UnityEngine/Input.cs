@@ -32,10 +32,11 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+		static string[] s_Joysticks = new string[0];
 
 		static Input()
 		{
-			Engine.ResetHooks += () => { ReleaseAll(); s_HeldLastFrame.Clear(); s_Down.Clear(); s_Up.Clear(); };
+			Engine.ResetHooks += () => { ReleaseAll(); s_HeldLastFrame.Clear(); s_Down.Clear(); s_Up.Clear(); s_Joysticks = new string[0]; };
 		}
 
 		// ---- driven by the start ----
@@ -49,6 +50,9 @@ namespace UnityEngine
 
 		/// <summary>Sets an axis to a value; it reads so until ReleaseAll, over what the keys would give.</summary>
 		public static void SetAxis(string name, float value) { s_Axes[name] = value; }
+
+		/// <summary>Plugs in gamepads by name (none: unplugs them all); GetJoystickNames lists them.</summary>
+		public static void SetJoystickNames(params string[] names) { s_Joysticks = names; }
 
 		/// <summary>Releases every key and clears every axis set by SetAxis.</summary>
 		public static void ReleaseAll()
@@ -80,8 +84,8 @@ namespace UnityEngine
 		/// <summary>No mouse here: it stays at the screen's corner.</summary>
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
-		/// <summary>No gamepads are connected.</summary>
-		public static string[] GetJoystickNames() { return new string[0]; }
+		/// <summary>The gamepads plugged in by the start (none unless it set them); a new array each call, as in Unity.</summary>
+		public static string[] GetJoystickNames() { return (string[])s_Joysticks.Clone(); }
 
 		/// <summary>The same as GetAxisRaw: there is no smoothing here.</summary>
 		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }

@@ -259,6 +259,8 @@ public class UISystem : MonoBehaviour {
     MenuActive = true;
     MenuBusy = false;
     TemporaryPlayerInputDisable = true;
+    // A direction already held (e.g. the W that opened the menu in scheme A) is not a move in it
+    UpHeld = DownHeld = LeftHeld = RightHeld = true;
 
     MenuCurrent.CreateMenu();
 

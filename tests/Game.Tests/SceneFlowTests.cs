@@ -1,0 +1,213 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SceneFlowTests : GameTest
+{
+	static int Scene { get { return SceneManager.CurrentIndex; } }
+
+	static MenuType? Menu { get { return Stage.UISystem.MenuCurrent != null ? Stage.UISystem.MenuCurrent.MenuType : (MenuType?)null; } }
+
+	[Fact]
+	public void FirstScreenLeadsToTitleAndNewGameRunsIntroLevelIntroAndFirstStage()
+	{
+		Boot(Constants.Scenes.GameIntro, 60);
+		Assert.Equal(Constants.Scenes.Title, Scene);
+		Assert.Equal(MenuType.TITLE, Menu);
+
+		Tap(KeyCode.Return);
+		Frames(30);
+		Assert.Equal(MenuType.NEW_GAME, Menu);
+		Tap(KeyCode.Return);
+		Frames(100);
+		Assert.Equal(Constants.Scenes.Intro, Scene);
+		Assert.False(Stage.UISystem.PlayerHUD.gameObject.activeSelf);
+		Assert.Contains("Ashes Of The Scarlet Pearl", Played());
+
+		Frames(400);
+		Assert.Equal(Constants.Scenes.LevelIntro, Scene);
+		Assert.Equal(StageType.BLOOD_GROUNDS, CurrentGameData.UpcomingStage);
+		Assert.Equal(MenuType.LEVEL_INTRO, Menu);
+
+		Tap(KeyCode.Return);
+		Frames(100);
+		Assert.Equal(Constants.Scenes.BloodGrounds, Scene);
+		Assert.Equal(StageType.BLOOD_GROUNDS, CurrentGameData.StageCurrent);
+		Assert.Contains("Therions Rise", Played());
+		Assert.NotNull(Player);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void PauseInTheIntroSkipsToTheLevelIntroInsteadOfPausing()
+	{
+		Boot(Constants.Scenes.Intro);
+		Tap(KeyCode.Escape);
+		Assert.Null(Menu);
+		Frames(60);
+		Assert.Equal(Constants.Scenes.LevelIntro, Scene);
+		Assert.Equal(StageType.BLOOD_GROUNDS, CurrentGameData.UpcomingStage);
+	}
+
+	[Fact]
+	public void GoToNextSceneFollowsTheProgressionTable()
+	{
+		// A field stage leads to its tower's level intro.
+		Boot(Constants.Scenes.BloodGrounds);
+		CurrentGameData.CheckPointCurrent = 3;
+		Played();
+		Stage.GoToNextScene();
+		Frames(60);
+		Assert.Equal(Constants.Scenes.LevelIntro, Scene);
+		Assert.Equal(StageType.BLOOD_TOWER, CurrentGameData.UpcomingStage);
+		Assert.True(CurrentGameData.BloodGroundsCleared);
+		Assert.Equal(0, CurrentGameData.CheckPointCurrent);
+		Assert.Contains("ENV_tunnel", Played());
+
+		// A tower leads back to the hub (loaded in the background) with the pub's next event.
+		Boot(Constants.Scenes.BloodTower);
+		Stage.GoToNextScene();
+		Frames(90);
+		Assert.Equal(Constants.Scenes.TheSkullPub, Scene);
+		Assert.Equal(1, CurrentGameData.SkullPubEvent);
+		Assert.True(CurrentGameData.BloodTowerCleared);
+
+		// Vroll's castle ends the game: credits, with the hub saved as where to continue.
+		Boot(Constants.Scenes.VrollsCastle);
+		Stage.GoToNextScene();
+		Frames(60);
+		Assert.Equal(Constants.Scenes.Credits, Scene);
+		Assert.True(CurrentGameData.VrollsCastleCleared);
+		Assert.Equal(StageType.SKULL_PUB, CurrentGameData.StageCurrent);
+
+		// Anything else goes to the title.
+		Boot(Constants.Scenes.LevelIntro);
+		Stage.GoToNextScene();
+		Frames(90);
+		Assert.Equal(Constants.Scenes.Title, Scene);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void HubStartPointEntersAStageOnAttackAndYes()
+	{
+		Boot(Constants.Scenes.TheSkullPub);
+		Player.SetToPosition(new Vector3(3f, 0.1f, 0f));
+		Frames(10);
+		Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "Press Attack to enter");
+
+		Tap(KeyCode.W);
+		Assert.Equal(MenuType.ENTER_STAGE, Menu);
+		Tap(KeyCode.Return);
+		Frames(60);
+		Assert.Equal(Constants.Scenes.LevelIntro, Scene);
+		Assert.Equal(StageType.BLOOD_GROUNDS, CurrentGameData.UpcomingStage);
+	}
+
+	[Fact]
+	public void HubStartPointsAreLockedUntilTheirTowersAreCleared()
+	{
+		// Sewers (the 4th point) needs both the High and Wolf towers; Old Town (the 5th) needs the Sewers.
+		Boot(Constants.Scenes.TheSkullPub);
+		CurrentGameData.HighTowerCleared = true;
+		Player.SetToPosition(new Vector3(9f, 0.1f, 0f));
+		Frames(10);
+		Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "Locked");
+		Tap(KeyCode.W);
+		Assert.Null(Menu);
+
+		Boot(Constants.Scenes.TheSkullPub);
+		CurrentGameData.HighTowerCleared = true;
+		CurrentGameData.WolfTowerCleared = true;
+		Player.SetToPosition(new Vector3(9f, 0.1f, 0f));
+		Frames(10);
+		Tap(KeyCode.W);
+		Assert.Equal(MenuType.ENTER_STAGE, Menu);
+
+		// Pausing hides the floaty texts; the player then walks to Old Town, locked.
+		Boot(Constants.Scenes.TheSkullPub);
+		Player.SetToPosition(new Vector3(11f, 0.1f, 0f));
+		Frames(10);
+		UnityEngine.UI.Text locked = Object.FindObjectsOfType<UnityEngine.UI.Text>().Single(t => t.text == "Locked");
+		Tap(KeyCode.Escape);
+		Assert.False(locked.enabled);
+		Tap(KeyCode.Escape);
+		Assert.True(locked.enabled);
+	}
+
+	[Fact]
+	public void HubResetsTheCheckpointAndSavesWhenThePlayerArrives()
+	{
+		Boot(Constants.Scenes.Title);
+		CurrentGameData.SaveSlot = 1;
+		CurrentGameData.CheckPointCurrent = 4;
+		SceneManager.LoadScene(Constants.Scenes.TheSkullPub);
+		Frames(10);
+		Assert.Equal(0, CurrentGameData.CheckPointCurrent);
+		CurrentGameData.CheckPointCurrent = 4;
+		Stage.GameSaver.LoadGame(1);
+		Assert.Equal(0, CurrentGameData.CheckPointCurrent);
+	}
+
+	[Fact]
+	public void EscapePausesAndUnpausesTheStage()
+	{
+		Boot(Constants.Scenes.BloodGrounds);
+		Played();
+		Tap(KeyCode.Escape);
+		Assert.True(Stage.IsPaused);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(MenuType.PAUSED, Menu);
+		Assert.Contains("pause_game", Played());
+		Vector3 at = Player.transform.position;
+		Hold(KeyCode.RightArrow, 20);
+		Assert.Equal(at, Player.transform.position);
+
+		Tap(KeyCode.Escape);
+		Assert.False(Stage.IsPaused);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Null(Menu);
+		Hold(KeyCode.RightArrow, 20);
+		Assert.True(Player.transform.position.x > at.x);
+	}
+
+	[Fact]
+	public void DoorPortalFadesAndBringsThePlayerToItsDestination()
+	{
+		Boot(Constants.Scenes.BloodGrounds);
+		Played();
+		PortalWarp door = Spawn<PortalWarp>(1.8f, 0.3f);
+		Build.Set(door, "PortalType", PortalType.DOOR);
+		door.transform.Find("Destination").position = new Vector3(20f, 0f, 0f);
+		Hold(KeyCode.RightArrow, 30);
+		Frames(60);
+		Assert.Contains("creaking door", Played());
+		Assert.InRange(Player.transform.position.x, 19.8f, 20.5f);
+		Assert.True(Player.Grounded);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Stage.UISystem.MenuBusy);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void FreezeFrameStopsTimeForItsFramesAndBlocksPausing()
+	{
+		Boot(Constants.Scenes.BloodGrounds);
+		Stage.FreezeFrame(5);
+		Frames(1);
+		Assert.Equal(0f, Time.timeScale);
+		Tap(KeyCode.Escape);
+		Assert.False(Stage.IsPaused);
+		Frames(4);
+		Assert.Equal(1f, Time.timeScale);
+
+		Stage.FreezeFrameDelayed(3, 0.5f);
+		Frames(20);
+		Assert.Equal(1f, Time.timeScale);
+		Frames(12);
+		Assert.Equal(0f, Time.timeScale);
+		Frames(5);
+		Assert.Equal(1f, Time.timeScale);
+	}
+}
