@@ -89,6 +89,7 @@ public static class Prefabs
         { "SpawnerBase.Range", 4f },
         { "SpawnerBase.CoolDown", 4f },
         { "TurretBase.FacingDir", -1 },
+        { "BouncePad.BouncePower", 5f },
     };
 
     /// <summary>Each character class's own children (SCENES.md B5): "path" is a particle system,
@@ -229,7 +230,11 @@ public static class Prefabs
             case "Prefabs/Effects/Mana Orb": return ManaOrbPrefab();
             case "Prefabs/Effects/Mana Bomb": return ManaBombPrefab();
             case "Prefabs/Effects/Talisman Shield": return Reserve(key, Filled(Build.Asset("Talisman Shield", typeof(TalismanShield))));
-            case "Prefabs/Effects/Explode Gore Player": return Build.Asset("Explode Gore Player", typeof(ExplodeGore));
+            case "Prefabs/Effects/Explode Gore Player":
+                // Its gore bits are art: none here, but a list as the inspector holds one.
+                GameObject explodeGore = Build.Asset("Explode Gore Player", typeof(ExplodeGore));
+                explodeGore.GetComponent<ExplodeGore>().ExplodeGoreBits = new List<ExplodeGore.GoreBit>();
+                return explodeGore;
             case "Prefabs/Items/Item Heart": return Get("ItemHeart");
             case "Prefabs/Player/Player Beast New": return Get("PlayerBeast");
             case "Prefabs/Player/Stagger Detector": return StaggerDetectorPrefab();
@@ -705,7 +710,8 @@ public static class Prefabs
         Reserve(type.Name, root);
         bool touches = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .Any(m => m.Name.StartsWith("OnTrigger") || m.Name.StartsWith("OnCollision"));
-        if (touches || typeof(ItemPickup).IsAssignableFrom(type))
+        // A bounce pad is touched by the player's own trigger messages.
+        if (touches || typeof(ItemPickup).IsAssignableFrom(type) || type == typeof(BouncePad))
         {
             Build.Box(root, new Vector2(0.3f, 0.3f), new Vector2(0f, 0.15f), true);
         }
