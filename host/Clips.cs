@@ -106,6 +106,7 @@ public static class Clips
         { "DragonVroll", new[] { "Shoot|0.8|AE_SpawnProjectile@0.4 AE_AttackFinished@0.8", "Take Off|0.6|AE_Launch@0.4", "Land|0.6|AE_PlaySound(0)@0.1 AE_Stomp@0.1", "Stomp|0.9|AE_Stomp@0.45 hit@0.4-0.6 AE_AttackFinished@0.9", "Breathe|1.5|AE_BreathFinished@1.5", "Lightning Breath|1.5|AE_BreathFinished@1.5", "Fall|1|AE_Fall@0.5", "Rise|1" } },
         { "SoulVroll", new[] { "Shoot|0.85|AE_SpawnProjectile@0.4 AE_AttackFinished@0.85", "Spawn|1.3|AE_Summon@0.6 AE_SpawnFinished@1.3", "Summon|1|AE_Summon@0.5" } },
         { "VrollGuard", new[] { "Appear|1|AE_Appear@0.5" } },
+        { "Hogre", new[] { "Summon|1.2|AE_Summon@0.6 AE_SummonFinished@1.2", "Leap|0.6|AE_Launch@0.3", "Land|0.5", "Fire Slam|0.8", "Fall|1|AE_ReadyForFinalBlow@1", "Death|1.2|AE_DeathFinished@1.2" } },
     };
 
     /// <summary>Where each controller's states turn the melee coin on (normalized time).</summary>

@@ -48,6 +48,7 @@ public static class Prefabs
         { "WitchCaster.SummonedAllyObj", "WitchSpawned" },
         { "Werebeast.ProjectileObj", "Fireball" },
         { "ThornBeast.ProjectileObj", "IceBullet" },
+        { "IceBeast.ProjectileObj", "IceMeteor" },
         { "ThornBeast.RootAttackObj", "#Root Attack" },
         { "MotherBeholder.ProjectileObj", "MotherBeholderShot" },
         { "MotherBeholder.EggSpawnerObj", "MotherBeholderEggSpawner" },
@@ -80,6 +81,7 @@ public static class Prefabs
         { "GhostWolfGenerator.GhostWolfEggObj", "WolfGardBomb" },
         { "SpawnerBase.ObjectToSpawn", "Crawler" },
         { "TurretBase.ProjectileToSpawn", "SimpleProjectile" },
+        { "NecroSkull.ImpactObj", "Crawler" },
         { "FireballExplosion.ProjectileObj", "FlamingDebris" },
     };
 
@@ -325,10 +327,6 @@ public static class Prefabs
         DamageCoin coin = go.GetComponent<DamageCoin>();
         coin.DamageAmount = damage;
         coin.IsOwnedByPlayer = ownedByPlayer;
-        if (ownedByPlayer)
-        {
-            go.tag = "Damage Coin";
-        }
         return coin;
     }
 
@@ -432,6 +430,11 @@ public static class Prefabs
             else if (t == typeof(AnimatorOverrideController))
             {
                 value = new AnimatorOverrideController { name = f.Name };
+            }
+            else if (t.IsArray)
+            {
+                // Unity's serializer never leaves an array null: an empty one.
+                value = Array.CreateInstance(t.GetElementType(), 0);
             }
             if (value != null)
             {
@@ -544,6 +547,8 @@ public static class Prefabs
         if (player)
         {
             coin = Coin(body, "MeleeDamageCoin", 2f, true, 0.15f);
+            // Only the sword reflects projectiles (SCENES.md B2).
+            coin.gameObject.tag = "Damage Coin";
             coin.transform.localPosition = new Vector3(width + 0.1f, mid, 0f);
             coin.gameObject.layer = 0;
         }
@@ -728,6 +733,22 @@ public static class Prefabs
         {
             root.tag = "Mana Orb";
         }
+        if (type == typeof(BloodHoundBreath))
+        {
+            // The flame's reach in front of the mouth: a coin that the script switches on.
+            GameObject flame = Build.Child(root, "Collider", new Vector2(0.75f, 0f), typeof(DamageCoin));
+            Build.Box(flame, new Vector2(1.5f, 0.3f), Vector2.zero, true);
+            flame.GetComponent<DamageCoin>().DamageAmount = 1.5f;
+            flame.GetComponent<DamageCoin>().DamageTypeEnum = DamageType.Fire;
+            flame.layer = LayerEnemyColliders;
+            flame.SetActive(false);
+            Build.Set(root.GetComponent(type), "Collider", flame);
+        }
+        if (type == typeof(SimpleProjectile))
+        {
+            // A turret's shot: it flies by the velocity its body is given.
+            Build.Kinematic(root);
+        }
         AddTableChildren(type, root);
         Filled(root);
         Component main = root.GetComponent(type);
@@ -753,6 +774,7 @@ public static class Prefabs
             GameObject turret = Build.Child(root, "Turret", type);
             Build.Set(turret.GetComponent(type), "ProjectileToSpawn", Get("SimpleProjectile"));
             Build.Set(turret.GetComponent(type), "FacingDir", -1);
+            Build.Set(turret.GetComponent(type), "CoolDown", 2f);
             return root;
         }
         Rigidbody2D anchor = Build.Kinematic(Build.Child(root, "Anchor"));

@@ -65,6 +65,12 @@ public static class Host
     static Dictionary<System.Reflection.FieldInfo, object> s_FreshStatics;
     static readonly Type[] StaticHolders = { typeof(CurrentGameData), typeof(OverallGameData), typeof(Stage) };
 
+    // Kept as the run starts, before anything has changed them.
+    static Host()
+    {
+        RestoreStatics();
+    }
+
     /// <summary>Starts the game afresh at a scene (0, the first screen, by default), as a new run would.</summary>
     public static void Boot(int scene)
     {

@@ -179,10 +179,10 @@ public static class Scenes
                 MakeIntroCutscene();
                 break;
             case StageType.VROLLS_CASTLE:
-                MakeEnding();
+                MakeEnding(true);
                 break;
             case StageType.BATTLE_TEST:
-                MakeEnding();
+                MakeEnding(false);
                 MakeTrainingRoom();
                 break;
         }
@@ -285,11 +285,31 @@ public static class Scenes
         return new EventScriptItem { Instruction = instruction, ObjectParam1 = target, StringParam = message, FloatParam = seconds };
     }
 
-    /// <summary>Vroll's ending: the objects it switches between forms are parts of the scene.</summary>
-    static void MakeEnding()
+    /// <summary>Vroll's ending: the objects it switches between forms are parts of the scene; in his castle,
+    /// Vroll's three forms (the two to come waiting inactive) and the angel he leaves behind.</summary>
+    static void MakeEnding(bool withVroll)
     {
         GameObject go = Build.Make("Ending", null, typeof(Ending));
-        Parts(go.GetComponent<Ending>());
+        Ending ending = go.GetComponent<Ending>();
+        if (withVroll)
+        {
+            GameObject lord = SceneCopy("LordVroll", true);
+            GameObject dragon = SceneCopy("DragonVroll", false);
+            ending.LordVrollObj = lord;
+            Build.Set(ending, "DragonVrollObj", dragon);
+            ending.SoulVrollObj = SceneCopy("SoulVroll", false);
+            lord.GetComponent<LordVroll>().DragonVroll = dragon;
+            Build.Set(lord.GetComponent<LordVroll>(), "AngelItem", SceneCopy("ItemAngel", false));
+        }
+        Parts(ending);
+    }
+
+    static GameObject SceneCopy(string className, bool active)
+    {
+        GameObject copy = UnityEngine.Object.Instantiate(Prefabs.ForClass(className));
+        copy.name = className;
+        copy.SetActive(active);
+        return copy;
     }
 
     /// <summary>The training room: BattleTest with its enemy prefabs, and one button per spawn method.</summary>

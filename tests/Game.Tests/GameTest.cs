@@ -7,6 +7,16 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+static class FreshStatics
+{
+	/// <summary>The start keeps the game's static state as it is before any test has changed it.</summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void Keep()
+	{
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Host).TypeHandle);
+	}
+}
+
 /// <summary>Base of the tests: each runs the game through the start (host) with its own data folder.</summary>
 public abstract class GameTest : IDisposable
 {
