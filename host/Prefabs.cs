@@ -89,6 +89,8 @@ public static class Prefabs
         { "SpawnerBase.Range", 4f },
         { "SpawnerBase.CoolDown", 4f },
         { "TurretBase.FacingDir", -1 },
+        { "DestructibleObject.MaxHP", 3 },
+        { "CrusherTrap.TimeOffset", 0.5f },
     };
 
     /// <summary>Each character class's own children (SCENES.md B5): "path" is a particle system,
@@ -137,6 +139,7 @@ public static class Prefabs
         { "BossBarrier", new[] { "PTFX" } },
         { "FogDoor", new[] { "PTFX" } },
         { "GargoyleController", new[] { "Collider=empty" } },
+        { "TowerKeyPickup", new[] { "@AudioSource" } },
     };
 
     //---------------------------------
@@ -708,6 +711,31 @@ public static class Prefabs
         if (touches || typeof(ItemPickup).IsAssignableFrom(type))
         {
             Build.Box(root, new Vector2(0.3f, 0.3f), new Vector2(0f, 0.15f), true);
+        }
+        if (type == typeof(DestructibleObject) || type == typeof(GargoyleController))
+        {
+            // Struck by the player's coin through a solid body tagged for it (SCENES.md B2).
+            root.tag = "DamageCoinPhysics";
+            Build.Box(root, new Vector2(0.3f, 0.5f), new Vector2(0f, 0.25f), false);
+            if (type == typeof(GargoyleController))
+            {
+                Build.Add<Animator>(root);
+            }
+        }
+        if (type == typeof(CrusherTrap))
+        {
+            // The sewer crusher's looping clip, crushing (AE_SewerCrusher) in its second half; started part-way by its offset.
+            Animator animator = Build.Add<Animator>(root);
+            animator.runtimeAnimatorController = Clips.Controller("Crusher Controller", new[] { "sewer crusher|2|loop AE_SewerCrusher@1.5" }, null);
+            Build.Add<TrapAnimation>(root);
+            Build.Set(root.GetComponent(type), "Animator", animator);
+        }
+        if (type == typeof(BossBarrier) || type == typeof(FogDoor))
+        {
+            // A wall across the way until it lowers or vanishes.
+            root.layer = LayerGround;
+            root.tag = "Ground";
+            Build.Box(root, new Vector2(0.5f, 1.5f), new Vector2(0f, 0.75f), false);
         }
         if (typeof(ItemPickup).IsAssignableFrom(type))
         {

@@ -126,7 +126,14 @@ public static class Scenes
 
     static void BuildLevel(int index, StageType stageType)
     {
+        MoodControl[] moods = MakeMoods(stageType);
         Stage stage = MakeStage(SceneType.STAGE, stageType);
+        stage.Moods = moods;
+        if (stageType != StageType.BATTLE_TEST && stageType != StageType.PETRA_WASTE)
+        {
+            // The level's ambience, one clip for each of its sound zones (AmbientSounds).
+            stage.AmbientSFX = new[] { new AudioClip { name = stageType + " Ambience 0" }, new AudioClip { name = stageType + " Ambience 1" } };
+        }
         float startX = StartX(stageType);
 
         GameObject ground = Build.Make("Ground", null, typeof(BoxCollider2D));
@@ -283,6 +290,23 @@ public static class Scenes
     static EventScriptItem Item(EventScriptItem.EventScriptInstruction instruction, GameObject target, string message, float seconds)
     {
         return new EventScriptItem { Instruction = instruction, ObjectParam1 = target, StringParam = message, FloatParam = seconds };
+    }
+
+    /// <summary>The lighting moods of the levels that change them by checkpoint (MoodManager), each a light and a
+    /// sprite; made before the stage so that they wake first.</summary>
+    static MoodControl[] MakeMoods(StageType stageType)
+    {
+        int count = stageType == StageType.BLOOD_GROUNDS || stageType == StageType.HIGHLANDS ? 3
+            : stageType == StageType.OLD_TOWN || stageType == StageType.THE_GREAT_HALL ? 2 : 0;
+        var moods = new MoodControl[count];
+        for (int i = 0; i < count; i++)
+        {
+            GameObject mood = Build.Make("Mood " + i, null, typeof(MoodControl));
+            Build.Set(mood.GetComponent<MoodControl>(), "Lights", new[] { Build.Child(mood, "Light", typeof(Light)).GetComponent<Light>() });
+            Build.Set(mood.GetComponent<MoodControl>(), "Sprites", new[] { Build.Child(mood, "Sprite", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>() });
+            moods[i] = mood.GetComponent<MoodControl>();
+        }
+        return moods;
     }
 
     /// <summary>Vroll's ending: the objects it switches between forms are parts of the scene.</summary>

@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Op = EventScriptItem.EventScriptInstruction;
+
+// JOBS A8 event scripts and cutscenes.
+public class EventTests : GameTest
+{
+	static EventScriptItem Item(Op op, GameObject a = null, GameObject b = null, float f = 0f, string s = null)
+	{
+		return new EventScriptItem { Instruction = op, ObjectParam1 = a, ObjectParam2 = b, FloatParam = f, StringParam = s };
+	}
+
+	/// <summary>An event script placed away from the player, then moved onto her so that she walks into it.</summary>
+	void Touch(params EventScriptItem[] items)
+	{
+		EventScript script = Spawn<EventScript>(Player.transform.position.x + 4f, 0f);
+		script.EventScriptList = new List<EventScriptItem>(items);
+		Frames(1);
+		script.transform.position = Player.transform.position;
+		Frames(2);
+	}
+
+	static GameObject Marker(string name, bool active)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(active);
+		return go;
+	}
+
+	static DialogueBox Dialogue { get { return GameObject.FindWithTag("Dialogue").GetComponent<DialogueBox>(); } }
+
+	[Fact]
+	public void TextShowsItsTimeButBackdropTextWaitsForAPressThenTheScriptGoesOn()
+	{
+		Boot(Constants.Scenes.BloodGrounds);
+		GameObject after = Marker("After", false);
+		GameObject portrait = Marker("Hag Portrait", true);
+		portrait.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "hag" };
+		Touch(Item(Op.ShowText, portrait, f: 2f, s: "Listen."), Item(Op.ShowDialogueBackdrop), Item(Op.ShowTutorialText, s: "16"),
+			Item(Op.HideDialogueBackdrop), Item(Op.ActivateObject, after));
+		Tap(KeyCode.W);
+		Frames(60);
+		Assert.Equal("Listen.", Dialogue.Text.text);
+		Assert.Equal("hag", Dialogue.transform.Find("Left Icon").GetComponent<UnityEngine.UI.Image>().sprite.name);
+		Frames(370);
+		Assert.True(Dialogue.IsActive);
+		Assert.Equal(Script.Tutorial.GetTutorialText(16, Stage.InputManager).TextStr, Dialogue.Text.text);
+		Tap(KeyCode.Return);
+		Frames(30);
+		Assert.False(Dialogue.IsActive);
+		Assert.True(after.activeSelf);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void FrozenUntilTheEnemyDiesThenSpawnsAndPlaysASong()
+	{
+		Boot(Constants.Scenes.BloodGrounds);
+		Enemy crawler = Spawn<Crawler>(7f, 0f);
+		GameObject point = Marker("Point", true);
+		point.transform.position = new Vector3(5f, 1f, 0f);
+		GameObject song = Marker("Torn From Light", true);
+		Touch(Item(Op.FreezePlayer), Item(Op.WaitForEnemyToDie, crawler.gameObject), Item(Op.UnfreezePlayer),
+			Item(Op.SpawnObject, Prefabs.ForClass("ItemMana"), point), Item(Op.PlaySong, song));
+		float x = Player.transform.position.x;
+		Hold(KeyCode.LeftArrow, 40);
+		Assert.Equal(x, Player.transform.position.x, 2);
+		crawler.ApplyDamage(new DamageCoinData { iDamageAmount = 500, bIsOwnedByPlayer = true, xDirection = 1 });
+		Frames(5);
+		Assert.Equal(new Vector3(5f, 1f, 0f), Find<ItemMana>().transform.position);
+		Hold(KeyCode.LeftArrow, 60);
+		Assert.True(Player.transform.position.x < x - 0.3f);
+		Assert.Equal("Torn From Light", GameObject.Find("SoundPlayer/music").GetComponent<AudioSource>().clip.name);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void TransformsIntoTheWolfAndBackToHuman()
+	{
+		Boot(Constants.Scenes.WolfWoods);
+		GameObject there = Marker("There", true);
+		there.transform.position = new Vector3(6f, 0.5f, 0f);
+		PlayableCharacter human = Player;
+		Touch(Item(Op.TransformIntoWolf, there), Item(Op.Pause, f: 2f), Item(Op.TransformIntoHuman, there));
+		Frames(60);
+		Assert.False(human.gameObject.activeSelf);
+		PlayerBeast beast = Find<PlayerBeast>();
+		Assert.NotNull(beast);
+		Assert.Equal(6f, beast.transform.position.x, 2);
+		Frames(150);
+		Assert.False(beast);
+		Assert.True(human.gameObject.activeSelf);
+		Assert.Equal(6f, human.transform.position.x, 2);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void IntroCutsceneRunsToTheFirstLevelIntro()
+	{
+		Boot(Constants.Scenes.Intro);
+		Frames(360);
+		List<string> played = Played();
+		Assert.Contains("Ashes Of The Scarlet Pearl", played);
+		Assert.Contains("resurrected", played);
+		Assert.Equal(Constants.Scenes.LevelIntro, SceneManager.Loaded.Last());
+		Assert.Equal(StageType.BLOOD_GROUNDS, CurrentGameData.UpcomingStage);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void EndingSetsUpVrollsFormOnArrival()
+	{
+		Boot(Constants.Scenes.VrollsCastle);
+		CurrentGameData.VrollFormCurrent = 2;
+		SceneManager.LoadScene(Constants.Scenes.VrollsCastle);
+		Frames(30);
+		Ending ending = Find<Ending>();
+		Assert.True(ending.SoulVrollObj.activeSelf);
+		Assert.False(ending.LordVrollObj.activeSelf);
+		Assert.False(((GameObject)Build.Get(ending, "DragonVrollObj")).activeSelf);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void SkullPubEventsHappenOnceEachAndSave()
+	{
+		Boot(Constants.Scenes.TheSkullPub);
+		SkullPubEvents events = Spawn<SkullPubEvents>(3f, 0f);
+		GameObject highlands = (GameObject)Build.Get(events, "TriggerClearedHighlands");
+		string slot = Path.Combine(DataDir, "SlainData" + CurrentGameData.SaveSlot + ".dat");
+		for (int i = 0; i < 2; i++)
+		{
+			highlands.SetActive(false);
+			File.Delete(slot);
+			CurrentGameData.SkullPubEvent = 2;
+			events.SendMessage("StartEvents");
+			Assert.Equal(i == 0, highlands.activeSelf);
+			Assert.Equal(i == 0, File.Exists(slot));
+			Assert.Equal(0, CurrentGameData.SkullPubEvent);
+		}
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void BossDefeatedHeadbangPlaysTheSongAndRecordsIt()
+	{
+		Boot(Constants.Scenes.BloodGrounds);
+		Stage.BossTypeForStage = BossType.THORN_BEAST;
+		Touch(Item(Op.SendMessage, Stage.gameObject, s: "StartBossDefeatedEvents"));
+		Frames(20);
+		Played();
+		Tap(KeyCode.W);
+		Frames(40);
+		Assert.Contains("Headbang Song", Played());
+		Assert.Equal(Color.red, Stage.AmbientController.AmbientColour);
+		Assert.False(Stage.BossDefeatedEvent.activeSelf);
+		Frames(400);
+		Assert.True(Stage.BossDefeatedEvent.activeSelf);
+		Assert.Equal(Color.white, Stage.AmbientController.AmbientColour);
+		Assert.True(OverallGameData.ThornBeast_HeadBanged);
+		Assert.True(File.Exists(Path.Combine(DataDir, "SlainData.dat")));
+		AssertNoScriptErrors();
+	}
+}
