@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_Dir);
 		Host.Out = Output;
+		SteamStatsAndAchievements.Unlocked.Clear();
 		UnityEngine.Random.InitState(1);
 	}
 
