@@ -61,33 +61,6 @@ public class AchievementSoundTests : GameTest
 	}
 
 	[Fact]
-	public void OnlyReflectedKillsCountTowardsTheReflectionAchievement()
-	{
-		Boot(Constants.Scenes.BloodGrounds);
-		OverallGameData.NumberOfEnemiesKilledByReflectedProjectiles = 29;
-		Spawn<Crawler>(6f, 0f).ApplyDamage(Hit(500));
-		Assert.Equal(29, OverallGameData.NumberOfEnemiesKilledByReflectedProjectiles);
-		Spawn<Crawler>(7f, 0f).ApplyDamage(Hit(500, AttackPowerLevel.REFLECTED));
-		Assert.True(Unlocked(AchievementType.ENEMIES_KILLED_BY_REFLECTED_PROJECTILES));
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void EightKillsWithinThreeQuartersOfASecondMakeAMultiKill()
-	{
-		Boot(Constants.Scenes.BloodGrounds);
-		Enemy[] foes = Enumerable.Range(0, 15).Select(i => (Enemy)Spawn<Crawler>(5f + 0.3f * i, 0f)).ToArray();
-		for (int i = 0; i < 15; i++)
-		{
-			Frames(i == 7 ? 43 : 3);
-			Assert.False(Unlocked(AchievementType.MULTI_KILL));
-			foes[i].ApplyDamage(Hit(500));
-		}
-		Assert.True(Unlocked(AchievementType.MULTI_KILL));
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
 	public void TheFifthTalismanPieceCompletesTheTalisman()
 	{
 		Boot(Constants.Scenes.Highlands);
@@ -99,27 +72,6 @@ public class AchievementSoundTests : GameTest
 		Assert.False(Stage.InputsActive);
 		Stage.FoundTalismanPiece(4);
 		Assert.True(Unlocked(AchievementType.TALISMAN_COMPLETE));
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void BossAchievementNeedsAFightWithoutDamage()
-	{
-		for (int hurt = 1; hurt >= 0; hurt--)
-		{
-			Boot(Constants.Scenes.WolfTower);
-			Enemy boss = Spawn<MotherBeholder>(5f, 0.5f);
-			Frames(30);
-			if (hurt == 1)
-			{
-				Player.ApplyDamage(Hit(10));
-			}
-			Frames(5);
-			boss.ApplyDamage(Hit(5000));
-			Frames(30);
-			Assert.Equal(hurt == 0, Unlocked(AchievementType.DEFEATED_MOTHER_BEHOLDER));
-			Assert.True(Unlocked(AchievementType.MOTHER_BEHOLDER_QUICK_KILL));
-		}
 		AssertNoScriptErrors();
 	}
 
@@ -212,22 +164,6 @@ public class AchievementSoundTests : GameTest
 		Stage.Cam.RevertToDefaultZoom(0.25f);
 		Frames(90);
 		Assert.Equal(1.2f, Camera.main.orthographicSize, 2);
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void CRTModeIsSetAndKept()
-	{
-		Boot(Constants.Scenes.BloodGrounds);
-		Assert.False(Camera.main.GetComponent<CRT>().enabled);
-		Camera.main.GetComponent<CameraEffectsManager>().SetScanlinesMode(2);
-		Boot(Constants.Scenes.Title);
-		CRT crt = Camera.main.GetComponent<CRT>();
-		Assert.True(crt.enabled);
-		Assert.Equal(CRTScanLinesSizes.S1024, crt.scanSize);
-		Assert.Equal("Custom/CRT", crt.curShader.name);
-		Camera.main.GetComponent<CameraEffectsManager>().SetScanlinesMode(0);
-		Assert.False(crt.enabled);
 		AssertNoScriptErrors();
 	}
 

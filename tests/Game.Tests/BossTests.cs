@@ -136,6 +136,7 @@ public class BossTests : GameTest
 		Assert.True(mother.IsDead);
 		Frames(300);
 		AssertDefeated(AchievementType.DEFEATED_MOTHER_BEHOLDER);
+		Assert.Contains(AchievementType.MOTHER_BEHOLDER_QUICK_KILL, SteamStatsAndAchievements.Unlocked);
 	}
 
 	[Fact]

@@ -154,12 +154,16 @@ public class EventTests : GameTest
 		Frames(20);
 		Played();
 		Tap(KeyCode.W);
+		Assert.IsType<HeadbangCS>(Player.State);
+		Assert.False(Stage.InputsActive);
 		Frames(40);
 		Assert.Contains("Headbang Song", Played());
 		Assert.Equal(Color.red, Stage.AmbientController.AmbientColour);
 		Assert.False(Stage.BossDefeatedEvent.activeSelf);
 		Frames(400);
 		Assert.True(Stage.BossDefeatedEvent.activeSelf);
+		Assert.IsType<NormalCS>(Player.State);
+		Assert.True(Stage.InputsActive);
 		Assert.Equal(Color.white, Stage.AmbientController.AmbientColour);
 		Assert.True(OverallGameData.ThornBeast_HeadBanged);
 		Assert.True(File.Exists(Path.Combine(DataDir, "SlainData.dat")));

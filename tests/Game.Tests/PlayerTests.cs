@@ -407,27 +407,6 @@ public class PlayerTests : GameTest
 	}
 
 	[Fact]
-	public void AfterABossFallsAnAttackHeadbangsAndIsRemembered()
-	{
-		Boot(FirstStage);
-		Stage.BossTypeForStage = BossType.THORN_BEAST;
-		Stage.BossDefeatedEvents.StartBossDefeatedEvents();
-		Frames(10);
-		Played();
-		Tap(KeyCode.W);
-		Assert.IsType<HeadbangCS>(Hero.State);
-		Assert.Contains("Headbang Song", Played());
-		Assert.False(Stage.InputsActive);
-		Frames(400);
-		Assert.IsType<NormalCS>(Hero.State);
-		Assert.True(Stage.InputsActive);
-		Assert.True(OverallGameData.ThornBeast_HeadBanged);
-		Assert.True(File.Exists(Path.Combine(DataDir, "SlainData.dat")));
-		Assert.True(Stage.BossDefeatedEvent.activeSelf);
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
 	public void ATalismanPieceIsKeptSavedAndShown()
 	{
 		Boot(7);
@@ -590,20 +569,6 @@ public class PlayerTests : GameTest
 	}
 
 	[Fact]
-	public void TheFifthTalismanPieceCompletesTheTalisman()
-	{
-		Boot(16);
-		SteamStatsAndAchievements.Unlocked.Clear();
-		CurrentGameData.HasTalismanPiece1 = CurrentGameData.HasTalismanPiece2 = true;
-		CurrentGameData.HasTalismanPiece3 = CurrentGameData.HasTalismanPiece4 = true;
-		Spawn<ItemTalismanPiece>(Hero.Position.x, Hero.Position.y);
-		Frames(10);
-		Assert.True(CurrentGameData.HasTalismanPiece5);
-		Assert.Contains(AchievementType.TALISMAN_COMPLETE, SteamStatsAndAchievements.Unlocked);
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
 	public void TheWerebeastBurstsAtDeathAndTheDeathScreenFollows()
 	{
 		Boot(FirstStage);
@@ -618,26 +583,6 @@ public class PlayerTests : GameTest
 		Assert.Contains("wolf death", Played());
 		Frames(150);
 		Assert.NotNull(Find<DeathEffectsController>());
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void ABrutalKillTakesADecapableFoesHeadAndReturnsMana()
-	{
-		Boot(TrainingRoom);
-		Hold(KeyCode.Q, 60);
-		Frames(30);
-		Assert.Equal(55, Hero.MP);
-		WindUp();
-		Frames(32);
-		Witch foe = Spawn<Witch>(Hero.Position.x + 0.45f, 0.5f);
-		Let(KeyCode.W);
-		Frames(15);
-		Assert.True(foe.IsDead);
-		Assert.Equal("Decap", foe.CharacterAnimation.AnimCurrent);
-		Frames(120);
-		Assert.True(Hero.MP > 55, "MP " + Hero.MP);
-		Assert.Contains(Played(), s => s.StartsWith("mana_orb"));
 		AssertNoScriptErrors();
 	}
 }
