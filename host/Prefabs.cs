@@ -91,6 +91,7 @@ public static class Prefabs
         { "SpawnerBase.Range", 4f },
         { "SpawnerBase.CoolDown", 4f },
         { "TurretBase.FacingDir", -1 },
+        { "SimpleProjectile.TrackPlayer", true },
         { "BouncePad.BouncePower", 5f },
         { "DestructibleObject.MaxHP", 3 },
         { "CrusherTrap.TimeOffset", 0.5f },
@@ -780,8 +781,11 @@ public static class Prefabs
         }
         if (type == typeof(SimpleProjectile))
         {
-            // A turret's shot: it flies by the velocity its body is given.
+            // A turret's shot: it flies by the velocity its body is given, and hurts what it touches.
             Build.Kinematic(root);
+            Build.Add<DamageCoin>(root).DamageAmount = 1f;
+            Build.Circle(root, 0.1f, Vector2.zero, true);
+            root.layer = LayerEnemyColliders;
         }
         AddTableChildren(type, root);
         Filled(root);

@@ -345,7 +345,7 @@ public class EnemyTests : GameTest
 	{
 		Boot(TrainingRoom);
 		Spawn<TurretBase>(6f, 0.3f);
-		Spawn<TurretBase>(1.8f, 0.5f);
+		Spawn<TurretBase>(1.8f, 0.5f).PlayerRange = new Vector2(3f, 1f);
 		var shots = new System.Collections.Generic.HashSet<SimpleProjectile>();
 		for (int i = 0; i < 150; i++)
 		{
@@ -353,6 +353,7 @@ public class EnemyTests : GameTest
 			shots.UnionWith(Object.FindObjectsOfType<SimpleProjectile>());
 		}
 		Assert.Equal(2, shots.Count);
+		Assert.True(Player.HP < Player.HPMax, "HP " + Player.HP);
 		Assert.All(shots, shot => Assert.True(shot == null || shot.transform.position.x < 1.8f, "it flies at the player"));
 		AssertNoScriptErrors();
 	}
