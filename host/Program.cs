@@ -282,8 +282,8 @@ public static class Host
         }
         else if (projectile != null && stage != null)
         {
-            // As a shooter lets it go: towards the player's body.
-            Vector2 aim = playerObject != null ? (Vector2)(playerObject.transform.position + Vector3.up * 0.2f - at) : Vector2.left;
+            // As a shooter lets it go: towards the player.
+            Vector2 aim = playerObject != null ? (Vector2)(playerObject.transform.position - at) : Vector2.left;
             projectile.Launch(aim.sqrMagnitude > 0f ? aim.normalized : Vector2.left, at, stage.SoundPlayer);
         }
         else if (orb != null && stage != null && playerObject != null)
