@@ -577,7 +577,6 @@ namespace UnityEngine
 			else
 			{
 				m = Find(mb.GetType(), name, 0);
-				if (m == null && !valueGiven) { m = Find(mb.GetType(), name, 1); if (m != null) { Type pt = m.GetParameters()[0].ParameterType; args = new[] { pt.IsValueType ? Activator.CreateInstance(pt) : null }; Run(mb, m, args); return true; } }
 				args = new object[0];
 			}
 			if (m == null) return false;
