@@ -69,16 +69,8 @@ public static class Build
             Transform next = t.Find(parts[i]);
             if (next == null)
             {
-                bool was = GameObject.AssetMode;
-                GameObject.AssetMode = IsAsset(parent);
-                try
-                {
-                    next = Make(parts[i], t).transform;
-                }
-                finally
-                {
-                    GameObject.AssetMode = was;
-                }
+                // Under a prefab the child is part of the asset, under a scene object part of the scene: SetParent sees to it.
+                next = Make(parts[i], t).transform;
             }
             t = next;
         }
@@ -97,13 +89,6 @@ public static class Build
         GameObject go = Child(parent, path, components);
         go.transform.localPosition = new Vector3(localPosition.x, localPosition.y, 0f);
         return go;
-    }
-
-    static bool IsAsset(GameObject go)
-    {
-        // An asset is not among the scene's objects; Find by instance is not available, so ask the engine's flag by reflection.
-        FieldInfo f = typeof(GameObject).GetField("isAsset", BindingFlags.Instance | BindingFlags.NonPublic);
-        return f != null ? (bool)f.GetValue(go) : GameObject.AssetMode;
     }
 
     public static T Add<T>(GameObject go) where T : Component
