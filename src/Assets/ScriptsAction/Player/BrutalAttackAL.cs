@@ -113,18 +113,7 @@ public class BrutalAttackAL : ActionLogic
 			Parent.IsAttacking = true;
 			Parent.MeleeDamageCoin.AttackPowerLevel = AttackPowerLevel.BRUTAL;
 
-			switch(WeaponType)
-			{
-			case WeaponType.SWORD:
-				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Melee;
-				break;
-			case WeaponType.FIRE_SWORD:
-				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Fire;
-				break;
-			case WeaponType.ICE_AXE:
-				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Ice;
-				break;
-			}
+			SetMeleeDamageType(WeaponType);
 
 			Parent.MeleeDamageCoin.AttackHeight = AttackHeight.HIGH;
 

@@ -20,18 +20,7 @@ public class DecapAL : ActionLogic
 			Parent.IsAttacking = true;
 			Parent.MeleeDamageCoin.AttackPowerLevel = AttackPowerLevel.CRITICAL;
 
-			switch(PlayableCharacter.EquippedWeapon)
-			{
-			case WeaponType.SWORD:
-				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Melee;
-				break;
-			case WeaponType.FIRE_SWORD:
-				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Fire;
-				break;
-			case WeaponType.ICE_AXE:
-				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Ice;
-				break;
-			}
+			SetMeleeDamageType(PlayableCharacter.EquippedWeapon);
 
 			Parent.MeleeDamageCoin.AttackHeight = AttackHeight.HIGH;
 

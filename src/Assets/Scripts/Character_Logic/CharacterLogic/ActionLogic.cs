@@ -67,6 +67,21 @@ public class ActionLogic : MonoBehaviour {
         }
     }
 
+    // The sword's damage coin strikes with the element of the weapon.
+    protected void SetMeleeDamageType(WeaponType weapon) {
+        switch (weapon) {
+            case WeaponType.SWORD:
+                Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Melee;
+                break;
+            case WeaponType.FIRE_SWORD:
+                Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Fire;
+                break;
+            case WeaponType.ICE_AXE:
+                Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Ice;
+                break;
+        }
+    }
+
     // The attack combo starts again from its first attack.
     public void ResetAttacks() {
         AttackCurrent = 0;
