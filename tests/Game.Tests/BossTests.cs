@@ -11,13 +11,7 @@ public class BossTests : GameTest
 	/// <summary>A sword hit on the boss's body, below its head.</summary>
 	static void Strike(Character boss, int damage)
 	{
-		DamageCoinData data = new DamageCoinData();
-		data.bIsOwnedByPlayer = true;
-		data.damageType = DamageType.Melee;
-		data.iDamageAmount = damage;
-		data.KnockbackMultiplier = 1f;
-		data.vPosition = boss.Position + new Vector2(-0.1f, 0.1f);
-		boss.ApplyDamage(data);
+		boss.ApplyDamage(Hit(boss, damage));
 	}
 
 	/// <summary>Boots the training room with a boss, the player out of harm's way (the cheat), achievements cleared.</summary>

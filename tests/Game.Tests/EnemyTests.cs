@@ -7,19 +7,6 @@ public class EnemyTests : GameTest
 {
 	const int TrainingRoom = Constants.Scenes.BattleTest;
 
-	/// <summary>A hit as a damage coin in front of the enemy's body gives it (below the head).</summary>
-	static DamageCoinData Hit(Character target, int damage, AttackPowerLevel level)
-	{
-		DamageCoinData data = new DamageCoinData();
-		data.bIsOwnedByPlayer = true;
-		data.damageType = DamageType.Melee;
-		data.iDamageAmount = damage;
-		data.KnockbackMultiplier = 1f;
-		data.AttackPowerLevel = level;
-		data.vPosition = target.Position + new Vector2(-0.1f, 0.05f);
-		return data;
-	}
-
 	[Fact]
 	public void ACrawlerWakesWhenThePlayerIsNearWalksToHerAndBites()
 	{

@@ -68,6 +68,19 @@ public abstract class GameTest : IDisposable
 		return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault();
 	}
 
+	/// <summary>A hit as a damage coin in front of a character's body gives it (below the head).</summary>
+	protected static DamageCoinData Hit(Character target, int damage, AttackPowerLevel level = AttackPowerLevel.NORMAL)
+	{
+		DamageCoinData data = new DamageCoinData();
+		data.bIsOwnedByPlayer = true;
+		data.damageType = DamageType.Melee;
+		data.iDamageAmount = damage;
+		data.KnockbackMultiplier = 1f;
+		data.AttackPowerLevel = level;
+		data.vPosition = target.Position + new Vector2(-0.1f, 0.05f);
+		return data;
+	}
+
 	/// <summary>Clip names played since the last call.</summary>
 	protected static List<string> Played()
 	{
