@@ -94,6 +94,7 @@ public static class Prefabs
         { "SimpleProjectile.TrackPlayer", true },
         { "BouncePad.BouncePower", 5f },
         { "DestructibleObject.MaxHP", 3 },
+        { "DestructibleObject.SpawnHeartOnDeath", true },
         { "CrusherTrap.TimeOffset", 0.5f },
     };
 

@@ -164,6 +164,7 @@ public class WorldTests : GameTest
 	public void DestructibleAndGargoyleBreakUnderTheSword()
 	{
 		Boot(Constants.Scenes.BloodGrounds);
+		Player.AddHP(-50);
 		DestructibleObject bush = At<DestructibleObject>(0.3f);
 		GameObject removed = (GameObject)Build.Get(bush, "ObjectToDestroy");
 		GameObject revealed = (GameObject)Build.Get(bush, "ObjectToActivate");
@@ -178,6 +179,11 @@ public class WorldTests : GameTest
 		Assert.False(removed);
 		Assert.True(revealed.activeInHierarchy);
 		Assert.Contains("env_bramble_bush", Played());
+		// Its heart rises where it stood, within a jump.
+		Tap(KeyCode.UpArrow);
+		Frames(40);
+		Assert.Equal(100, Player.HP);
+		Assert.Contains("item_heart", Played());
 
 		GargoyleController gargoyle = At<GargoyleController>(0.3f);
 		Frames(2);

@@ -129,6 +129,9 @@ public class DestructibleObject : MonoBehaviour {
 					}
 				}
 				PlayDestructionSound();
+				if(SpawnHeartOnDeath) {
+					Stage.SpawnHeart(HeartSpawnPoint != null ? HeartSpawnPoint.position : transform.position, HeartPower);
+				}
 			}
 
 			bDidApplyDamage = true;

@@ -322,6 +322,7 @@ public class Elly : Enemy
 
 	protected virtual void SpawnHeart()
 	{
+		this.Stage.SpawnHeart(this.Position, HeartPower.FULL);
 	}
 
 	#endregion
