@@ -14,7 +14,6 @@ namespace UnityEngine
         public int intParameter;
         public float floatParameter;
         public string stringParameter;
-        public Object objectReferenceParameter;
     }
 
     public class AnimationClip : Object
@@ -109,28 +108,17 @@ namespace UnityEngine
 
         public float speed = 1f;
 
-        // Filled by the start: SetTrigger(key) plays the state named by the value (from its start).
-        // The map is configuration; a clone shares it with its original.
-        public Dictionary<string, string> TriggerStates;
-
         [NonSerialized] private string m_State;
         [NonSerialized] private float m_Time;
         [NonSerialized] private bool m_Fresh;
         [NonSerialized] private int m_Version;
         [NonSerialized] private Dictionary<string, float> m_Floats;
-        [NonSerialized] private Dictionary<string, bool> m_Bools;
         [NonSerialized] private Dictionary<string, bool> m_Triggers;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get { return m_Controller; }
             set { m_Controller = value; }
-        }
-
-        // The name of the state playing (null before any).
-        public string CurrentState
-        {
-            get { return m_State; }
         }
 
         public void Play(string stateName)
@@ -159,53 +147,20 @@ namespace UnityEngine
             m_Floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float v;
-            return m_Floats != null && m_Floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
-        public void SetBool(string name, bool value)
-        {
-            if (m_Bools == null) m_Bools = new Dictionary<string, bool>();
-            m_Bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool v;
-            return m_Bools != null && m_Bools.TryGetValue(name, out v) && v;
-        }
-
-        // Kept set until consumed; a trigger the start mapped to a state is consumed by playing it.
         public void SetTrigger(string name)
         {
             if (m_Triggers == null) m_Triggers = new Dictionary<string, bool>();
             m_Triggers[name] = true;
-            string state;
-            if (TriggerStates != null && name != null && TriggerStates.TryGetValue(name, out state))
-            {
-                m_Triggers[name] = false;
-                Play(state, -1, 0f);
-            }
         }
 
-        public void ResetTrigger(string name)
-        {
-            if (m_Triggers == null) m_Triggers = new Dictionary<string, bool>();
-            m_Triggers[name] = false;
-        }
-
-        // The parameters set so far and the triggers the start mapped to states.
+        // The parameters set so far.
         public AnimatorControllerParameter[] parameters
         {
             get
             {
                 List<string> names = new List<string>();
                 AddNames(names, m_Floats == null ? null : m_Floats.Keys);
-                AddNames(names, m_Bools == null ? null : m_Bools.Keys);
                 AddNames(names, m_Triggers == null ? null : m_Triggers.Keys);
-                AddNames(names, TriggerStates == null ? null : TriggerStates.Keys);
                 AnimatorControllerParameter[] result = new AnimatorControllerParameter[names.Count];
                 for (int i = 0; i < names.Count; i++)
                     result[i] = new AnimatorControllerParameter { name = names[i] };
@@ -330,7 +285,6 @@ namespace UnityEngine
             if (parameterType == typeof(float) || parameterType == typeof(double)) argument = ev.floatParameter;
             else if (parameterType == typeof(string)) argument = ev.stringParameter;
             else if (parameterType == typeof(AnimationEvent)) argument = ev;
-            else if (typeof(Object).IsAssignableFrom(parameterType)) argument = ev.objectReferenceParameter;
             else argument = ev.intParameter;
             gameObject.SendMessage(ev.functionName, argument, SendMessageOptions.DontRequireReceiver);
         }

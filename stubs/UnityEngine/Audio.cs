@@ -65,9 +65,8 @@ namespace UnityEngine.Audio
 	{
 		[NonSerialized] Dictionary<string, AudioMixerSnapshot> m_Snapshots;
 
-		/// <summary>The snapshots and weights of the last TransitionToSnapshots.</summary>
+		/// <summary>The snapshots of the last TransitionToSnapshots.</summary>
 		public AudioMixerSnapshot[] CurrentSnapshots { get; private set; }
-		public float[] CurrentWeights { get; private set; }
 
 		/// <summary>The snapshot of that name (the same one each time).</summary>
 		public AudioMixerSnapshot FindSnapshot(string name)
@@ -82,7 +81,6 @@ namespace UnityEngine.Audio
 		public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
 		{
 			CurrentSnapshots = (AudioMixerSnapshot[])snapshots.Clone();
-			CurrentWeights = (float[])weights.Clone();
 		}
 	}
 

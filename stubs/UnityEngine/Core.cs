@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): objects, components, transforms, MonoBehaviour messages,
-// coroutines, Invoke, time and the frame loop. It draws nothing; it runs the game's scripts as Unity would.
+// coroutines, time and the frame loop. It draws nothing; it runs the game's scripts as Unity would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +42,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public int GetInstanceID() { return GetHashCode(); }
 		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -123,7 +122,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_Transform; } }
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-		public bool CompareTag(string t) { return m_Tag == t; }
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy
 		{
@@ -162,11 +160,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
@@ -210,10 +203,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject go in m_Transform.SelfAndDescendants().ToArray()) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -249,11 +238,9 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_GameObject.tag == t; }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
@@ -264,7 +251,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -284,7 +270,6 @@ namespace UnityEngine
 				Engine.EnabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -300,13 +285,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Contains(routine)); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -321,8 +300,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (!ReferenceEquals(t.m_Parent, null)) t = t.m_Parent; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -346,7 +323,6 @@ namespace UnityEngine
 			}
 			Engine.ActiveChanged(gameObject, before);
 		}
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -367,7 +343,6 @@ namespace UnityEngine
 		{
 			return ParentToLocal(ReferenceEquals(m_Parent, null) ? p : m_Parent.InverseTransformPoint(p));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Vector3 position
 		{
@@ -381,14 +356,11 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale { get { return ReferenceEquals(m_Parent, null) ? localScale : Scale(m_Parent.lossyScale, localScale); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 t) { position = position + rotation * t; }
 
 		public Transform Find(string n)
 		{
@@ -400,8 +372,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; !ReferenceEquals(t, null); t = t.m_Parent) if (t == p) return true; return false; }
 
 		internal IEnumerable<GameObject> SelfAndDescendants()
 		{
@@ -415,7 +385,6 @@ namespace UnityEngine
 	{
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
 		public Vector2 anchoredPosition { get { return new Vector2(localPosition.x, localPosition.y); } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 	}
@@ -446,11 +415,9 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return 1f / 60f; } }
 		public static float fixedDeltaTime { get; set; } = 1f / 60f;
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : unscaledDeltaTime * s_TimeScale; } }
-		public static float DeltaTime { get { return deltaTime; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Mathf.Max(0f, value); } }
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float fixedTime { get; internal set; }
 		public static int frameCount { get; internal set; }
@@ -461,10 +428,6 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class Application
@@ -472,7 +435,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool isQuitting { get; internal set; }
 		public static int loadedLevel { get { return SceneManagement.SceneManager.CurrentIndex; } }
-		public static bool isEditor { get { return false; } }
 		public static string persistentDataPath
 		{
 			get

@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): the player loop. Unity runs this itself; here the start calls
 // Engine.Step() once a frame (60 a second). It keeps the scene's objects, sends the MonoBehaviour messages,
-// runs coroutines, Invoke timers, delayed destroys and scene loads.
+// runs coroutines, delayed destroys and scene loads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<Object> s_ToDestroy = new List<Object>();
 		static readonly List<Behaviour> s_Deferred = new List<Behaviour>();
 		static int s_Loading;
@@ -24,7 +23,6 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static bool InFrame { get; private set; }
 
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 
 		internal static void ReportException(Exception ex)
 		{
@@ -53,7 +51,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray()) go.destroyed = true;
-			s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_ToDestroy.Clear(); s_Deferred.Clear();
+			s_Objects.Clear(); s_Coroutines.Clear(); s_ToDestroy.Clear(); s_Deferred.Clear();
 			SceneManager.pending.Clear(); SceneManager.requested = -1; SceneManager.Loaded.Clear(); SceneManager.CurrentIndex = -1;
 			s_Loading = 0; s_FixedAccumulator = 0f; InFrame = false;
 			Time.timeScale = 1f; Time.time = 0f; Time.unscaledTime = 0f; Time.timeSinceLevelLoad = 0f; Time.fixedTime = 0f; Time.frameCount = 0;
@@ -193,7 +191,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour m)
 				{
 					s_Coroutines.RemoveAll(x => x.owner == m);
-					s_Invokes.RemoveAll(x => x.owner == m);
 				}
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
@@ -262,29 +259,6 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- invoke ----
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_Invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return s_Invokes.Any(i => i.owner == owner && i.method == method); }
-
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_Invokes.ToArray())
-			{
-				if (!s_Invokes.Contains(e) || e.at > Time.time + 1e-5f) continue;
-				if (e.owner.destroyed) { s_Invokes.Remove(e); continue; }
-				if (e.repeat > 0f) e.at += e.repeat; else s_Invokes.Remove(e);
-				if (e.owner.gameObject.activeInHierarchy) Messages.Invoke(e.owner, e.method, null, false);
-			}
-		}
-
 		// ---- the frame ----
 
 		static void Broadcast(string message, bool onlyStarted)
@@ -343,7 +317,6 @@ namespace UnityEngine
 
 				CallStarts();
 				Broadcast("Update", true);
-				RunInvokes();
 				RunCoroutines(c => c.lastFrame != Time.frameCount && (c.wait == 0
 					|| (c.wait == 1 && Time.time + 1e-5f >= c.waitUntil)
 					|| (c.wait == 4 && c.waitingFor.done)

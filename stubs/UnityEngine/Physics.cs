@@ -80,7 +80,6 @@ namespace UnityEngine
     {
         public float gravityScale = 1f;
         public bool isKinematic;
-        public float mass = 1f;
 
         [field: NonSerialized] public Vector2 velocity { get; set; }
         [field: NonSerialized] public float angularVelocity { get; set; }
@@ -116,7 +115,7 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             if (mode == ForceMode2D.Impulse)
-                velocity = velocity + force * (1f / Mass);
+                velocity = velocity + force;
             else
                 pendingForce = pendingForce + force;
         }
@@ -130,23 +129,18 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             if (mode == ForceMode2D.Impulse)
-                angularVelocity += torque / Mass * (180f / MathF.PI);
+                angularVelocity += torque * (180f / MathF.PI);
             else
                 pendingTorque += torque;
-        }
-
-        private float Mass
-        {
-            get { return mass > 0.0001f ? mass : 0.0001f; }
         }
 
         internal void Step(float dt)
         {
             if (!isKinematic)
             {
-                velocity = velocity + (Physics2D.gravity * gravityScale + pendingForce * (1f / Mass)) * dt;
-                // The mass stands in for the rotational inertia; angular velocity is in degrees a second.
-                angularVelocity += pendingTorque / Mass * dt * (180f / MathF.PI);
+                velocity = velocity + (Physics2D.gravity * gravityScale + pendingForce) * dt;
+                // A unit mass and inertia (nothing sets another); angular velocity is in degrees a second.
+                angularVelocity += pendingTorque * dt * (180f / MathF.PI);
             }
             pendingForce = Vector2.zero;
             pendingTorque = 0f;
@@ -269,11 +263,6 @@ namespace UnityEngine
         {
             ignoredLayers[layer1 & 31, layer2 & 31] = ignore;
             ignoredLayers[layer2 & 31, layer1 & 31] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignoredLayers[layer1 & 31, layer2 & 31];
         }
 
         private static bool Usable(Collider2D c)

@@ -64,7 +64,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get; set; }
+		Material m_Shared;
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingLayerID { get; set; }
 		public int sortingOrder { get; set; }
@@ -77,16 +77,16 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (ReferenceEquals(sharedMaterial, null)) sharedMaterial = new Material(Shader.Find("Sprites/Default"));
-				if (!ReferenceEquals(sharedMaterial, m_Own))
+				if (ReferenceEquals(m_Shared, null)) m_Shared = new Material(Shader.Find("Sprites/Default"));
+				if (!ReferenceEquals(m_Shared, m_Own))
 				{
-					m_Own = new Material(sharedMaterial);
-					m_Own.name = sharedMaterial.name + " (Instance)";
-					sharedMaterial = m_Own;
+					m_Own = new Material(m_Shared);
+					m_Own.name = m_Shared.name + " (Instance)";
+					m_Shared = m_Own;
 				}
 				return m_Own;
 			}
-			set { sharedMaterial = value; }
+			set { m_Shared = value; }
 		}
 	}
 
