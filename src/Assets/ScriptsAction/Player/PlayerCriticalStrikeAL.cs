@@ -23,7 +23,18 @@ public class PlayerCriticalStrikeAL : ActionLogic
 			
 			Parent.Stage.AchievementManager.PerformedCriticalStrike();
 			
-			SetMeleeDamageType(WeaponType);
+			switch(WeaponType)
+			{
+			case WeaponType.SWORD:
+				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Melee;
+				break;
+			case WeaponType.FIRE_SWORD:
+				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Fire;
+				break;
+			case WeaponType.ICE_AXE:
+				Parent.MeleeDamageCoin.DamageTypeEnum = DamageType.Ice;
+				break;
+			}
 			
 			Parent.MeleeDamageCoin.AttackHeight = AttackHeight.HIGH;
 			
