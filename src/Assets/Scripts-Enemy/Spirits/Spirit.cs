@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class Spirit : Enemy 
 {
-	public override int HPMax { get { return 250; } }
 	public override float GspMax { get { return 0.6f; } }
 	public override float Acc { get { return 5.0f; } }
 	public override float Dec { get { return 10.0f; } }
@@ -31,6 +30,4 @@ public class Spirit : Enemy
 	public override float MeleeDamageMultiplier { get { return 1.0f; } }
 	public override float FireDamageMultiplier { get { return 2.0f; } }
 	public override float IceDamageMultiplier { get { return 0.75f; } }
-
-	protected override int ManaReturn { get { return 16; } }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// A block the player pushes along by walking into it (Character.UpdateWallCollision): it slides until a wall stops it
-// and drops when there is no ground beneath it.
+// A block the player pushes along by walking into it (Character.UpdateWallCollision): it slides until a wall stops it.
 [RequireComponent(typeof(BoxCollider2D))]
 public class PushableBlock : MonoBehaviour
 {
@@ -9,12 +8,9 @@ public class PushableBlock : MonoBehaviour
 
     [SerializeField]
     private float PushSpeed = 0.5f;
-    [SerializeField]
-    private float Gravity = 10.0f;
 
     private BoxCollider2D BoxCollider { get; set; }
     private int LayerMaskGround { get; set; }
-    private float FallSpeed { get; set; }
 
     private void Awake()
     {
@@ -49,11 +45,6 @@ public class PushableBlock : MonoBehaviour
     // Returns the signed distance it moved, which the pushing character moves with it.
     public float Push(int dir)
     {
-        if (FallSpeed > 0)
-        {
-            return 0.0f;
-        }
-
         float amount = PushSpeed * Time.deltaTime;
         float[] heights = new[] { -HalfHeight + Skin, HalfHeight - Skin };
 
@@ -72,35 +63,5 @@ public class PushableBlock : MonoBehaviour
         transform.position = transform.position + Vector3.right * (dir * amount);
 
         return dir * amount;
-    }
-
-    private void FixedUpdate()
-    {
-        if (Time.deltaTime <= 0)
-        {
-            return;
-        }
-
-        FallSpeed += Gravity * Time.deltaTime;
-        float drop = FallSpeed * Time.deltaTime;
-        float[] offsetXs = new[] { -HalfWidth + Skin, HalfWidth - Skin };
-
-        BoxCollider.enabled = false;
-        for (int i = 0; i < offsetXs.Length; i++)
-        {
-            Vector2 rayOrigin = Centre + Vector2.right * offsetXs[i] + Vector2.up * (-HalfHeight + Skin);
-            RaycastHit2D groundHit = Physics2D.Raycast(rayOrigin, -Vector2.up, Skin + drop, LayerMaskGround);
-            if (groundHit.collider)
-            {
-                drop = Mathf.Clamp(groundHit.distance - Skin, 0.0f, drop);
-                FallSpeed = 0.0f;
-            }
-        }
-        BoxCollider.enabled = true;
-
-        if (drop > 0)
-        {
-            transform.position = transform.position + Vector3.up * -drop;
-        }
     }
 }
