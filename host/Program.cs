@@ -1,6 +1,6 @@
 // The start: plays the Unity player's part. It loads a scene and runs its frames, feeding the keys typed
 // (or read from a script) to the engine stand-in, and prints what the game shows.
-//   dotnet run --project host -- [scene index] [--script FILE]
+//   dotnet run --project host -- [scene index] [--cheats] [--script FILE]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,19 +17,24 @@ public static class Program
     {
         int scene = 0;
         string script = null;
+        bool cheats = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--script" && i + 1 < args.Length)
             {
                 script = args[++i];
             }
+            else if (args[i] == "--cheats")
+            {
+                cheats = true;
+            }
             else if (!int.TryParse(args[i], out scene))
             {
-                Console.Error.WriteLine("usage: Host [scene index] [--script FILE]");
+                Console.Error.WriteLine("usage: Host [scene index] [--cheats] [--script FILE]");
                 return 2;
             }
         }
-        Host.Boot(scene);
+        Host.Boot(scene, cheats);
         if (script != null)
         {
             using (TextReader reader = File.OpenText(script))
@@ -51,7 +56,7 @@ public static class Program
 
 public static class Host
 {
-    public const string Help = "commands: hold KEY..., release KEY...|all, tap KEY..., frames N, click NAME, spawn CLASS X Y, show, quit";
+    public const string Help = "commands: hold KEY..., release KEY...|all, tap KEY..., pad NAME|none, axis NAME VALUE, frames N, click NAME, spawn CLASS X Y, send NAME MESSAGE, show, quit";
 
     /// <summary>Where the commands' answers go (tests may set it).</summary>
     public static TextWriter Out = Console.Out;
@@ -71,10 +76,12 @@ public static class Host
         RestoreStatics();
     }
 
-    /// <summary>Starts the game afresh at a scene (0, the first screen, by default), as a new run would.</summary>
-    public static void Boot(int scene)
+    /// <summary>Starts the game afresh at a scene (0, the first screen, by default), as a new run would;
+    /// cheats on as the game's developers ran it.</summary>
+    public static void Boot(int scene, bool cheats = false)
     {
         RestoreStatics();
+        Stage.CheatingOn = cheats;
         Engine.Reset();
         Input.ReleaseAll();
         Prefabs.Register();
@@ -171,6 +178,13 @@ public static class Host
                     // The release is a frame of its own, so that taps in a row are presses of their own.
                     Frames(1);
                     break;
+                case "pad":
+                    // Plugs in a gamepad by the name it gives (none: pulls it out).
+                    Input.SetJoystickNames(args.Length == 1 && args[0].ToLowerInvariant() == "none" ? new string[0] : new[] { string.Join(" ", args) });
+                    break;
+                case "axis":
+                    Input.SetAxis(string.Join(" ", args.Take(args.Length - 1)), Float(args, args.Length - 1, 0f));
+                    break;
                 case "frames":
                     Frames(args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 1);
                     break;
@@ -179,6 +193,18 @@ public static class Host
                     break;
                 case "spawn":
                     Out.WriteLine(Spawn(args[0], Float(args, 1, 0f), Float(args, 2, 0f)));
+                    break;
+                case "send":
+                    // As a level's EventScript SendMessage item does to the object of that name.
+                    string name = string.Join(" ", args.Take(args.Length - 1));
+                    GameObject target = GameObject.Find(name);
+                    if (target == null)
+                    {
+                        Out.WriteLine("no object " + name);
+                        break;
+                    }
+                    target.SendMessage(args[args.Length - 1], null, SendMessageOptions.DontRequireReceiver);
+                    Out.WriteLine("sent " + args[args.Length - 1] + " to " + target.name);
                     break;
                 case "show":
                     Out.Write(Show());
@@ -314,6 +340,11 @@ public static class Host
             sb.Append(" paused");
         }
         sb.AppendLine();
+        Camera camera = Camera.main;
+        if (camera != null)
+        {
+            sb.Append("camera: at ").Append(Vec(camera.transform.position)).Append(" size ").AppendLine(camera.orthographicSize.ToString("0.00", CultureInfo.InvariantCulture));
+        }
 
         var optionTexts = new HashSet<Text>();
         UISystem ui = stage != null ? stage.UISystem : null;
