@@ -34,4 +34,21 @@ public class InputTests : GameTest
 		Assert.False(Hero.Grounded);
 		AssertNoScriptErrors();
 	}
+
+	[Fact]
+	public void APluggedXboxPadJumpsMovesAndEnablesTheGamepadMenu()
+	{
+		Boot(18);
+		Do("pad Controller (XBOX 360 For Windows)", "frames 2", "tap JoystickButton0");
+		Assert.False(Hero.Grounded);
+		Frames(60);
+		float x = Hero.Position.x;
+		Do("axis Axis X 1", "frames 30", "axis Axis X 0");
+		Assert.True(Hero.Position.x > x + 0.3f, "x " + Hero.Position.x);
+
+		Do("tap Escape", "tap DownArrow", "tap DownArrow", "tap Return", "frames 25", "tap DownArrow", "tap Return", "frames 25");
+		Assert.Equal(MenuType.CONTROLS, Stage.UISystem.MenuCurrent.MenuType);
+		Assert.False(Stage.UISystem.MenuCurrent.MenuOptions[1].IsDisabled);
+		AssertNoScriptErrors();
+	}
 }

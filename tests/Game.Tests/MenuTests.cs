@@ -219,8 +219,10 @@ public class MenuTests : GameTest
 	[Fact]
 	public void LevelSelectStartsTheChosenStageAtTheChosenCheckpoint()
 	{
-		Title();
-		Stage.CheatingOn = true;
+		// As the start's --cheats gives it.
+		Host.Boot(Constants.Scenes.Title, true);
+		Frames(60);
+		Assert.Contains("Training Room", Options);
 		Pick("Options");
 		Tap(KeyCode.DownArrow);
 		Tap(KeyCode.DownArrow);
