@@ -83,6 +83,9 @@ public static class Prefabs
         { "TurretBase.ProjectileToSpawn", "SimpleProjectile" },
         { "NecroSkull.ImpactObj", "Crawler" },
         { "FireballExplosion.ProjectileObj", "FlamingDebris" },
+        { "Hogre.FireBodyObj", "HogreFireBody" },
+        { "Hogre.LightningBoltObj", "LightningBolt" },
+        { "HogreFireBody.DamageCoin", "=coin" },
     };
 
     /// <summary>Inspector values that a level's copy of a class would have set.</summary>
@@ -778,6 +781,15 @@ public static class Prefabs
             flame.layer = LayerEnemyColliders;
             flame.SetActive(false);
             Build.Set(root.GetComponent(type), "Collider", flame);
+        }
+        if (type == typeof(LightningBolt))
+        {
+            // The bolt's strike: a coin down its column and round its foot, switched on by the script.
+            DamageCoin bolt = Coin(root, "Collider", 1.5f, false, 0.3f);
+            Build.Box(bolt.gameObject, new Vector2(0.3f, 3f), new Vector2(0f, 1.5f), true);
+            bolt.gameObject.layer = LayerEnemyColliders;
+            Build.Set(root.GetComponent(type), "BoxCollider", bolt.gameObject);
+            Build.Set(root.GetComponent(type), "CircleCollider", bolt.gameObject);
         }
         if (type == typeof(SimpleProjectile))
         {

@@ -147,6 +147,15 @@ public class BossTests : GameTest
 		Assert.Equal(hogre.HPMax, hogre.HP);
 		Assert.False(hogre.IsDead);
 
+		// Its three actions come round in turn (Hogre.ChooseNewAction), so it leaps on fire whatever the draw.
+		int frames = 0;
+		while (!Played().Contains("hogre_sky_smash") && frames++ < 900)
+		{
+			Frames(1);
+		}
+		Frames(90);
+		Assert.NotNull(Find<HogreFireBody>());
+
 		hogre.HP = 1;
 		Strike(hogre, 20);
 		Frames(90);
