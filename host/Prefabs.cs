@@ -569,8 +569,9 @@ public static class Prefabs
             Enemy enemy = (Enemy)character;
             float reach = enemy.AttackRange > 0f ? enemy.AttackRange : width + 0.15f;
             coin = Coin(body, "MeleeDamageCoin", boss ? 2f : 1.5f, false, Mathf.Max(0.12f, reach * 0.45f));
-            // Struck at the player's body, not over her head.
-            coin.transform.localPosition = new Vector3(Mathf.Max(width * 0.5f, reach * 0.6f), Mathf.Min(mid, 0.22f), 0f);
+            // Struck at the player's body, not over her head, from the body's front edge (where a block faces it).
+            coin.transform.localPosition = new Vector3(width, Mathf.Min(mid, 0.22f), 0f);
+            coin.GetComponent<CircleCollider2D>().offset = new Vector2(Mathf.Max(width * 0.5f, reach * 0.6f) - width, 0f);
             coin.gameObject.layer = LayerEnemyColliders;
         }
         Collider2D coinCollider = coin.GetComponent<Collider2D>();
