@@ -110,7 +110,7 @@ public static class Prefabs
         { "PlagueSkelly", new[] { "Character/mushrooms_PTFX", "Character/stench_PTFX" } },
         { "FireHound", new[] { "Character/Charge Trail", "Character/EnemyCollider=coin" } },
         { "LakeHorrorTyrant", new[] { "Character/EnemyCollider=coin" } },
-        { "DarkSoul", new[] { "Character/Trail" } },
+        { "DarkSoul", new[] { "Character/Trail", "Character/EnemyCollider=coin" } },
         { "Elly", new[] { "Character/Ground PTFX", "Character/ice_PTFX" } },
         { "FlameGuard", new[] { "Character/SWord_ptfx", "Character/Shield_ptfx" } },
         { "WitchCaster", new[] { "Character/Tentacle Strike", "Character/Witchflies" } },
