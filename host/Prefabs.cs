@@ -678,7 +678,8 @@ public static class Prefabs
         root.layer = LayerFX;
         Build.Kinematic(root);
         Build.Circle(root, 0.05f, Vector2.zero, true);
-        Coin(root, "DamageCoin", 3f, true, 0.1f);
+        DamageCoin coin = Coin(root, "DamageCoin", 3f, true, 0.1f);
+        coin.DamageTypeEnum = path.Contains("Fire") ? DamageType.Fire : path.Contains("Ice") ? DamageType.Ice : DamageType.Melee;
         GameObject hit = Effect(Name(path) + " Hit", 3f);
         Particles(hit, "glitter");
         Particles(hit, "burst");
