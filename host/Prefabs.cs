@@ -793,6 +793,17 @@ public static class Prefabs
             Build.Set(root.GetComponent(type), "BoxCollider", bolt.gameObject);
             Build.Set(root.GetComponent(type), "CircleCollider", bolt.gameObject);
         }
+        if (type == typeof(MovingPlatform) || type == typeof(FallingPlatform) || type == typeof(PushableBlock))
+        {
+            // Solid ground: a platform's top where it is placed, a block resting there; a moving platform travels to its node and back.
+            root.layer = LayerGround;
+            bool block = type == typeof(PushableBlock);
+            Build.Box(root, block ? new Vector2(0.4f, 0.4f) : new Vector2(1f, 0.2f), new Vector2(0f, block ? 0.2f : -0.1f), false);
+            if (type == typeof(MovingPlatform))
+            {
+                Build.Set(root.GetComponent(type), "Nodes", new[] { Build.Child(root, "Node", new Vector2(1.5f, 0f)).transform });
+            }
+        }
         if (type == typeof(SimpleProjectile))
         {
             // A turret's shot: it flies by the velocity its body is given, and hurts what it touches.

@@ -270,4 +270,18 @@ public class WorldTests : GameTest
 		Assert.Single(Object.FindObjectsOfType<SkullPubHagOTE>());
 		AssertNoScriptErrors();
 	}
+
+	[Fact]
+	public void AMovingPlatformCarriesThePlayerStandingOnIt()
+	{
+		Boot(Constants.Scenes.BloodGrounds);
+		float x = Player.transform.position.x;
+		// Placed beneath her at the top of a jump; it travels to its node, to the right.
+		Do("hold UpArrow", "frames 16");
+		Spawn<MovingPlatform>(x, 0.5f);
+		Do("release UpArrow", "frames 80");
+		Assert.True(Player.Grounded);
+		Assert.InRange(Player.transform.position.x - x, 0.4f, 1.5f);
+		AssertNoScriptErrors();
+	}
 }
