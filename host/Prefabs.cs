@@ -804,6 +804,11 @@ public static class Prefabs
                 Build.Set(root.GetComponent(type), "Nodes", new[] { Build.Child(root, "Node", new Vector2(1.5f, 0f)).transform });
             }
         }
+        if (type == typeof(PortalWarp))
+        {
+            // Where it leads: away from the portal, so that the player does not land in it again.
+            Build.Child(root, "Destination", new Vector2(3f, 0.3f));
+        }
         if (type == typeof(SimpleProjectile))
         {
             // A turret's shot: it flies by the velocity its body is given, and hurts what it touches.
