@@ -94,6 +94,8 @@ public static class Prefabs
         { "SpawnerBase.Range", 4f },
         { "SpawnerBase.CoolDown", 4f },
         { "TurretBase.FacingDir", -1 },
+        { "HealthMana.HP", 10 },
+        { "HealthMana.Mana", 10 },
         { "SimpleProjectile.TrackPlayer", true },
         { "BouncePad.BouncePower", 5f },
         { "DestructibleObject.MaxHP", 3 },
