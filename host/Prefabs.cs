@@ -83,6 +83,9 @@ public static class Prefabs
         { "TurretBase.ProjectileToSpawn", "SimpleProjectile" },
         { "NecroSkull.ImpactObj", "Crawler" },
         { "FireballExplosion.ProjectileObj", "FlamingDebris" },
+        { "Hogre.FireBodyObj", "HogreFireBody" },
+        { "Hogre.LightningBoltObj", "LightningBolt" },
+        { "HogreFireBody.DamageCoin", "=coin" },
     };
 
     /// <summary>Inspector values that a level's copy of a class would have set.</summary>
@@ -91,6 +94,8 @@ public static class Prefabs
         { "SpawnerBase.Range", 4f },
         { "SpawnerBase.CoolDown", 4f },
         { "TurretBase.FacingDir", -1 },
+        { "HealthMana.HP", 10 },
+        { "HealthMana.Mana", 10 },
         { "SimpleProjectile.TrackPlayer", true },
         { "BouncePad.BouncePower", 5f },
         { "DestructibleObject.MaxHP", 3 },
@@ -108,7 +113,7 @@ public static class Prefabs
         { "PlagueSkelly", new[] { "Character/mushrooms_PTFX", "Character/stench_PTFX" } },
         { "FireHound", new[] { "Character/Charge Trail", "Character/EnemyCollider=coin" } },
         { "LakeHorrorTyrant", new[] { "Character/EnemyCollider=coin" } },
-        { "DarkSoul", new[] { "Character/Trail" } },
+        { "DarkSoul", new[] { "Character/Trail", "Character/EnemyCollider=coin" } },
         { "Elly", new[] { "Character/Ground PTFX", "Character/ice_PTFX" } },
         { "FlameGuard", new[] { "Character/SWord_ptfx", "Character/Shield_ptfx" } },
         { "WitchCaster", new[] { "Character/Tentacle Strike", "Character/Witchflies" } },
@@ -567,8 +572,9 @@ public static class Prefabs
             Enemy enemy = (Enemy)character;
             float reach = enemy.AttackRange > 0f ? enemy.AttackRange : width + 0.15f;
             coin = Coin(body, "MeleeDamageCoin", boss ? 2f : 1.5f, false, Mathf.Max(0.12f, reach * 0.45f));
-            // Struck at the player's body, not over her head.
-            coin.transform.localPosition = new Vector3(Mathf.Max(width * 0.5f, reach * 0.6f), Mathf.Min(mid, 0.22f), 0f);
+            // Struck at the player's body, not over her head, from the body's front edge (where a block faces it).
+            coin.transform.localPosition = new Vector3(width, Mathf.Min(mid, 0.22f), 0f);
+            coin.GetComponent<CircleCollider2D>().offset = new Vector2(Mathf.Max(width * 0.5f, reach * 0.6f) - width, 0f);
             coin.gameObject.layer = LayerEnemyColliders;
         }
         Collider2D coinCollider = coin.GetComponent<Collider2D>();
@@ -675,7 +681,8 @@ public static class Prefabs
         root.layer = LayerFX;
         Build.Kinematic(root);
         Build.Circle(root, 0.05f, Vector2.zero, true);
-        Coin(root, "DamageCoin", 3f, true, 0.1f);
+        DamageCoin coin = Coin(root, "DamageCoin", 3f, true, 0.1f);
+        coin.DamageTypeEnum = path.Contains("Fire") ? DamageType.Fire : path.Contains("Ice") ? DamageType.Ice : DamageType.Melee;
         GameObject hit = Effect(Name(path) + " Hit", 3f);
         Particles(hit, "glitter");
         Particles(hit, "burst");
@@ -779,6 +786,31 @@ public static class Prefabs
             flame.layer = LayerEnemyColliders;
             flame.SetActive(false);
             Build.Set(root.GetComponent(type), "Collider", flame);
+        }
+        if (type == typeof(LightningBolt))
+        {
+            // The bolt's strike: a coin down its column and round its foot, switched on by the script.
+            DamageCoin bolt = Coin(root, "Collider", 1.5f, false, 0.3f);
+            Build.Box(bolt.gameObject, new Vector2(0.3f, 3f), new Vector2(0f, 1.5f), true);
+            bolt.gameObject.layer = LayerEnemyColliders;
+            Build.Set(root.GetComponent(type), "BoxCollider", bolt.gameObject);
+            Build.Set(root.GetComponent(type), "CircleCollider", bolt.gameObject);
+        }
+        if (type == typeof(MovingPlatform) || type == typeof(FallingPlatform) || type == typeof(PushableBlock))
+        {
+            // Solid ground: a platform's top where it is placed, a block resting there; a moving platform travels to its node and back.
+            root.layer = LayerGround;
+            bool block = type == typeof(PushableBlock);
+            Build.Box(root, block ? new Vector2(0.4f, 0.4f) : new Vector2(1f, 0.2f), new Vector2(0f, block ? 0.2f : -0.1f), false);
+            if (type == typeof(MovingPlatform))
+            {
+                Build.Set(root.GetComponent(type), "Nodes", new[] { Build.Child(root, "Node", new Vector2(1.5f, 0f)).transform });
+            }
+        }
+        if (type == typeof(PortalWarp))
+        {
+            // Where it leads: away from the portal, so that the player does not land in it again.
+            Build.Child(root, "Destination", new Vector2(3f, 0.3f));
         }
         if (type == typeof(SimpleProjectile))
         {
