@@ -796,6 +796,15 @@ public static class Prefabs
             Build.Set(root.GetComponent(type), "BoxCollider", bolt.gameObject);
             Build.Set(root.GetComponent(type), "CircleCollider", bolt.gameObject);
         }
+        if (type == typeof(LightningBreath))
+        {
+            // The breath's strike: a coin down from the dragon's head (its bolts point at the ground), switched off as it fades.
+            GameObject beam = Build.Child(root, "Bolt/Collider", typeof(DamageCoin));
+            Build.Box(beam, new Vector2(0.4f, 3f), new Vector2(0f, -1.5f), true);
+            beam.GetComponent<DamageCoin>().DamageAmount = 1.5f;
+            beam.layer = LayerEnemyColliders;
+            Build.Set(root.GetComponent(type), "BoxCollider", beam);
+        }
         if (type == typeof(MovingPlatform) || type == typeof(FallingPlatform) || type == typeof(PushableBlock))
         {
             // Solid ground: a platform's top where it is placed, a block resting there; a moving platform travels to its node and back.
