@@ -289,8 +289,18 @@ public static class Host
         {
             return "no such class: " + className;
         }
+        // A level's Hogre fights round its arena's centre, set before it wakes: here, where it is placed.
+        Hogre hogre = prefab.GetComponent<Hogre>();
+        prefab.SetActive(hogre == null);
         GameObject obj = UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0f), Quaternion.identity);
         obj.name = prefab.name;
+        if (hogre != null)
+        {
+            prefab.SetActive(true);
+            obj.GetComponent<Hogre>().BattleCamCentre = new GameObject("Battle Cam Centre");
+            obj.GetComponent<Hogre>().BattleCamCentre.transform.position = obj.transform.position;
+            obj.SetActive(true);
+        }
         GameObject controller = GameObject.FindWithTag("GameController");
         Stage stage = controller != null ? controller.GetComponent<Stage>() : null;
         GameObject playerObject = GameObject.FindWithTag("Player");
