@@ -7,6 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Op = EventScriptItem.EventScriptInstruction;
 
 public static class Scenes
 {
@@ -91,6 +92,19 @@ public static class Scenes
         return 0;
     }
 
+    /// <summary>The boss at the end of each level that leads back to the hub (Stage.GoToNextScene).</summary>
+    static string BossOf(StageType stage)
+    {
+        switch (stage)
+        {
+            case StageType.BLOOD_TOWER: return "ThornBeast";
+            case StageType.HIGH_TOWER: return "BansheeQueen";
+            case StageType.WOLF_TOWER: return "Werebeast";
+            case StageType.SEWERS: return "MotherBeholder";
+        }
+        return null;
+    }
+
     static void BuildScene(int index)
     {
         switch (index)
@@ -152,6 +166,8 @@ public static class Scenes
             checkpoints.Add(MakeCheckpoint(i + 1, new Vector2(startX + 8f * (i + 1), 0f)));
         }
         stage.CheckPoints = checkpoints;
+        // The level's end, past its last checkpoint: a boss's arena or the way on.
+        float end = startX + 8f * checkpoints.Count + 4f;
 
         GameObject player = UnityEngine.Object.Instantiate(Prefabs.Get("Player"));
         player.name = "Player";
@@ -159,9 +175,10 @@ public static class Scenes
 
         MakeCamera(new Vector2(startX, 0.8f), true);
 
-        // Found by name by the bosses' and cutscenes' scripts.
-        Build.Make("Werebeast Node Left", null).transform.position = new Vector3(startX + 0.5f, 0f, 0f);
-        Build.Make("Werebeast Node Right", null).transform.position = new Vector3(startX + 6.5f, 0f, 0f);
+        // Found by name by the bosses' and cutscenes' scripts; the Werebeast's nodes flank its arena.
+        float nodes = stageType == StageType.WOLF_TOWER ? end : startX;
+        Build.Make("Werebeast Node Left", null).transform.position = new Vector3(nodes + 0.5f, 0f, 0f);
+        Build.Make("Werebeast Node Right", null).transform.position = new Vector3(nodes + 6.5f, 0f, 0f);
         Build.Make("Werebeast Shadows", null, typeof(ParticleSystem));
         GameObject wolf = Build.Make("GREAT WOLF", null);
         for (int i = 0; i < 12; i++)
@@ -173,6 +190,15 @@ public static class Scenes
             Build.Child(wolf, "Run 1 Node " + i, new Vector2(startX + i, 0.2f));
         }
 
+        if (BossOf(stageType) != null)
+        {
+            MakeBossFight(stage, BossOf(stageType), end);
+        }
+        else if (checkpoints.Count > 0)
+        {
+            Trigger("Stage End", end, Item(Op.GoToNextScene, null, null, 0f));
+        }
+
         switch (stageType)
         {
             case StageType.SKULL_PUB:
@@ -181,15 +207,24 @@ public static class Scenes
                 {
                     MakeStartPoint(entries[i], new Vector2(startX + 2f + 2f * i, 0f));
                 }
+                MakeSkullPubEvents(startX + 1f);
+                break;
+            case StageType.WOLF_WOODS:
+                // The wolf run: the beast from just before checkpoint 5 (where a reload starts it) to past it.
+                float run = checkpoints[4].transform.position.x;
+                GameObject beast = Trigger("Wolf Run Start", run - 1f);
+                Events(beast, false, Item(Op.TransformIntoWolf, beast, null, 0f));
+                GameObject human = Trigger("Wolf Run End", run + 4f);
+                Events(human, false, Item(Op.TransformIntoHuman, human, null, 0f), Item(Op.Pause, null, null, 1f), Item(Op.UnfreezePlayer, null, null, 0f));
                 break;
             case StageType.INTRO:
                 MakeIntroCutscene();
                 break;
             case StageType.VROLLS_CASTLE:
-                MakeEnding(true);
+                MakeEnding(stage, player);
                 break;
             case StageType.BATTLE_TEST:
-                MakeEnding(false);
+                MakeEnding(stage, null);
                 MakeTrainingRoom();
                 break;
         }
@@ -292,6 +327,69 @@ public static class Scenes
         return new EventScriptItem { Instruction = instruction, ObjectParam1 = target, StringParam = message, FloatParam = seconds };
     }
 
+    /// <summary>An event script on the object, run when the player touches it or as soon as the object wakes.</summary>
+    static GameObject Events(GameObject go, bool onWake, params EventScriptItem[] items)
+    {
+        EventScript script = Build.Add<EventScript>(go);
+        script.StartEventsOnWake = onWake;
+        script.EventScriptList.AddRange(items);
+        return go;
+    }
+
+    /// <summary>A trigger across the way at x: the player walking into it runs its event script.</summary>
+    static GameObject Trigger(string name, float x, params EventScriptItem[] items)
+    {
+        GameObject go = Events(Build.Make(name, null), false, items);
+        Build.Box(go, new Vector2(0.5f, 4f), new Vector2(0f, 2f), true);
+        go.transform.position = new Vector3(x, 0f, 0f);
+        return go;
+    }
+
+    /// <summary>An event script waiting inactive, run as soon as the game switches it on.</summary>
+    static GameObject Woken(string name, params EventScriptItem[] items)
+    {
+        GameObject go = Events(Build.Make(name, null), true, items);
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>A tower's boss, waiting past the last checkpoint until the player walks into its arena. Its death
+    /// starts the headbang (BossDefeatedEvents), whose end wakes the Boss Defeated Event: back to the hub.</summary>
+    static void MakeBossFight(Stage stage, string className, float x)
+    {
+        GameObject boss = SceneCopy(className, false);
+        boss.transform.position = new Vector3(x + 3.5f, 0f, 0f);
+        if (className == "MotherBeholder")
+        {
+            // Her scripted path starts at 162.175 and sweeps 4.5 either way: the arena's left edge.
+            x = 157.675f;
+        }
+        GameObject arena = Trigger("Boss Arena", x, Item(Op.ActivateObject, boss, null, 0f));
+        if (className == "ThornBeast" || className == "Werebeast")
+        {
+            // Outside the training room the level starts the fight once the boss has appeared (their spawn actions).
+            bool thorn = className == "ThornBeast";
+            Events(arena, false, Item(Op.Pause, null, null, thorn ? 1f : 2.4f), Item(Op.SendMessage, boss, thorn ? "SpawnFinished" : "Go", 0f));
+        }
+        Events(arena, false, Item(Op.WaitForEnemyToDie, boss, null, 0f), Item(Op.SendMessage, stage.gameObject, "StartBossDefeatedEvents", 0f));
+        Events(stage.BossDefeatedEvent, true, Item(Op.GoToNextScene, null, null, 0f));
+    }
+
+    /// <summary>The hub's events: on arrival SkullPubEvents wakes the trigger that the last cleared tower asked for
+    /// (CurrentGameData.SkullPubEvent), each the Hag appearing and vanishing.</summary>
+    static void MakeSkullPubEvents(float x)
+    {
+        GameObject go = Build.Make("Skull Pub Events", null, typeof(SkullPubEvents));
+        GameObject hag = SceneCopy("Hag", false);
+        hag.transform.position = new Vector3(x, 0f, 0f);
+        foreach (string trigger in new[] { "TriggerFirstArrival", "TriggerClearedHighlands", "TriggerClearedWolfWoods" })
+        {
+            Build.Set(go.GetComponent<SkullPubEvents>(), trigger, Woken(trigger, Item(Op.ActivateObject, hag, null, 0f),
+                Item(Op.Pause, null, null, 3f), Item(Op.SendMessage, hag, "Vanish", 0f)));
+        }
+        Events(Build.Make("Skull Pub Start", null), true, Item(Op.SendMessage, go, "StartEvents", 0f));
+    }
+
     /// <summary>The lighting moods of the levels that change them by checkpoint (MoodManager), each a light and a
     /// sprite; made before the stage so that they wake first.</summary>
     static MoodControl[] MakeMoods(StageType stageType)
@@ -310,12 +408,12 @@ public static class Scenes
     }
 
     /// <summary>Vroll's ending: the objects it switches between forms are parts of the scene; in his castle,
-    /// Vroll's three forms (the two to come waiting inactive) and the angel he leaves behind.</summary>
-    static void MakeEnding(bool withVroll)
+    /// Vroll's three forms (the two to come waiting inactive), the angel he leaves behind and the event scripts.</summary>
+    static void MakeEnding(Stage stage, GameObject player)
     {
         GameObject go = Build.Make("Ending", null, typeof(Ending));
         Ending ending = go.GetComponent<Ending>();
-        if (withVroll)
+        if (player != null)
         {
             GameObject lord = SceneCopy("LordVroll", true);
             GameObject dragon = SceneCopy("DragonVroll", false);
@@ -324,8 +422,46 @@ public static class Scenes
             ending.SoulVrollObj = SceneCopy("SoulVroll", false);
             lord.GetComponent<LordVroll>().DragonVroll = dragon;
             Build.Set(lord.GetComponent<LordVroll>(), "AngelItem", SceneCopy("ItemAngel", false));
+            ending.DragonNodeLeft = Build.Child(go, "Dragon Node Left", new Vector2(Ending.ArenaFarLeft, 0f));
+            ending.DragonNodeRight = Build.Child(go, "Dragon Node Right", new Vector2(Ending.ArenaFarRight, 0f));
+            MakeVrollEvents(stage, player, ending, lord, dragon, ending.SoulVrollObj);
         }
         Parts(ending);
+    }
+
+    /// <summary>The castle's event scripts, held by Ending's triggers. Walking into the arena wakes Lord Vroll; his
+    /// defeat brings the dragon (with the talisman's shield if the talisman is whole), the dragon's defeat Soul Vroll,
+    /// and his death the ending and the credits. A reload at the dragon or the soul starts there (Ending.Awake).</summary>
+    static void MakeVrollEvents(Stage stage, GameObject player, Ending ending, GameObject lord, GameObject dragon, GameObject soul)
+    {
+        GameObject go = ending.gameObject;
+        EventScriptItem talisman = Item(Op.SendMessage, go, "ActivateTalismanTrigger", 0f);
+        Build.Set(ending, "StandardEventTrigger", Trigger("Standard Event Trigger", Ending.ArenaMiddle,
+            Item(Op.SendMessage, lord, "Arise", 1f), Item(Op.SendMessage, lord, "BeginBattle", 0f), Item(Op.WaitForEnemyToDie, lord, null, 0f),
+            Item(Op.Pause, null, null, 2.5f), Item(Op.SendMessage, lord, "TransformIntoDragon", 1.5f), talisman));
+        GameObject dragonTrigger = Trigger("Dragon Event Trigger", Ending.ArenaMiddle, Item(Op.SendMessage, dragon, "Appear", 2f), talisman);
+        dragonTrigger.SetActive(false);
+        Build.Set(ending, "DragonEventTrigger", dragonTrigger);
+        Build.Set(ending, "DragonStartTalismanTrigger", Woken("Dragon Start Talisman Trigger",
+            Item(Op.SendMessage, player, "ActivateTalisman", 0f), Item(Op.SendMessage, dragon, "BeginBattle", 0f)));
+        Build.Set(ending, "DragonStartNoTalismanTrigger", Woken("Dragon Start No Talisman Trigger", Item(Op.SendMessage, dragon, "BeginBattle", 0f)));
+
+        EventScriptItem[] soulAppears =
+        {
+            Item(Op.SendMessage, soul, "SetToInitialPosition", 0f), Item(Op.SendMessage, soul, "Appear", 1.3f),
+            Item(Op.UnfreezePlayer, null, null, 0f), Item(Op.SendMessage, soul, "BeginBattle", 0f),
+        };
+        ending.DragonDefeatedTrigger = Events(Woken("Dragon Defeated Trigger", Item(Op.Pause, null, null, 1f),
+            Item(Op.SendMessage, lord, "TransformIntoSoulForm", 3.2f), Item(Op.ActivateObject, soul, null, 0f)), true, soulAppears);
+        GameObject soulTrigger = Trigger("Soul Event Trigger", Ending.ArenaMiddle, soulAppears);
+        soulTrigger.SetActive(false);
+        Build.Set(ending, "SoulEventTrigger", soulTrigger);
+
+        // Soul Vroll's death switches on the Boss Defeated Event, which turns him white; then the ending.
+        Events(stage.BossDefeatedEvent, true, Item(Op.Pause, null, null, 1f), Item(Op.SendMessage, soul, "WhiteOut", 0f));
+        ending.EndingCutsceneTrigger = Woken("Ending Cutscene Trigger", Item(Op.Pause, null, null, 2f),
+            Item(Op.SendMessage, go, "VrollGetUp", 1f), Item(Op.SendMessage, go, "PlayTowerCollapseSound", 5f), Item(Op.SendMessage, go, "HalfWayFadeOut", 0f));
+        Build.Set(ending, "EndingCutsceneTrigger2", Woken("Ending Cutscene Trigger 2", Item(Op.Pause, null, null, 5f), Item(Op.GoToNextScene, null, null, 0f)));
     }
 
     static GameObject SceneCopy(string className, bool active)

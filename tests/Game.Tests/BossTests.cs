@@ -160,53 +160,42 @@ public class BossTests : GameTest
 	{
 		Boot(Constants.Scenes.VrollsCastle);
 		Stage.Invincible = true;
+		CurrentGameData.HasTalismanPiece1 = CurrentGameData.HasTalismanPiece2 = CurrentGameData.HasTalismanPiece3 = true;
+		CurrentGameData.HasTalismanPiece4 = CurrentGameData.HasTalismanPiece5 = true;
 		SteamStatsAndAchievements.Unlocked.Clear();
 		Ending ending = Find<Ending>();
 		LordVroll lord = ending.LordVrollObj.GetComponent<LordVroll>();
 
-		// What the castle's event scripts send him.
-		lord.SendMessage("Arise");
-		Frames(60);
-		lord.SendMessage("BeginBattle");
+		// Walking into the arena wakes him.
+		Hold(KeyCode.RightArrow, 120);
 		Frames(60);
 		AssertHPBar(lord, "Lord Vroll");
 		lord.HP = 1;
 		Strike(lord, 20);
 		Assert.True(lord.IsDead);
-		Frames(120);
-		lord.SendMessage("TransformIntoDragon");
-		Frames(90);
+		Frames(60 * 5);
 		Assert.False(lord.gameObject.activeSelf);
 		DragonVroll dragon = lord.DragonVroll.GetComponent<DragonVroll>();
-		Assert.True(dragon.gameObject.activeSelf);
-
-		dragon.SendMessage("BeginBattle");
-		Frames(30);
 		Assert.Equal(1, CurrentGameData.VrollFormCurrent);
+		Assert.NotNull(Find<TalismanShield>());
 		AssertHPBar(dragon, "Dragon Vroll");
 		dragon.HP = 1;
 		Strike(dragon, 20);
 		Assert.True(dragon.IsDead);
-		Frames(60 * 6);
-		Assert.True(ending.DragonDefeatedTrigger.activeSelf);
-		Assert.True(lord.gameObject.activeSelf, "Vroll lies defeated again");
+		Frames(60 * 12);
 
-		lord.TransformIntoSoulForm();
 		SoulVroll soul = ending.SoulVrollObj.GetComponent<SoulVroll>();
-		soul.gameObject.SetActive(true);
-		soul.Appear();
-		Frames(90);
-		soul.BeginBattle();
-		Frames(2);
 		Assert.Equal(2, CurrentGameData.VrollFormCurrent);
 		AssertHPBar(soul, "Spirit of Vroll");
 		soul.HP = 1;
 		Strike(soul, 20);
 		Assert.True(soul.IsDead);
-		Frames(60 * 4);
-		Assert.True(Stage.BossDefeatedEvent.activeSelf, "the ending sequence began");
+		Frames(60 * 20);
 		Assert.Contains(AchievementType.VROLL_QUICK_KILL, SteamStatsAndAchievements.Unlocked);
 		Assert.Contains(AchievementType.VROLL_NO_DAMAGE, SteamStatsAndAchievements.Unlocked);
+		Assert.Contains(AchievementType.FINISHED_GAME_NO_DEATHS, SteamStatsAndAchievements.Unlocked);
+		Frames(60 * 15);
+		Assert.Equal(Constants.Scenes.Credits, UnityEngine.SceneManagement.SceneManager.CurrentIndex);
 		AssertNoScriptErrors();
 	}
 

@@ -79,22 +79,27 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void TransformsIntoTheWolfAndBackToHuman()
+	public void TheWolfWoodsRunTurnsThePlayerIntoTheWolfAndBackToHuman()
 	{
 		Boot(Constants.Scenes.WolfWoods);
-		GameObject there = Marker("There", true);
-		there.transform.position = new Vector3(6f, 0.5f, 0f);
+		CurrentGameData.CheckPointCurrent = 4;
+		SceneManager.LoadScene(Constants.Scenes.WolfWoods);
+		Frames(30);
 		PlayableCharacter human = Player;
-		Touch(Item(Op.TransformIntoWolf, there), Item(Op.Pause, f: 2f), Item(Op.TransformIntoHuman, there));
-		Frames(60);
+		Hold(KeyCode.RightArrow, 300);
+		Frames(30);
 		Assert.False(human.gameObject.activeSelf);
 		PlayerBeast beast = Find<PlayerBeast>();
-		Assert.NotNull(beast);
-		Assert.Equal(6f, beast.transform.position.x, 2);
-		Frames(150);
+		Assert.InRange(beast.transform.position.x, 41.9f, 42.2f);
+		Hold(KeyCode.RightArrow, 200);
+		Frames(60);
+		Assert.Equal(5, CurrentGameData.CheckPointCurrent);
 		Assert.False(beast);
 		Assert.True(human.gameObject.activeSelf);
-		Assert.Equal(6f, human.transform.position.x, 2);
+		float x = human.transform.position.x;
+		Assert.InRange(x, 47f, 48f);
+		Hold(KeyCode.RightArrow, 30);
+		Assert.True(human.transform.position.x > x + 0.3f, "the player walks on");
 		AssertNoScriptErrors();
 	}
 
@@ -122,51 +127,31 @@ public class EventTests : GameTest
 		Assert.True(ending.SoulVrollObj.activeSelf);
 		Assert.False(ending.LordVrollObj.activeSelf);
 		Assert.False(((GameObject)Build.Get(ending, "DragonVrollObj")).activeSelf);
+		Hold(KeyCode.RightArrow, 120);
+		Frames(90);
+		Assert.Equal("Spirit of Vroll", Find<BossHealthMeter>().GetComponentInChildren<UnityEngine.UI.Text>().text);
 		AssertNoScriptErrors();
 	}
 
 	[Fact]
 	public void SkullPubEventsHappenOnceEachAndSave()
 	{
-		Boot(Constants.Scenes.TheSkullPub);
-		SkullPubEvents events = Spawn<SkullPubEvents>(3f, 0f);
-		GameObject highlands = (GameObject)Build.Get(events, "TriggerClearedHighlands");
+		Boot(Constants.Scenes.Title);
 		string slot = Path.Combine(DataDir, "SlainData" + CurrentGameData.SaveSlot + ".dat");
 		for (int i = 0; i < 2; i++)
 		{
-			highlands.SetActive(false);
+			// Arriving from a save (the hub then saves only for its event).
 			File.Delete(slot);
 			CurrentGameData.SkullPubEvent = 2;
-			events.SendMessage("StartEvents");
+			CurrentGameData.IsLoadingIntoScene = true;
+			SceneManager.LoadScene(Constants.Scenes.TheSkullPub);
+			Frames(10);
+			GameObject highlands = (GameObject)Build.Get(Find<SkullPubEvents>(), "TriggerClearedHighlands");
 			Assert.Equal(i == 0, highlands.activeSelf);
+			Assert.Equal(i == 0, Find<Hag>() != null);
 			Assert.Equal(i == 0, File.Exists(slot));
 			Assert.Equal(0, CurrentGameData.SkullPubEvent);
 		}
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void BossDefeatedHeadbangPlaysTheSongAndRecordsIt()
-	{
-		Boot(Constants.Scenes.BloodGrounds);
-		Stage.BossTypeForStage = BossType.THORN_BEAST;
-		Touch(Item(Op.SendMessage, Stage.gameObject, s: "StartBossDefeatedEvents"));
-		Frames(20);
-		Played();
-		Tap(KeyCode.W);
-		Assert.IsType<HeadbangCS>(Player.State);
-		Assert.False(Stage.InputsActive);
-		Frames(40);
-		Assert.Contains("Headbang Song", Played());
-		Assert.Equal(Color.red, Stage.AmbientController.AmbientColour);
-		Assert.False(Stage.BossDefeatedEvent.activeSelf);
-		Frames(400);
-		Assert.True(Stage.BossDefeatedEvent.activeSelf);
-		Assert.IsType<NormalCS>(Player.State);
-		Assert.True(Stage.InputsActive);
-		Assert.Equal(Color.white, Stage.AmbientController.AmbientColour);
-		Assert.True(OverallGameData.ThornBeast_HeadBanged);
-		Assert.True(File.Exists(Path.Combine(DataDir, "SlainData.dat")));
 		AssertNoScriptErrors();
 	}
 }

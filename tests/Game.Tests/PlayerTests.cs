@@ -558,13 +558,22 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void TheHeadbangChanceEndsAfterThreeSecondsAndTheStageGoesOn()
 	{
-		Boot(FirstStage);
-		Stage.BossDefeatedEvents.StartBossDefeatedEvents();
+		// The Blood Tower's boss, reached from its last checkpoint and killed.
+		Boot(Constants.Scenes.BloodTower);
+		CurrentGameData.CheckPointCurrent = 5;
+		UnityEngine.SceneManagement.SceneManager.LoadScene(Constants.Scenes.BloodTower);
+		Hold(KeyCode.RightArrow, 200);
+		Frames(90);
+		ThornBeast beast = Find<ThornBeast>();
+		beast.ApplyDamage(Hit(beast, beast.HP));
 		Frames(200);
+		Assert.False(Hero.HeadbangingOn);
 		Tap(KeyCode.W);
-		Assert.Equal("attack1", Hero.CharacterAnimation.AnimCurrent);
+		Assert.IsNotType<HeadbangCS>(Hero.State);
 		Assert.False(OverallGameData.ThornBeast_HeadBanged);
 		Assert.True(Stage.BossDefeatedEvent.activeSelf);
+		Frames(60);
+		Assert.Equal(Constants.Scenes.TheSkullPub, UnityEngine.SceneManagement.SceneManager.CurrentIndex);
 		AssertNoScriptErrors();
 	}
 

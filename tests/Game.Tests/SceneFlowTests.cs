@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -50,38 +51,61 @@ public class SceneFlowTests : GameTest
 		Assert.Equal(StageType.BLOOD_GROUNDS, CurrentGameData.UpcomingStage);
 	}
 
-	[Fact]
-	public void GoToNextSceneFollowsTheProgressionTable()
+	/// <summary>Reloads a level at a checkpoint, as the pause menu's Last Checkpoint does.</summary>
+	static void AtCheckpoint(int scene, int checkpoint)
 	{
-		// A field stage leads to its tower's level intro.
+		CurrentGameData.CheckPointCurrent = checkpoint;
+		SceneManager.LoadScene(scene);
+		Host.Frames(30);
+	}
+
+	[Fact]
+	public void WalkingPastTheLastCheckpointEndsTheStage()
+	{
 		Boot(Constants.Scenes.BloodGrounds);
-		CurrentGameData.CheckPointCurrent = 3;
+		AtCheckpoint(Constants.Scenes.BloodGrounds, 7);
 		Played();
-		Stage.GoToNextScene();
+		Hold(KeyCode.RightArrow, 300);
 		Frames(60);
 		Assert.Equal(Constants.Scenes.LevelIntro, Scene);
 		Assert.Equal(StageType.BLOOD_TOWER, CurrentGameData.UpcomingStage);
 		Assert.True(CurrentGameData.BloodGroundsCleared);
 		Assert.Equal(0, CurrentGameData.CheckPointCurrent);
 		Assert.Contains("ENV_tunnel", Played());
+		AssertNoScriptErrors();
+	}
 
-		// A tower leads back to the hub (loaded in the background) with the pub's next event.
+	[Fact]
+	public void ATowersBossKilledLeadsThroughTheHeadbangToTheHub()
+	{
 		Boot(Constants.Scenes.BloodTower);
-		Stage.GoToNextScene();
+		AtCheckpoint(Constants.Scenes.BloodTower, 5);
+		Hold(KeyCode.RightArrow, 200);
 		Frames(90);
+		ThornBeast beast = Find<ThornBeast>();
+		Assert.NotNull(Find<BossHealthMeter>());
+		beast.HP = 1;
+		beast.ApplyDamage(Hit(beast, 20));
+		Frames(20);
+		Played();
+		Tap(KeyCode.W);
+		Assert.IsType<HeadbangCS>(Player.State);
+		Assert.False(Stage.InputsActive);
+		Frames(40);
+		Assert.Contains("Headbang Song", Played());
+		Assert.Equal(Color.red, Stage.AmbientController.AmbientColour);
+		Frames(400);
+		Assert.True(OverallGameData.ThornBeast_HeadBanged);
+		Assert.True(File.Exists(Path.Combine(DataDir, "SlainData.dat")));
+		Frames(120);
 		Assert.Equal(Constants.Scenes.TheSkullPub, Scene);
-		Assert.Equal(1, CurrentGameData.SkullPubEvent);
 		Assert.True(CurrentGameData.BloodTowerCleared);
+		AssertNoScriptErrors();
+	}
 
-		// Vroll's castle ends the game: credits, with the hub saved as where to continue.
-		Boot(Constants.Scenes.VrollsCastle);
-		Stage.GoToNextScene();
-		Frames(60);
-		Assert.Equal(Constants.Scenes.Credits, Scene);
-		Assert.True(CurrentGameData.VrollsCastleCleared);
-		Assert.Equal(StageType.SKULL_PUB, CurrentGameData.StageCurrent);
-
-		// Anything else goes to the title.
+	[Fact]
+	public void GoToNextSceneOffAStageLeadsToTheTitle()
+	{
 		Boot(Constants.Scenes.LevelIntro);
 		Stage.GoToNextScene();
 		Frames(90);
