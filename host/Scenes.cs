@@ -153,7 +153,11 @@ public static class Scenes
         GameObject ground = Build.Make("Ground", null, typeof(BoxCollider2D));
         ground.layer = Prefabs.LayerGround;
         ground.tag = "Ground";
-        float right = stageType == StageType.BATTLE_TEST ? 9.5f : startX + 300f;
+        // The level's end, past its last checkpoint: the way on, or a boss's arena closed by a wall.
+        float end = startX + 8f * CheckpointsOf(stageType) + 4f;
+        // The Mother Beholder's scripted path starts at 162.175 and sweeps 4.5 either way: her arena.
+        float arena = stageType == StageType.SEWERS ? 157.675f : end;
+        float right = stageType == StageType.BATTLE_TEST ? 9.5f : BossOf(stageType) != null ? arena + 9.5f : startX + 300f;
         float left = startX - 2.5f;
         Build.Box(ground, new Vector2(right - left, 2f), Vector2.zero, false);
         ground.transform.position = new Vector3((left + right) * 0.5f, -1f, 0f);
@@ -166,8 +170,6 @@ public static class Scenes
             checkpoints.Add(MakeCheckpoint(i + 1, new Vector2(startX + 8f * (i + 1), 0f)));
         }
         stage.CheckPoints = checkpoints;
-        // The level's end, past its last checkpoint: a boss's arena or the way on.
-        float end = startX + 8f * checkpoints.Count + 4f;
 
         GameObject player = UnityEngine.Object.Instantiate(Prefabs.Get("Player"));
         player.name = "Player";
@@ -192,7 +194,7 @@ public static class Scenes
 
         if (BossOf(stageType) != null)
         {
-            MakeBossFight(stage, BossOf(stageType), end);
+            MakeBossFight(stage, BossOf(stageType), arena);
         }
         else if (checkpoints.Count > 0)
         {
@@ -353,18 +355,17 @@ public static class Scenes
         return go;
     }
 
-    /// <summary>A tower's boss, waiting past the last checkpoint until the player walks into its arena. Its death
-    /// starts the headbang (BossDefeatedEvents), whose end wakes the Boss Defeated Event: back to the hub.</summary>
+    /// <summary>A tower's boss, waiting in its arena past the last checkpoint until the player walks in, when a barrier
+    /// rises behind her. Its death starts the headbang (BossDefeatedEvents), whose end wakes the Boss Defeated Event:
+    /// back to the hub.</summary>
     static void MakeBossFight(Stage stage, string className, float x)
     {
         GameObject boss = SceneCopy(className, false);
         boss.transform.position = new Vector3(x + 3.5f, 0f, 0f);
-        if (className == "MotherBeholder")
-        {
-            // Her scripted path starts at 162.175 and sweeps 4.5 either way: the arena's left edge.
-            x = 157.675f;
-        }
-        GameObject arena = Trigger("Boss Arena", x, Item(Op.ActivateObject, boss, null, 0f));
+        GameObject barrier = SceneCopy("BossBarrier", true);
+        barrier.transform.position = new Vector3(x - 1.5f, 0f, 0f);
+        barrier.GetComponent<BoxCollider2D>().enabled = false;
+        GameObject arena = Trigger("Boss Arena", x, Item(Op.SendMessage, barrier, "Raise", 0f), Item(Op.ActivateObject, boss, null, 0f));
         if (className == "ThornBeast" || className == "Werebeast")
         {
             // Outside the training room the level starts the fight once the boss has appeared (their spawn actions).
