@@ -37,15 +37,13 @@ public class ProjectileTests : GameTest
 		Assert.True(goo.IsActive && goo.transform.position.x < 8.3f, "it flew on through the WolfGard");
 		Assert.Equal(bystander.HPMax, bystander.HP);
 
-		Hound hound = Spawn<Hound>(2.5f, 0f);
-		Frames(2);
+		Hound hound = Spawn<Hound>(4f, 0f);
 		for (int i = 0; i < 2; i++)
 		{
-			// As Projectile.ReflectProjectile launches it.
-			GooBallReflected reflected = Object.Instantiate(Prefabs.Get("GooBallReflected")).GetComponent<GooBallReflected>();
-			reflected.Launch(Vector2.right, hound.Position + new Vector2(-0.6f, 0.25f), Stage.SoundPlayer);
-			reflected.IsReflected = true;
-			Frames(30);
+			Spawn<GooBall>(1.8f, 0.2f);
+			Frames(10);
+			Tap(KeyCode.W);
+			Frames(60);
 		}
 		Assert.Equal(hound.HPMax - 60, hound.HP);
 		Assert.True(hound.Staggered, "two reflected hits stagger a hound");
