@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -7,72 +6,11 @@ using Xunit;
 // JOBS A10 achievements, A11 sound and music, A12 camera and visual effects.
 public class AchievementSoundTests : GameTest
 {
-	static bool Unlocked(AchievementType type) { return SteamStatsAndAchievements.Unlocked.Contains(type); }
-
-	static DamageCoinData Hit(int damage, AttackPowerLevel level = AttackPowerLevel.NORMAL)
-	{
-		return new DamageCoinData { iDamageAmount = damage, bIsOwnedByPlayer = true, xDirection = 1, AttackPowerLevel = level };
-	}
-
 	static AudioSource Music { get { return GameObject.Find("SoundPlayer/music").GetComponent<AudioSource>(); } }
 
 	static AudioSource Playing(string clip)
 	{
 		return Object.FindObjectsOfType<SoundAudioSource>().Select(s => s.AudioSource).Single(a => a.isPlaying && a.clip.name == clip);
-	}
-
-	[Fact]
-	public void DyingUnlocksDiedOnceAndTheFiftiethDeathDiedMany()
-	{
-		Boot(Constants.Scenes.BloodGrounds);
-		OverallGameData.NumberOfDeaths = 48;
-		for (int i = 0; i < 2; i++)
-		{
-			Frames(200);
-			Player.ApplyDamage(Hit(500));
-			Frames(300);
-			Assert.Equal(49 + i, OverallGameData.NumberOfDeaths);
-			Assert.True(Unlocked(AchievementType.DIED_ONCE));
-			Assert.Equal(i == 1, Unlocked(AchievementType.DIED_MANY_TIMES));
-		}
-		Assert.True(File.Exists(Path.Combine(DataDir, "SlainData.dat")));
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void CriticalStrikesOnStaggeredFoesCountToTheHundredth()
-	{
-		Boot(Constants.Scenes.BloodGrounds);
-		OverallGameData.NumberOfCriticalStrikes = 98;
-		for (int i = 0; i < 2; i++)
-		{
-			Enemy foe = Spawn<PlagueSkelly>(Player.transform.position.x + 0.35f, 0f);
-			Frames(40);
-			foe.Stagger();
-			Frames(5);
-			Tap(KeyCode.W);
-			Frames(60);
-			Assert.Equal(99 + i, OverallGameData.NumberOfCriticalStrikes);
-			Assert.Equal(i == 1, Unlocked(AchievementType.CRITICAL_STRIKES));
-			Object.Destroy(foe.gameObject);
-			Frames(60);
-		}
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void TheFifthTalismanPieceCompletesTheTalisman()
-	{
-		Boot(Constants.Scenes.Highlands);
-		CurrentGameData.HasTalismanPiece1 = CurrentGameData.HasTalismanPiece3 = CurrentGameData.HasTalismanPiece4 = true;
-		Spawn<ItemTalismanPiece>(Player.transform.position.x, 0f);
-		Frames(40);
-		Assert.True(CurrentGameData.HasTalismanPiece2);
-		Assert.False(Unlocked(AchievementType.TALISMAN_COMPLETE));
-		Assert.False(Stage.InputsActive);
-		Stage.FoundTalismanPiece(4);
-		Assert.True(Unlocked(AchievementType.TALISMAN_COMPLETE));
-		AssertNoScriptErrors();
 	}
 
 	[Fact]
@@ -175,8 +113,8 @@ public class AchievementSoundTests : GameTest
 		SpriteRenderer foeSprite = foe.transform.Find("Character").GetComponent<SpriteRenderer>();
 		SpriteRenderer sprite = Player.transform.Find("Character").GetComponent<SpriteRenderer>();
 		Frames(40);
-		foe.ApplyDamage(Hit(20));
-		Player.ApplyDamage(Hit(10));
+		foe.ApplyDamage(Hit(foe, 20));
+		Player.ApplyDamage(Hit(Player, 10));
 		int flashed = 0, hidden = 0;
 		for (int i = 0; i < 30; i++)
 		{

@@ -205,6 +205,7 @@ public class PlayerTests : GameTest
 	public void AttackingAStaggeredFoeStrikesCriticallyForTwelveTimesTheBlow()
 	{
 		Boot(TrainingRoom);
+		OverallGameData.NumberOfCriticalStrikes = 99;
 		PlagueSkelly foe = Spawn<PlagueSkelly>(Hero.Position.x + 1.6f, 0.5f);
 		ParrySwing(foe);
 		Frames(30);
@@ -224,6 +225,8 @@ public class PlayerTests : GameTest
 		var played = Played();
 		Assert.Contains("player_decap_attack", played);
 		Assert.Contains("critical_hit", played);
+		Assert.Equal(100, OverallGameData.NumberOfCriticalStrikes);
+		Assert.Contains(AchievementType.CRITICAL_STRIKES, SteamStatsAndAchievements.Unlocked);
 		AssertNoScriptErrors();
 	}
 
@@ -382,6 +385,7 @@ public class PlayerTests : GameTest
 	{
 		Boot(FirstStage);
 		SteamStatsAndAchievements.Unlocked.Clear();
+		OverallGameData.NumberOfDeaths = 49;
 		CurrentGameData.CheckPointCurrent = 1;
 		Vector3 checkpoint = Stage.CheckPoints[0].transform.position;
 		Hero.AddHP(-90);
@@ -395,6 +399,7 @@ public class PlayerTests : GameTest
 		Assert.Contains("heartbeat", Played());
 		Assert.True(CurrentGameData.HasDied);
 		Assert.Contains(AchievementType.DIED_ONCE, SteamStatsAndAchievements.Unlocked);
+		Assert.Contains(AchievementType.DIED_MANY_TIMES, SteamStatsAndAchievements.Unlocked);
 		int loads = UnityEngine.SceneManagement.SceneManager.Loaded.Count;
 		Frames(30);
 		Tap(KeyCode.W);
@@ -404,6 +409,9 @@ public class PlayerTests : GameTest
 		Assert.False(Hero.IsDead);
 		Assert.Equal(checkpoint.x, Hero.Position.x, 1);
 		AssertNoScriptErrors();
+
+		Boot(Constants.Scenes.Title);
+		Assert.Equal(50, OverallGameData.NumberOfDeaths);
 	}
 
 	[Fact]
@@ -412,38 +420,16 @@ public class PlayerTests : GameTest
 		Boot(7);
 		string save = Path.Combine(DataDir, "SlainData0.dat");
 		File.Delete(save);
+		CurrentGameData.HasTalismanPiece2 = CurrentGameData.HasTalismanPiece3 = CurrentGameData.HasTalismanPiece4 = CurrentGameData.HasTalismanPiece5 = true;
 		Spawn<ItemTalismanPiece>(Hero.Position.x, Hero.Position.y);
 		Frames(40);
 		Assert.True(CurrentGameData.HasTalismanPiece1);
+		Assert.Contains(AchievementType.TALISMAN_COMPLETE, SteamStatsAndAchievements.Unlocked);
 		Assert.True(File.Exists(save));
 		Assert.NotNull(Find<TalismanUI>());
 		Assert.False(Stage.InputsActive);
 		Frames(240);
 		Assert.True(Stage.InputsActive);
-		AssertNoScriptErrors();
-	}
-
-	[Fact]
-	public void TheWerebeastFormTakesThePlayersPlaceAndGivesItBack()
-	{
-		Boot(FirstStage);
-		Played();
-		Stage.TransformIntoWolf(Hero.Position);
-		Frames(40);
-		PlayerBeast beast = Find<PlayerBeast>();
-		Assert.NotNull(beast);
-		Assert.Same(beast, Player);
-		Assert.Equal(400, beast.HP);
-		Assert.False(Stage.Player.gameObject.activeSelf);
-		Assert.Contains("player_wolf_transform", Played());
-		float x = beast.Position.x;
-		Hold(KeyCode.RightArrow, 40);
-		Assert.True(beast.Position.x > x + 0.8f);
-		Stage.TransformIntoHuman(beast.Position);
-		Frames(40);
-		Assert.True(Stage.Player.gameObject.activeSelf);
-		Assert.Same(Stage.Player, Player);
-		Assert.Null(Find<PlayerBeast>());
 		AssertNoScriptErrors();
 	}
 

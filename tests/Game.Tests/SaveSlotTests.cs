@@ -56,15 +56,4 @@ public class SaveSlotTests : GameTest
 		Assert.True(CurrentGameData.HasFireSword);
 		Assert.True(CurrentGameData.HasIceAxe);
 	}
-
-	[Fact]
-	public void OverallDataWrittenInAStageIsReadByTheTitle()
-	{
-		Boot(Constants.Scenes.BloodGrounds);
-		Stage.AchievementManager.Died();
-		Assert.True(File.Exists(Path.Combine(DataDir, "SlainData.dat")));
-
-		Boot(Constants.Scenes.Title);
-		Assert.Equal(1, OverallGameData.NumberOfDeaths);
-	}
 }
