@@ -240,6 +240,10 @@ public static class Scenes
             case StageType.WOLF_WOODS: return 3f;
             case StageType.VROLLS_CASTLE: return 3f;
             case StageType.BATTLE_TEST: return 1f;
+            // The towers climb to their bosses' arenas, where their cameras' bounds lie (the Banshee Queen flies
+            // between 0.8 and 6.7): five and three checkpoints before the arena's entry at -1.5 and 0.
+            case StageType.BLOOD_TOWER: return -45.5f;
+            case StageType.HIGH_TOWER: return -28f;
         }
         return 1f;
     }
