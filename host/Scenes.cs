@@ -138,8 +138,13 @@ public static class Scenes
     // Levels
     //---------------------------------
 
+    /// <summary>The height of the level's floor: the Sewers' lies a jump below the Mother Beholder's lowest sweep
+    /// (her scripted path starts 9.98 up and sinks 1.275), the others' at 0.</summary>
+    static float s_Floor;
+
     static void BuildLevel(int index, StageType stageType)
     {
+        s_Floor = stageType == StageType.SEWERS ? 8f : 0f;
         MoodControl[] moods = MakeMoods(stageType);
         Stage stage = MakeStage(SceneType.STAGE, stageType);
         stage.Moods = moods;
@@ -160,22 +165,22 @@ public static class Scenes
         float right = stageType == StageType.BATTLE_TEST ? 9.5f : BossOf(stageType) != null ? arena + 9.5f : startX + 300f;
         float left = startX - 2.5f;
         Build.Box(ground, new Vector2(right - left, 2f), Vector2.zero, false);
-        ground.transform.position = new Vector3((left + right) * 0.5f, -1f, 0f);
+        ground.transform.position = new Vector3((left + right) * 0.5f, s_Floor - 1f, 0f);
         Wall("Wall Left", left - 0.5f);
         Wall("Wall Right", right + 0.5f);
 
         var checkpoints = new List<OldCheckpoint>();
         for (int i = 0; i < CheckpointsOf(stageType); i++)
         {
-            checkpoints.Add(MakeCheckpoint(i + 1, new Vector2(startX + 8f * (i + 1), 0f)));
+            checkpoints.Add(MakeCheckpoint(i + 1, new Vector2(startX + 8f * (i + 1), s_Floor)));
         }
         stage.CheckPoints = checkpoints;
 
         GameObject player = UnityEngine.Object.Instantiate(Prefabs.Get("Player"));
         player.name = "Player";
-        player.transform.position = new Vector3(startX, 0.5f, 0f);
+        player.transform.position = new Vector3(startX, s_Floor + 0.5f, 0f);
 
-        MakeCamera(new Vector2(startX, 0.8f), true);
+        MakeCamera(new Vector2(startX, s_Floor + 0.8f), true);
 
         // Found by name by the bosses' and cutscenes' scripts; the Werebeast's nodes flank its arena.
         float nodes = stageType == StageType.WOLF_TOWER ? end : startX;
@@ -284,7 +289,7 @@ public static class Scenes
         wall.layer = Prefabs.LayerGround;
         wall.tag = "Ground";
         Build.Box(wall, new Vector2(1f, 40f), Vector2.zero, false);
-        wall.transform.position = new Vector3(x, 19f, 0f);
+        wall.transform.position = new Vector3(x, s_Floor + 19f, 0f);
     }
 
     static OldCheckpoint MakeCheckpoint(int id, Vector2 position)
@@ -347,7 +352,7 @@ public static class Scenes
     {
         GameObject go = Events(Build.Make(name, null), false, items);
         Build.Box(go, new Vector2(0.5f, 4f), new Vector2(0f, 2f), true);
-        go.transform.position = new Vector3(x, 0f, 0f);
+        go.transform.position = new Vector3(x, s_Floor, 0f);
         return go;
     }
 
@@ -365,9 +370,9 @@ public static class Scenes
     static void MakeBossFight(Stage stage, string className, float x)
     {
         GameObject boss = SceneCopy(className, false);
-        boss.transform.position = new Vector3(x + 3.5f, 0f, 0f);
+        boss.transform.position = new Vector3(x + 3.5f, s_Floor, 0f);
         GameObject barrier = SceneCopy("BossBarrier", true);
-        barrier.transform.position = new Vector3(x - 1.5f, 0f, 0f);
+        barrier.transform.position = new Vector3(x - 1.5f, s_Floor, 0f);
         barrier.GetComponent<BoxCollider2D>().enabled = false;
         GameObject arena = Trigger("Boss Arena", x, Item(Op.SendMessage, barrier, "Raise", 0f), Item(Op.ActivateObject, boss, null, 0f));
         if (className == "ThornBeast" || className == "Werebeast")
