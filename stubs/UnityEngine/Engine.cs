@@ -206,7 +206,7 @@ namespace UnityEngine
 			co.stack.Push(routine);
 			if (owner.gameObject.isAsset || !owner.gameObject.activeInHierarchy)
 			{
-				Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				co.done = true;
 				return co;
 			}

@@ -13,9 +13,7 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
 		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
 		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
@@ -30,9 +28,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -78,13 +74,10 @@ namespace UnityEngine
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
-		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -103,7 +96,6 @@ namespace UnityEngine
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -125,10 +117,7 @@ namespace UnityEngine
 		/// <summary>Critically damped spring towards target over about smoothTime seconds (Time.deltaTime per call).</summary>
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
+			float deltaTime = Time.deltaTime;
 			if (deltaTime <= 0f) return current;
 			smoothTime = Mathf.Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
@@ -136,8 +125,6 @@ namespace UnityEngine
 			float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
 			Vector3 change = current - target;
 			Vector3 goal = target;
-			float maxChange = maxSpeed * smoothTime;
-			if (change.sqrMagnitude > maxChange * maxChange) change = change.normalized * maxChange;
 			target = current - change;
 			Vector3 temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * decay;
@@ -152,7 +139,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -195,54 +181,6 @@ namespace UnityEngine
 			// Rotates z degrees about z, then x about x, then y about y.
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
-		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-		public static Quaternion Inverse(Quaternion q)
-		{
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			if (n == 0f) return identity;
-			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
-		/// <summary>The Euler angles (degrees, each in [0, 360)) that Euler() turns back into this rotation.</summary>
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// Rotation matrix elements of R = Ry * Rx * Rz.
-				float m02 = 2f * (x * z + w * y);
-				float m22 = 1f - 2f * (x * x + y * y);
-				float m12 = 2f * (y * z - w * x);
-				float m10 = 2f * (x * y + w * z);
-				float m11 = 1f - 2f * (x * x + z * z);
-				float m00 = 1f - 2f * (y * y + z * z);
-				float m20 = 2f * (x * z - w * y);
-				float cosX = (float)Math.Sqrt(m02 * m02 + m22 * m22);
-				float ex = (float)Math.Atan2(-m12, cosX);
-				float ey, ez;
-				if (cosX > 1e-6f)
-				{
-					ey = (float)Math.Atan2(m02, m22);
-					ez = (float)Math.Atan2(m10, m11);
-				}
-				else
-				{
-					// Looking straight up or down: only y + z matters; put it all in y.
-					ey = (float)Math.Atan2(-m20, m00);
-					ez = 0f;
-				}
-				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value.x, value.y, value.z); }
-		}
-
-		static float Wrap(float degrees)
-		{
-			degrees %= 360f;
-			if (degrees < 0f) degrees += 360f;
-			if (degrees >= 360f) degrees -= 360f;
-			return degrees == 0f ? 0f : degrees;
-		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
@@ -260,12 +198,6 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b)
-		{
-			return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 1f - 1e-6f;
-		}
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
 		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
 		public override bool Equals(object other) { return other is Quaternion q && Equals(q); }
@@ -287,7 +219,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
@@ -298,12 +229,6 @@ namespace UnityEngine
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
-		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-		public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-		public static Color operator *(float d, Color a) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-		public static Color operator /(Color a, float d) { return new Color(a.r / d, a.g / d, a.b / d, a.a / d); }
 		public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
 
@@ -325,7 +250,6 @@ namespace UnityEngine
 		public const float NegativeInfinity = float.NegativeInfinity;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
@@ -334,7 +258,6 @@ namespace UnityEngine
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 
@@ -361,10 +284,7 @@ namespace UnityEngine
 		/// <summary>Critically damped spring towards target over about smoothTime seconds (Time.deltaTime per call).</summary>
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
+			float deltaTime = Time.deltaTime;
 			if (deltaTime <= 0f) return current;
 			smoothTime = Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
@@ -372,8 +292,6 @@ namespace UnityEngine
 			float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
 			float change = current - target;
 			float goal = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
 			target = current - change;
 			float temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * decay;
