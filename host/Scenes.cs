@@ -13,9 +13,6 @@ public static class Scenes
 {
     public const int Count = 19;
 
-    /// <summary>Where the training room (BattleTest.SpawnEnemy) puts its enemies.</summary>
-    public static readonly Vector2 TrainingSpawnPoint = new Vector2(3.56f, 1.5f);
-
     /// <summary>BattleTest's enemy prefab fields and the classes they hold (the names have no class of their own).</summary>
     static readonly string[,] TrainingEnemies =
     {

@@ -86,15 +86,13 @@ namespace UnityEngine
     {
         private string m_Name;
 
-        internal AnimatorStateInfo(string name, float normalizedTime, float length)
+        internal AnimatorStateInfo(string name, float normalizedTime)
         {
             m_Name = name;
             this.normalizedTime = normalizedTime;
-            this.length = length;
         }
 
         public float normalizedTime { get; private set; }
-        public float length { get; private set; }
 
         public bool IsName(string name)
         {
@@ -177,11 +175,11 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            if (m_State == null) return new AnimatorStateInfo(null, 0f, 0f);
+            if (m_State == null) return new AnimatorStateInfo(null, 0f);
             AnimationClip clip = Clip(m_State);
             float length = clip != null ? clip.length : 0f;
             float normalized = length > 0f ? m_Time / length : 1f;
-            return new AnimatorStateInfo(m_State, normalized, length);
+            return new AnimatorStateInfo(m_State, normalized);
         }
 
         private AnimationClip Clip(string stateName)

@@ -74,7 +74,7 @@ namespace UnityEngine.Audio
 			if (m_Snapshots == null) m_Snapshots = new Dictionary<string, AudioMixerSnapshot>();
 			AudioMixerSnapshot s;
 			if (!m_Snapshots.TryGetValue(name, out s))
-				m_Snapshots[name] = s = new AudioMixerSnapshot { name = name, audioMixer = this };
+				m_Snapshots[name] = s = new AudioMixerSnapshot { name = name };
 			return s;
 		}
 
@@ -96,8 +96,5 @@ namespace UnityEngine.Audio
 		}
 	}
 
-	public class AudioMixerSnapshot : Object
-	{
-		public AudioMixer audioMixer { get; internal set; }
-	}
+	public class AudioMixerSnapshot : Object { }
 }

@@ -54,7 +54,7 @@ namespace UnityEngine
 			s_Objects.Clear(); s_Coroutines.Clear(); s_ToDestroy.Clear(); s_Deferred.Clear();
 			SceneManager.pending.Clear(); SceneManager.requested = -1; SceneManager.Loaded.Clear(); SceneManager.CurrentIndex = -1;
 			s_Loading = 0; s_FixedAccumulator = 0f; InFrame = false;
-			Time.timeScale = 1f; Time.time = 0f; Time.unscaledTime = 0f; Time.timeSinceLevelLoad = 0f; Time.fixedTime = 0f; Time.frameCount = 0;
+			Time.timeScale = 1f; Time.time = 0f; Time.unscaledTime = 0f; Time.timeSinceLevelLoad = 0f; Time.frameCount = 0;
 			Application.isQuitting = false;
 			Exceptions.Clear();
 			ResetHooks?.Invoke();
@@ -304,7 +304,6 @@ namespace UnityEngine
 				while (s_FixedAccumulator >= Time.fixedDeltaTime - 1e-5f)
 				{
 					s_FixedAccumulator -= Time.fixedDeltaTime;
-					Time.fixedTime += Time.fixedDeltaTime;
 					Time.inFixedStep = true;
 					try
 					{

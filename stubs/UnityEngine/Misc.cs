@@ -20,18 +20,16 @@ namespace UnityEngine
 
 		static PlayerPrefs() { Engine.ResetHooks += () => s_LoadedFrom = null; }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue)
+		public static int GetInt(string key)
 		{
 			object v = Lookup(key);
-			return v is int i ? i : defaultValue;
+			return v is int i ? i : 0;
 		}
 
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue)
+		public static string GetString(string key)
 		{
 			object v = Lookup(key);
-			return v is string s ? s : defaultValue;
+			return v is string s ? s : "";
 		}
 
 		public static bool HasKey(string key) { return Lookup(key) != null; }
@@ -170,7 +168,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width { get { return 1920; } }
-		public static int height { get { return 1080; } }
 		public static bool fullScreen { get; set; }
 	}
 

@@ -122,16 +122,8 @@ namespace UnityEngine
 
         public void AddTorque(float torque)
         {
-            AddTorque(torque, ForceMode2D.Force);
-        }
-
-        public void AddTorque(float torque, ForceMode2D mode)
-        {
             if (isKinematic) return;
-            if (mode == ForceMode2D.Impulse)
-                angularVelocity += torque * (180f / MathF.PI);
-            else
-                pendingTorque += torque;
+            pendingTorque += torque;
         }
 
         internal void Step(float dt)
@@ -171,7 +163,6 @@ namespace UnityEngine
     public class DistanceJoint2D : Joint2D
     {
         public float distance = 1f;
-        public bool autoConfigureDistance = true;
 
         [NonSerialized] private bool configured;
 
@@ -182,7 +173,7 @@ namespace UnityEngine
             Vector2 anchor = connectedBody.position;
             Vector2 delta = body.position - anchor;
             float length = delta.magnitude;
-            if (autoConfigureDistance && !configured)
+            if (!configured)
             {
                 distance = length;
                 configured = true;
@@ -207,28 +198,16 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider ? collider.transform : null; }
-        }
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider != null;
-        }
     }
 
     public struct ContactPoint2D
     {
-        public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
     }
 
     public class Collision2D
     {
-        // The other collider; gameObject is the other body's object when it has one, as in Unity.
-        public Collider2D collider { get; internal set; }
+        // gameObject is the other body's object when it has one, as in Unity.
         public GameObject gameObject { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
     }
@@ -259,7 +238,7 @@ namespace UnityEngine
             public float radius;
         }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
             ignoredLayers[layer1 & 31, layer2 & 31] = ignore;
             ignoredLayers[layer2 & 31, layer1 & 31] = ignore;
@@ -356,9 +335,8 @@ namespace UnityEngine
         }
 
         // Whether two shapes overlap; the normal points from b towards a.
-        private static bool Overlap(Shape a, Shape b, out Vector2 point, out Vector2 normal)
+        private static bool Overlap(Shape a, Shape b, out Vector2 normal)
         {
-            point = Vector2.zero;
             normal = new Vector2(0f, 1f);
             float dx = a.center.x - b.center.x, dy = a.center.y - b.center.y;
             if (MathF.Abs(dx) >= a.halfX + b.halfX || MathF.Abs(dy) >= a.halfY + b.halfY) return false;
@@ -369,11 +347,6 @@ namespace UnityEngine
                 float py = a.halfY + b.halfY - MathF.Abs(dy);
                 if (px < py) normal = new Vector2(dx < 0f ? -1f : 1f, 0f);
                 else normal = new Vector2(0f, dy < 0f ? -1f : 1f);
-                float x0 = MathF.Max(a.center.x - a.halfX, b.center.x - b.halfX);
-                float x1 = MathF.Min(a.center.x + a.halfX, b.center.x + b.halfX);
-                float y0 = MathF.Max(a.center.y - a.halfY, b.center.y - b.halfY);
-                float y1 = MathF.Min(a.center.y + a.halfY, b.center.y + b.halfY);
-                point = new Vector2((x0 + x1) * 0.5f, (y0 + y1) * 0.5f);
                 return true;
             }
 
@@ -384,7 +357,6 @@ namespace UnityEngine
                 if (dist2 >= r * r) return false;
                 float dist = MathF.Sqrt(dist2);
                 if (dist > 0f) normal = new Vector2(dx / dist, dy / dist);
-                point = new Vector2(b.center.x + normal.x * b.radius, b.center.y + normal.y * b.radius);
                 return true;
             }
 
@@ -409,7 +381,6 @@ namespace UnityEngine
                 if (box.halfX - MathF.Abs(cx) < box.halfY - MathF.Abs(cy)) boxToCircle = new Vector2(cx < 0f ? -1f : 1f, 0f);
                 else boxToCircle = new Vector2(0f, cy < 0f ? -1f : 1f);
             }
-            point = new Vector2(qx, qy);
             normal = circleIsA ? boxToCircle : new Vector2(-boxToCircle.x, -boxToCircle.y);
             return true;
         }
@@ -468,8 +439,8 @@ namespace UnityEngine
                     if (ignoredLayers[a.layer, b.layer]) continue;
                     bool trigger = a.collider.isTrigger || b.collider.isTrigger;
                     if (!trigger && a.body.isKinematic && (!b.body || b.body.isKinematic)) continue;
-                    Vector2 point, normal;
-                    if (!Overlap(a.shape, b.shape, out point, out normal)) continue;
+                    Vector2 normal;
+                    if (!Overlap(a.shape, b.shape, out normal)) continue;
 
                     long key = Key(a.collider, b.collider);
                     Pair pair = new Pair { a = a.collider, b = b.collider };
@@ -486,9 +457,9 @@ namespace UnityEngine
                         {
                             Collider2D ca = a.collider, cb = b.collider;
                             Rigidbody2D ba = a.body, bb = b.body;
-                            Vector2 p = point, n = normal;
-                            messages.Add(() => SendCollision(ca, ba, cb, bb, p, n));
-                            messages.Add(() => SendCollision(cb, bb, ca, ba, p, new Vector2(-n.x, -n.y)));
+                            Vector2 n = normal;
+                            messages.Add(() => SendCollision(ca, cb, bb, n));
+                            messages.Add(() => SendCollision(cb, ca, ba, new Vector2(-n.x, -n.y)));
                         }
                     }
                 }
@@ -523,14 +494,12 @@ namespace UnityEngine
                 body.gameObject.SendMessage(name, argument, SendMessageOptions.DontRequireReceiver);
         }
 
-        private static void SendCollision(Collider2D self, Rigidbody2D selfBody, Collider2D other, Rigidbody2D otherBody, Vector2 point, Vector2 normal)
+        private static void SendCollision(Collider2D self, Collider2D other, Rigidbody2D otherBody, Vector2 normal)
         {
             if (!self || !other) return;
             Collision2D collision = new Collision2D();
-            collision.collider = other;
             collision.gameObject = otherBody ? otherBody.gameObject : other.gameObject;
             ContactPoint2D contact = new ContactPoint2D();
-            contact.point = point;
             contact.normal = normal;
             collision.contacts = new ContactPoint2D[] { contact };
             SendTo(self, "OnCollisionEnter2D", collision);

@@ -44,8 +44,6 @@ namespace UnityEngine
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
 		public bool HasProperty(string name) { return name != null && m_Colors.ContainsKey(name); }
 
 		/// <summary>The colour set for that property; transparent black if it has none.</summary>
@@ -158,10 +156,7 @@ namespace UnityEngine
 	}
 
 	[RequireComponent(typeof(MeshRenderer))]
-	public class TextMesh : Component
-	{
-		public string text { get; set; } = "";
-	}
+	public class TextMesh : Component { }
 
 	[RequireComponent(typeof(RectTransform))]
 	public class Canvas : Behaviour
