@@ -137,19 +137,13 @@ public static class Build
         return null;
     }
 
-    /// <summary>Sets a field (or a property) by name, as the inspector would.</summary>
+    /// <summary>Sets a field by name, as the inspector would.</summary>
     public static void Set(object target, string name, object value)
     {
         FieldInfo f = Field(target.GetType(), name);
         if (f != null)
         {
             f.SetValue(target, Convert(value, f.FieldType));
-            return;
-        }
-        PropertyInfo p = target.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        if (p != null && p.CanWrite)
-        {
-            p.SetValue(target, Convert(value, p.PropertyType));
             return;
         }
         throw new MissingFieldException(target.GetType().Name, name);
@@ -174,21 +168,9 @@ public static class Build
         }
         if (type.IsEnum)
         {
-            return value is string s ? Enum.Parse(type, s) : Enum.ToObject(type, value);
+            return Enum.Parse(type, (string)value);
         }
-        if (value is GameObject go && typeof(Component).IsAssignableFrom(type))
-        {
-            return go.GetComponent(type);
-        }
-        if (value is Component c && type == typeof(GameObject))
-        {
-            return c.gameObject;
-        }
-        if (value is Component c2 && typeof(Component).IsAssignableFrom(type))
-        {
-            return c2.GetComponent(type);
-        }
-        return System.Convert.ChangeType(value, type);
+        return ((GameObject)value).GetComponent(type);
     }
 
     /// <summary>The fields the inspector shows (public, or marked SerializeField), from the class down to MonoBehaviour.</summary>
@@ -198,7 +180,7 @@ public static class Build
         {
             foreach (FieldInfo f in t.GetFields(FieldFlags))
             {
-                if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+                if (f.IsInitOnly || f.IsNotSerialized)
                 {
                     continue;
                 }

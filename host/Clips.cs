@@ -4,7 +4,7 @@
 //
 // A clip is written "state|length|items", items separated by spaces:
 //   loop                     the clip loops
-//   Fn@t  Fn(arg)@t          an event at t seconds (arg: int, float or string by its form)
+//   Fn@t  Fn(arg)@t          an event at t seconds (arg: int or float by its form)
 //   ?Fn@t                    only if the character's class overrides Fn (an optional hook of Enemy)
 //   hit@a-b                  the melee damage coin is on from a to b seconds
 using System;
@@ -247,19 +247,14 @@ public static class Clips
                 string arg = head.Substring(paren + 1, head.Length - paren - 2);
                 head = head.Substring(0, paren);
                 int i;
-                float f;
                 if (int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
                 {
                     ev.intParameter = i;
                     ev.floatParameter = i;
                 }
-                else if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-                {
-                    ev.floatParameter = f;
-                }
                 else
                 {
-                    ev.stringParameter = arg;
+                    ev.floatParameter = Num(arg);
                 }
             }
             ev.functionName = head;

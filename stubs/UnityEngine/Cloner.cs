@@ -89,7 +89,7 @@ namespace UnityEngine
 				bool engineType = t.Assembly == s_Engine;
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
+					if (f.IsNotSerialized || f.IsInitOnly) continue;
 					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (!engineType && !Serializable(f.FieldType)) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map, engineType, 0));
@@ -101,7 +101,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Fields))
-					if (!f.IsNotSerialized && !f.IsInitOnly && !f.IsLiteral) f.SetValue(to, CopyValue(f.GetValue(from), map, true, 0));
+					if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(to, CopyValue(f.GetValue(from), map, true, 0));
 		}
 
 		static bool Serializable(Type t)
@@ -147,7 +147,7 @@ namespace UnityEngine
 				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
 					foreach (FieldInfo f in bt.GetFields(Fields))
-						if (!f.IsNotSerialized && !f.IsLiteral) f.SetValue(copy, CopyValue(f.GetValue(value), map, shallowClasses, depth + 1));
+						if (!f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(value), map, shallowClasses, depth + 1));
 				return copy;
 			}
 			return shallowClasses ? value : null;

@@ -223,7 +223,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+		public string tag { get { return m_GameObject.tag; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
@@ -389,7 +389,7 @@ namespace UnityEngine
 		internal static bool inFixedStep;
 		static float s_TimeScale = 1f;
 		public static float unscaledDeltaTime { get { return 1f / 60f; } }
-		public static float fixedDeltaTime { get; set; } = 1f / 60f;
+		public static float fixedDeltaTime { get; } = 1f / 60f;
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : unscaledDeltaTime * s_TimeScale; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Mathf.Max(0f, value); } }
 		public static float time { get; internal set; }
@@ -406,7 +406,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { get; set; }
 		public static bool isQuitting { get; internal set; }
 		public static int loadedLevel { get { return SceneManagement.SceneManager.CurrentIndex; } }
 		public static string persistentDataPath

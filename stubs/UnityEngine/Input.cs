@@ -54,7 +54,6 @@ namespace UnityEngine
 		/// <summary>Plugs in gamepads by name (none: unplugs them all); GetJoystickNames lists them.</summary>
 		public static void SetJoystickNames(params string[] names) { s_Joysticks = names; }
 
-		/// <summary>Releases every key and clears every axis set by SetAxis.</summary>
 		public static void ReleaseAll()
 		{
 			s_Held.Clear();

@@ -108,7 +108,6 @@ namespace UnityEngine
 			if (dist <= maxDistanceDelta || dist == 0f) return target;
 			return current + d / dist * maxDistanceDelta;
 		}
-		/// <summary>Reflects a direction off the plane with the given normal.</summary>
 		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
 		{
 			return inDirection - 2f * Dot(inNormal, inDirection) * inNormal;
@@ -178,7 +177,6 @@ namespace UnityEngine
 
 		public static Quaternion Euler(float x, float y, float z)
 		{
-			// Rotates z degrees about z, then x about x, then y about y.
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 
@@ -191,7 +189,6 @@ namespace UnityEngine
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 		}
 
-		/// <summary>Rotates the point by this rotation.</summary>
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
 			Vector3 u = new Vector3(q.x, q.y, q.z);

@@ -168,7 +168,7 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width { get { return 1920; } }
-		public static bool fullScreen { get; set; }
+		public static bool fullScreen { get; }
 	}
 
 	public static class Cursor
@@ -179,7 +179,7 @@ namespace UnityEngine
 	/// <summary>Gizmos draw only in Unity's editor: nothing here.</summary>
 	public static class Gizmos
 	{
-		public static Color color { get; set; } = Color.white;
+		public static Color color { get; set; }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}

@@ -98,7 +98,7 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public Color color { get; set; } = Color.white;
+		public Color color { get; set; }
 		public float intensity { get; set; } = 1f;
 	}
 
@@ -161,6 +161,6 @@ namespace UnityEngine
 	[RequireComponent(typeof(RectTransform))]
 	public class Canvas : Behaviour
 	{
-		public string sortingLayerName { get; set; } = "Default";
+		public string sortingLayerName { get; set; }
 	}
 }

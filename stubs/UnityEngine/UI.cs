@@ -24,9 +24,9 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
-		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
-		public HorizontalWrapMode horizontalOverflow { get; set; } = HorizontalWrapMode.Wrap;
+		public int fontSize { get; set; }
+		public TextAnchor alignment { get; set; }
+		public HorizontalWrapMode horizontalOverflow { get; set; }
 	}
 
 	public class Image : Graphic
@@ -38,7 +38,7 @@ namespace UnityEngine.UI
 
 	public class Shadow : Behaviour
 	{
-		public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
+		public Color effectColor { get; set; }
+		public Vector2 effectDistance { get; set; }
 	}
 }
