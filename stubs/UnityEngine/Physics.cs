@@ -155,13 +155,9 @@ namespace UnityEngine
         }
     }
 
-    public class Joint2D : Behaviour
+    public class DistanceJoint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
-    }
-
-    public class DistanceJoint2D : Joint2D
-    {
         public float distance = 1f;
 
         [NonSerialized] private bool configured;

@@ -5,12 +5,11 @@ namespace UnityEngine
 {
 	public enum TextAnchor
 	{
-		UpperLeft, UpperCenter, UpperRight,
-		MiddleLeft, MiddleCenter, MiddleRight,
-		LowerLeft, LowerCenter, LowerRight,
+		UpperLeft, UpperCenter,
+		MiddleLeft, MiddleRight,
 	}
 
-	public enum HorizontalWrapMode { Wrap, Overflow }
+	public enum HorizontalWrapMode { Wrap }
 }
 
 namespace UnityEngine.UI
