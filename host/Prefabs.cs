@@ -280,12 +280,7 @@ public static class Prefabs
         {
             return ManaBoltPrefab(key);
         }
-        Type type = Build.GameType(key);
-        if (type == null)
-        {
-            return Effect(key, 3f);
-        }
-        return ClassPrefab(type);
+        return ClassPrefab(Build.GameType(key));
     }
 
     static string Name(string path)
@@ -471,11 +466,7 @@ public static class Prefabs
                     TableChild(root, f.Name + key);
                     return root.transform.Find(f.Name).gameObject;
                 }
-                if (key.StartsWith("#") || Build.GameType(key) != null)
-                {
-                    return Get(key);
-                }
-                break;
+                return Get(key);
             }
         }
         if (f.Name == "ReflectedProjectileObj")

@@ -526,7 +526,7 @@ public static class Scenes
     }
 
     /// <summary>A scene object's empty inspector fields, filled with parts of its own: children that are
-    /// switched on later, particle systems, glows, lights and sprites.</summary>
+    /// switched on later, particle systems, glows and lights.</summary>
     static void Parts(Component c)
     {
         foreach (FieldInfo f in Build.SerializedFields(c.GetType()))
@@ -554,14 +554,6 @@ public static class Scenes
             else if (t == typeof(Light))
             {
                 f.SetValue(c, Build.Child(owner, f.Name, typeof(Light)).GetComponent<Light>());
-            }
-            else if (t == typeof(SpriteRenderer))
-            {
-                f.SetValue(c, Build.Child(owner, f.Name, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
-            }
-            else if (t == typeof(Transform))
-            {
-                f.SetValue(c, Build.Child(owner, f.Name).transform);
             }
         }
     }
