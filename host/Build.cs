@@ -106,12 +106,13 @@ public static class Build
         return box;
     }
 
-    public static CircleCollider2D Circle(GameObject go, float radius, Vector2 offset, bool trigger)
+    /// <summary>A trigger circle at the object's centre.</summary>
+    public static CircleCollider2D Circle(GameObject go, float radius)
     {
         CircleCollider2D circle = Add<CircleCollider2D>(go);
         circle.radius = radius;
-        circle.offset = offset;
-        circle.isTrigger = trigger;
+        circle.offset = Vector2.zero;
+        circle.isTrigger = true;
         return circle;
     }
 

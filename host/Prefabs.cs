@@ -333,7 +333,7 @@ public static class Prefabs
     static DamageCoin Coin(GameObject parent, string path, float damage, bool ownedByPlayer, float radius)
     {
         GameObject go = Build.Child(parent, path, typeof(DamageCoin));
-        Build.Circle(go, radius, Vector2.zero, true);
+        Build.Circle(go, radius);
         DamageCoin coin = go.GetComponent<DamageCoin>();
         coin.DamageAmount = damage;
         coin.IsOwnedByPlayer = ownedByPlayer;
@@ -641,7 +641,7 @@ public static class Prefabs
         root.tag = "Projectile";
         root.layer = LayerFX;
         Build.Kinematic(root);
-        Build.Circle(root, 0.05f, Vector2.zero, true);
+        Build.Circle(root, 0.05f);
         bool players = type == typeof(ManaBall) || type.Name.EndsWith("Reflected");
         Coin(root, "DamageCoin", players ? 3f : 1.5f, players, 0.08f);
         AddTableChildren(type, root);
@@ -671,7 +671,7 @@ public static class Prefabs
         root.tag = "Projectile";
         root.layer = LayerFX;
         Build.Kinematic(root);
-        Build.Circle(root, 0.05f, Vector2.zero, true);
+        Build.Circle(root, 0.05f);
         DamageCoin coin = Coin(root, "DamageCoin", 3f, true, 0.1f);
         coin.DamageTypeEnum = path.Contains("Fire") ? DamageType.Fire : path.Contains("Ice") ? DamageType.Ice : DamageType.Melee;
         GameObject hit = Effect(Name(path) + " Hit", 3f);
@@ -758,7 +758,7 @@ public static class Prefabs
         {
             // The blast's damage: a coin on its own collider, on for the first moments of the effect.
             Build.Add<DamageCoin>(root).DamageAmount = 1.5f;
-            Build.Circle(root, 0.3f, Vector2.zero, true);
+            Build.Circle(root, 0.3f);
             Build.Set(root.GetComponent(type), "OverallLife", 2.5f);
             Build.Set(root.GetComponent(type), "ColliderLife", 0.6f);
             root.layer = LayerEnemyColliders;
@@ -817,7 +817,7 @@ public static class Prefabs
             // A turret's shot: it flies by the velocity its body is given, and hurts what it touches.
             Build.Kinematic(root);
             Build.Add<DamageCoin>(root).DamageAmount = 1f;
-            Build.Circle(root, 0.1f, Vector2.zero, true);
+            Build.Circle(root, 0.1f);
             root.layer = LayerEnemyColliders;
         }
         AddTableChildren(type, root);

@@ -183,7 +183,7 @@ public static class Host
                     Input.SetJoystickNames(args.Length == 1 && args[0].ToLowerInvariant() == "none" ? new string[0] : new[] { string.Join(" ", args) });
                     break;
                 case "axis":
-                    Input.SetAxis(string.Join(" ", args.Take(args.Length - 1)), Float(args, args.Length - 1, 0f));
+                    Input.SetAxis(string.Join(" ", args.Take(args.Length - 1)), Float(args, args.Length - 1));
                     break;
                 case "frames":
                     Frames(args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 1);
@@ -192,7 +192,7 @@ public static class Host
                     Out.WriteLine(Click(string.Join(" ", args)));
                     break;
                 case "spawn":
-                    Out.WriteLine(Spawn(args[0], Float(args, 1, 0f), Float(args, 2, 0f)));
+                    Out.WriteLine(Spawn(args[0], Float(args, 1), Float(args, 2)));
                     break;
                 case "send":
                     // As a level's EventScript SendMessage item does to the object of that name.
@@ -249,9 +249,9 @@ public static class Host
         }
     }
 
-    static float Float(string[] args, int index, float fallback)
+    static float Float(string[] args, int index)
     {
-        return args.Length > index ? float.Parse(args[index], CultureInfo.InvariantCulture) : fallback;
+        return args.Length > index ? float.Parse(args[index], CultureInfo.InvariantCulture) : 0f;
     }
 
     /// <summary>Presses a UI button by its object's name: does what its On Click holds.</summary>

@@ -14,7 +14,7 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Assembly s_Engine = typeof(Object).Assembly;
 
-		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -32,11 +32,7 @@ namespace UnityEngine
 					if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
 				clone.name = source.name + "(Clone)";
 				Transform t = clone.transform;
-				if (parent != null)
-				{
-					t.SetParent(parent, false);
-					if (worldSpace && !position.HasValue) { t.position = source.transform.position; t.rotation = source.transform.rotation; }
-				}
+				if (parent != null) t.SetParent(parent, false);
 				if (position.HasValue) t.position = position.Value;
 				if (rotation.HasValue) t.rotation = rotation.Value;
 			}

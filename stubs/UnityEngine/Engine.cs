@@ -261,13 +261,13 @@ namespace UnityEngine
 
 		// ---- the frame ----
 
-		static void Broadcast(string message, bool onlyStarted)
+		static void Broadcast(string message)
 		{
 			foreach (GameObject go in s_Objects.ToArray())
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.components.ToArray())
-					if (c is MonoBehaviour mb && mb.m_Enabled && mb.onEnabled && !mb.destroyed && (!onlyStarted || mb.started) && go.activeInHierarchy)
+					if (c is MonoBehaviour mb && mb.m_Enabled && mb.onEnabled && !mb.destroyed && mb.started && go.activeInHierarchy)
 						Messages.Invoke(mb, message, null, false);
 			}
 		}
@@ -307,7 +307,7 @@ namespace UnityEngine
 					Time.inFixedStep = true;
 					try
 					{
-						Broadcast("FixedUpdate", true);
+						Broadcast("FixedUpdate");
 						Physics2D.EngineStep(Time.fixedDeltaTime);
 						RunCoroutines(c => c.wait == 3);
 					}
@@ -315,13 +315,13 @@ namespace UnityEngine
 				}
 
 				CallStarts();
-				Broadcast("Update", true);
+				Broadcast("Update");
 				RunCoroutines(c => c.lastFrame != Time.frameCount && (c.wait == 0
 					|| (c.wait == 1 && Time.time + 1e-5f >= c.waitUntil)
 					|| (c.wait == 4 && c.waitingFor.done)
 					|| (c.wait == 5 && c.waitingOp.isDone)));
 				Animator.EngineUpdate(Time.deltaTime);
-				Broadcast("LateUpdate", true);
+				Broadcast("LateUpdate");
 				RunCoroutines(c => c.wait == 2);
 				DestroyDue();
 				RunSceneLoads();

@@ -145,13 +145,13 @@ namespace UnityEngine
 		/// <summary>Plays this system and the ones below it.</summary>
 		public void Play()
 		{
-			foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) ps.m_Playing = true;
+			foreach (ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>(true)) ps.m_Playing = true;
 		}
 
 		/// <summary>Stops this system and the ones below it.</summary>
 		public void Stop()
 		{
-			foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) ps.m_Playing = false;
+			foreach (ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>(true)) ps.m_Playing = false;
 		}
 	}
 
