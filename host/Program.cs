@@ -297,8 +297,9 @@ public static class Host
         if (hogre != null)
         {
             prefab.SetActive(true);
-            obj.GetComponent<Hogre>().BattleCamCentre = new GameObject("Battle Cam Centre");
-            obj.GetComponent<Hogre>().BattleCamCentre.transform.position = obj.transform.position;
+            GameObject centre = new GameObject("Battle Cam Centre");
+            centre.transform.position = obj.transform.position;
+            obj.GetComponent<Hogre>().BattleCamCentre = centre;
             obj.SetActive(true);
         }
         GameObject controller = GameObject.FindWithTag("GameController");

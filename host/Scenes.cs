@@ -159,7 +159,8 @@ public static class Scenes
         float end = startX + 8f * CheckpointsOf(stageType) + 4f;
         // The Mother Beholder's scripted path starts at 162.175 and sweeps 4.5 either way: her arena.
         float arena = stageType == StageType.SEWERS ? 157.675f : end;
-        float right = stageType == StageType.BATTLE_TEST ? 9.5f : BossOf(stageType) != null ? arena + 9.5f : startX + 300f;
+        string boss = BossOf(stageType);
+        float right = stageType == StageType.BATTLE_TEST ? 9.5f : boss != null ? arena + 9.5f : startX + 300f;
         float left = startX - 2.5f;
         Build.Box(ground, new Vector2(right - left, 2f), Vector2.zero, false);
         ground.transform.position = new Vector3((left + right) * 0.5f, s_Floor - 1f, 0f);
@@ -194,9 +195,9 @@ public static class Scenes
             Build.Child(wolf, "Run 1 Node " + i, new Vector2(startX + i, 0.2f));
         }
 
-        if (BossOf(stageType) != null)
+        if (boss != null)
         {
-            MakeBossFight(stage, BossOf(stageType), arena);
+            MakeBossFight(stage, boss, arena);
         }
         else if (checkpoints.Count > 0)
         {
