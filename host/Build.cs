@@ -171,6 +171,10 @@ public static class Build
         {
             return Enum.Parse(type, (string)value);
         }
+        if (type.IsPrimitive)
+        {
+            return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
         return ((GameObject)value).GetComponent(type);
     }
 

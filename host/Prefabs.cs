@@ -43,7 +43,7 @@ public static class Prefabs
     static readonly Dictionary<string, string> FieldPrefabs = new Dictionary<string, string>
     {
         { "Hound.ProjectileObj", "GooBall" },
-        { "Beholder.ProjectileObj", "IceBullet" },
+        { "Beholder.ProjectileObj", "BeholderNestShot" },
         { "WitchCaster.ProjectileObj", "Fireball" },
         { "WitchCaster.SummonedAllyObj", "WitchSpawned" },
         { "Werebeast.ProjectileObj", "Fireball" },
@@ -114,6 +114,7 @@ public static class Prefabs
         { "FireHound", new[] { "Character/Charge Trail", "Character/EnemyCollider=coin" } },
         { "LakeHorrorTyrant", new[] { "Character/EnemyCollider=coin" } },
         { "DarkSoul", new[] { "Character/Trail", "Character/EnemyCollider=coin" } },
+        { "GhostWolf", new[] { "Character/EnemyCollider=coin" } },
         { "Elly", new[] { "Character/Ground PTFX", "Character/ice_PTFX" } },
         { "FlameGuard", new[] { "Character/SWord_ptfx", "Character/Shield_ptfx" } },
         { "WitchCaster", new[] { "Character/Tentacle Strike", "Character/Witchflies" } },
@@ -493,19 +494,33 @@ public static class Prefabs
 
     static GameObject ClassPrefab(Type type)
     {
+        GameObject prefab;
         if (typeof(Character).IsAssignableFrom(type))
         {
-            return CharacterPrefab(type);
+            prefab = CharacterPrefab(type);
         }
-        if (typeof(Projectile).IsAssignableFrom(type))
+        else if (typeof(Projectile).IsAssignableFrom(type))
         {
-            return ProjectilePrefab(type);
+            prefab = ProjectilePrefab(type);
         }
-        if (typeof(TrapBase).IsAssignableFrom(type))
+        else if (typeof(TrapBase).IsAssignableFrom(type))
         {
-            return TrapPrefab(type);
+            prefab = TrapPrefab(type);
         }
-        return ObjectPrefab(type);
+        else
+        {
+            prefab = ObjectPrefab(type);
+        }
+        // The game's fire (a class named for it: Fireball, DragonFireball, FlamingDebris, FieryDeath, HogreFireBody,
+        // FireHound, FlameGuard...) strikes as Fire, which the talisman's shield blocks.
+        if (type.Name.Contains("Fire") || type.Name.Contains("Flam") || type.Name.Contains("Fiery"))
+        {
+            foreach (DamageCoin coin in prefab.GetComponentsInChildren<DamageCoin>(true))
+            {
+                coin.DamageTypeEnum = DamageType.Fire;
+            }
+        }
+        return prefab;
     }
 
     /// <summary>One builder for every Character: the class with its control, body and collider; child
@@ -544,7 +559,8 @@ public static class Prefabs
 
         Build.Child(body, "GoreSpawnPoint", new Vector2(0f, mid));
         Build.Child(body, "Head", new Vector2(0f, upper - 0.03f));
-        Build.Child(body, "Turret", new Vector2(width, mid));
+        // Where its shots leave: the body's front, or the dragon's mouth (where its defeat puts its head's effect).
+        Build.Child(body, "Turret", type == typeof(DragonVroll) ? new Vector2(0.6f, 1.1f) : new Vector2(width, mid));
         Build.Child(body, "Decap", new Vector2(0f, upper));
         Build.Child(body, "WaterNode", new Vector2(0f, lower));
 
@@ -789,9 +805,9 @@ public static class Prefabs
         }
         if (type == typeof(LightningBreath))
         {
-            // The breath's strike: a coin down from the dragon's head (its bolts point at the ground), switched off as it fades.
-            GameObject beam = Build.Child(root, "Bolt/Collider", typeof(DamageCoin));
-            Build.Box(beam, new Vector2(0.4f, 3f), new Vector2(0f, -1.5f), true);
+            // The breath's strike where its bolt meets the ground (the script moves its PTFX there), switched off as it fades.
+            GameObject beam = Build.Child(root, "PTFX/Collider", typeof(DamageCoin));
+            Build.Box(beam, new Vector2(0.4f, 0.6f), new Vector2(0f, 0.3f), true);
             beam.GetComponent<DamageCoin>().DamageAmount = 1.5f;
             beam.layer = LayerEnemyColliders;
             Build.Set(root.GetComponent(type), "BoxCollider", beam);

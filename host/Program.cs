@@ -56,7 +56,7 @@ public static class Program
 
 public static class Host
 {
-    public const string Help = "commands: hold KEY..., release KEY...|all, tap KEY..., pad NAME|none, axis NAME VALUE, frames N, click NAME, spawn CLASS X Y, send NAME MESSAGE, show, quit";
+    public const string Help = "commands: hold KEY..., release KEY...|all, tap KEY..., pad NAME|none, axis NAME VALUE, frames N, click NAME, spawn CLASS X Y [FIELD=VALUE...], send NAME MESSAGE, show, quit";
 
     /// <summary>Where the commands' answers go (tests may set it).</summary>
     public static TextWriter Out = Console.Out;
@@ -192,7 +192,7 @@ public static class Host
                     Out.WriteLine(Click(string.Join(" ", args)));
                     break;
                 case "spawn":
-                    Out.WriteLine(Spawn(args[0], Float(args, 1), Float(args, 2)));
+                    Out.WriteLine(Spawn(args[0], Float(args, 1), Float(args, 2), args.Skip(3).ToArray()));
                     break;
                 case "send":
                     // As a level's EventScript SendMessage item does to the object of that name.
@@ -281,25 +281,35 @@ public static class Host
         return new string(s.Where(char.IsLetterOrDigit).ToArray()).ToLowerInvariant();
     }
 
-    /// <summary>Places a prefab of the class as a level would hold it; characters are placed on the ground below.</summary>
-    public static string Spawn(string className, float x, float y)
+    /// <summary>Places a prefab of the class as a level would hold it, with the serialized values given ("PortalType=DOOR");
+    /// characters are placed on the ground below.</summary>
+    public static string Spawn(string className, float x, float y, string[] values)
     {
         GameObject prefab = Prefabs.ForClass(className);
         if (prefab == null)
         {
             return "no such class: " + className;
         }
-        // A level's Hogre fights round its arena's centre, set before it wakes: here, where it is placed.
+        // A level's values are set before the object wakes; a level's Hogre fights round its arena's centre: here, where it is placed.
         Hogre hogre = prefab.GetComponent<Hogre>();
-        prefab.SetActive(hogre == null);
+        bool asleep = hogre != null || values.Length > 0;
+        prefab.SetActive(!asleep);
         GameObject obj = UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0f), Quaternion.identity);
         obj.name = prefab.name;
-        if (hogre != null)
+        if (asleep)
         {
             prefab.SetActive(true);
-            GameObject centre = new GameObject("Battle Cam Centre");
-            centre.transform.position = obj.transform.position;
-            obj.GetComponent<Hogre>().BattleCamCentre = centre;
+            if (hogre != null)
+            {
+                GameObject centre = new GameObject("Battle Cam Centre");
+                centre.transform.position = obj.transform.position;
+                obj.GetComponent<Hogre>().BattleCamCentre = centre;
+            }
+            foreach (string value in values)
+            {
+                string[] pair = value.Split('=');
+                Build.Set(obj.GetComponent(Build.GameType(prefab.name)), pair[0], pair[1]);
+            }
             obj.SetActive(true);
         }
         GameObject controller = GameObject.FindWithTag("GameController");

@@ -111,12 +111,14 @@ namespace UnityEngine
 			return (GetKey(positive) ? 1f : 0f) - (GetKey(negative) ? 1f : 0f);
 		}
 
-		/// <summary>JoystickButtonN means button N of any gamepad, so it also answers for Joystick1ButtonN.</summary>
+		/// <summary>A press on pad 1 is both JoystickButtonN (any pad) and Joystick1ButtonN: either name answers for the other.</summary>
 		static bool In(HashSet<KeyCode> set, KeyCode key)
 		{
 			if (set.Contains(key)) return true;
 			if (key >= KeyCode.JoystickButton0 && key <= KeyCode.JoystickButton19)
 				return set.Contains(KeyCode.Joystick1Button0 + (key - KeyCode.JoystickButton0));
+			if (key >= KeyCode.Joystick1Button0 && key <= KeyCode.Joystick1Button19)
+				return set.Contains(KeyCode.JoystickButton0 + (key - KeyCode.Joystick1Button0));
 			return false;
 		}
 	}

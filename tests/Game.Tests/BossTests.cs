@@ -188,6 +188,18 @@ public class BossTests : GameTest
 		Assert.Equal(1, CurrentGameData.VrollFormCurrent);
 		Assert.NotNull(Find<TalismanShield>());
 		AssertHPBar(dragon, "Dragon Vroll");
+		// Its fire sweep and its fireball are fire, which the talisman's shield blocks; it lands and breathes.
+		Stage.Invincible = false;
+		Played();
+		for (int i = 0; i < 60 * 15 && dragon.CharacterAnimation.AnimCurrent != "Breathe"; i++)
+		{
+			Frames(1);
+		}
+		Frames(60 * 2);
+		var played = Played();
+		Assert.Contains("vroll_dragon_shoot", played);
+		Assert.Contains("talisman active", played);
+		Assert.Equal(100, Player.HP);
 		dragon.HP = 1;
 		Strike(dragon, 20);
 		Assert.True(dragon.IsDead);

@@ -198,7 +198,7 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
-	public void ABeholderFliesAboutAndShootsIceWhenClose()
+	public void ABeholderFliesAboutAndItsShotsHomeOnThePlayer()
 	{
 		Boot(TrainingRoom);
 		Beholder beholder = Spawn<Beholder>(2.5f, 0.6f);
@@ -207,10 +207,11 @@ public class EnemyTests : GameTest
 		for (int i = 0; i < 420; i++)
 		{
 			Frames(1);
-			shots = Mathf.Max(shots, Object.FindObjectsOfType<IceBullet>().Length);
+			shots = Mathf.Max(shots, Object.FindObjectsOfType<BeholderNestShot>().Length);
 			lowest = Mathf.Min(lowest, beholder.Position.y);
 		}
 		Assert.True(shots > 0, "it shot");
+		Assert.True(Player.HP < Player.HPMax, "a shot reached the grounded player");
 		Assert.True(lowest > 0.1f, "it never touched the ground");
 		AssertNoScriptErrors();
 	}
@@ -346,7 +347,7 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
-	public void AGhostWolfGeneratorHatchesGhostWolvesThatRun()
+	public void AGhostWolfGeneratorHatchesGhostWolvesThatRunIntoThePlayer()
 	{
 		Boot(TrainingRoom);
 		GhostWolfGenerator generator = Spawn<GhostWolfGenerator>(4f, 0.3f);
@@ -359,6 +360,8 @@ public class EnemyTests : GameTest
 		float x = wolf.Position.x;
 		Frames(30);
 		Assert.NotEqual(x, wolf.Position.x);
+		Frames(120);
+		Assert.True(Player.HP < Player.HPMax, "a wolf's body struck her");
 		AssertNoScriptErrors();
 	}
 

@@ -199,7 +199,7 @@ public class MenuTests : GameTest
 		Assert.Equal(2, Stage.InputManager.GamepadLayout);
 
 		Pick(Stage.InputManager.GetActionTypeStr(InputType.P_JUMP));
-		Tap(KeyCode.Joystick1Button3);
+		Tap(KeyCode.JoystickButton3);
 		Frames(3);
 		Assert.Equal(KeyCode.Joystick1Button3, CurrentGameData.GamepadJump);
 

@@ -209,13 +209,14 @@ public class PlayerTests : GameTest
 		PlagueSkelly foe = Spawn<PlagueSkelly>(Hero.Position.x + 1.6f, 0.5f);
 		ParrySwing(foe);
 		Frames(30);
+		// Begun where the stagger detector first reaches the foe.
+		var detector = Find<StaggerDetector>();
 		Press(KeyCode.RightArrow);
-		for (int i = 0; i < 60 && foe.Position.x - Hero.Position.x > 0.5f; i++)
+		for (int i = 0; i < 60 && !detector.IsOverlappingStaggeredFoe; i++)
 		{
 			Frames(1);
 		}
 		Let(KeyCode.RightArrow);
-		Frames(2);
 		Assert.True(foe.Staggered);
 		Played();
 		Tap(KeyCode.W);

@@ -201,8 +201,8 @@ public class SceneFlowTests : GameTest
 	{
 		Boot(Constants.Scenes.BloodGrounds);
 		Played();
-		PortalWarp door = Spawn<PortalWarp>(1.8f, 0.3f);
-		Build.Set(door, "PortalType", PortalType.DOOR);
+		Do("spawn PortalWarp 1.8 0.3 PortalType=DOOR");
+		PortalWarp door = Find<PortalWarp>();
 		door.transform.Find("Destination").position = new Vector3(20f, 0f, 0f);
 		Hold(KeyCode.RightArrow, 30);
 		Frames(60);
