@@ -105,7 +105,7 @@ public static class Clips
         { "LordVroll", new[] { "Attack|0.9|AE_SetAttack(1)@0 AE_PlayAttackSound@0.3 hit@0.35-0.6 AE_ShakeCam@0.45 AE_AttackFinished@0.9", "Power Attack|1.2|AE_SetAttack(2)@0 AE_PlayAttackSound@0.5 hit@0.55-0.8 AE_ShakeCam@0.7 AE_AttackFinished@1.2", "Summon|1|AE_Summon@0.5 AE_SummonFinished@1", "Sit|1|loop", "Stand Up|0.8", "Fall|1" } },
         { "DragonVroll", new[] { "Shoot|0.8|AE_SpawnProjectile@0.4 AE_AttackFinished@0.8", "Take Off|0.6|AE_PlaySound(1)@0.1 AE_PlaySound(2)@0.4 AE_Launch@0.4", "Land|0.6|AE_PlaySound(0)@0.1 AE_Stomp@0.1 AE_AttackFinished@0.6", "Stomp|0.9|AE_Stomp@0.45 hit@0.4-0.6 AE_AttackFinished@0.9", "Breathe|1.5|AE_SpawnProjectile@0.7 AE_BreathFinished@1.5", "Lightning Breath|1.5|AE_SpawnProjectile@0.6 AE_BreathFinished@1.5", "Fall|1|AE_Fall@0.5", "Rise|1|AE_AttackFinished@1" } },
         { "SoulVroll", new[] { "Shoot|0.85|AE_SpawnProjectile@0.4 AE_AttackFinished@0.85", "Spawn|1.3|AE_SpawnFinished@1.3", "Summon|1|AE_Summon@0.5" } },
-        { "WitchCaster", new[] { "Attack|0.8|?AE_PlayAttackSound@0.2 AE_SpawnProjectile@0.3 hit@0.3-0.55 AE_AttackFinished@0.8" } },
+        { "WitchCaster", new[] { "Attack|0.8|AE_SpawnProjectile@0.3 hit@0.3-0.55 AE_AttackFinished@0.8" } },
         { "VrollGuard", new[] { "Appear|1|AE_Appear@0.5" } },
         { "Hogre", new[] { "Summon|1.2|AE_Summon@0.6 AE_SummonFinished@1.2", "Leap|0.6|AE_Launch@0.3", "Land|0.5", "Fire Slam|0.8", "Fall|1|AE_ReadyForFinalBlow@1", "Death|1.2|AE_DeathFinished@1.2" } },
     };
