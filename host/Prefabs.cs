@@ -58,6 +58,7 @@ public static class Prefabs
         { "WitchEgg.SpawnObj", "WitchSpawned" },
         { "BansheeQueen.FireballObj", "BansheeBall" },
         { "BansheeQueen.WitchEggObj", "WitchEgg" },
+        { "BansheeQueen.ScreamObj", "#Banshee Scream" },
         { "DragonVroll.ProjectileObj", "DragonFireball" },
         { "DragonVroll.LightningBreathObj", "LightningBreath" },
         { "DragonVroll.FieryDeathObj", "FieryDeath" },
@@ -254,6 +255,7 @@ public static class Prefabs
             case "#Head": return HeadPrefab();
             case "#Root Attack": return RootAttackPrefab();
             case "#Soul Pillar": return SoulPillarPrefab();
+            case "#Banshee Scream": return BansheeScreamPrefab();
         }
         if (key.StartsWith("#fx "))
         {
@@ -689,7 +691,7 @@ public static class Prefabs
         Build.Kinematic(root);
         Build.Circle(root, 0.05f);
         DamageCoin coin = Coin(root, "DamageCoin", 3f, true, 0.1f);
-        coin.DamageTypeEnum = path.Contains("Fire") ? DamageType.Fire : path.Contains("Ice") ? DamageType.Ice : DamageType.Melee;
+        coin.DamageTypeEnum = path.Contains("Fire") ? DamageType.Fire : path.Contains("Ice") ? DamageType.Ice : DamageType.Magic;
         GameObject hit = Effect(Name(path) + " Hit", 3f);
         Particles(hit, "glitter");
         Particles(hit, "burst");
@@ -700,19 +702,20 @@ public static class Prefabs
         return root;
     }
 
-    /// <summary>A trap: it springs ("Trap Go") when touched; its coin strikes in the springing frames.</summary>
+    /// <summary>A trap, a strip of spikes: it springs ("Trap Go") when touched; its coin strikes in the springing
+    /// frames, when one who ran or jumped over it is past.</summary>
     static GameObject TrapPrefab(Type type)
     {
-        GameObject root = Build.Asset(type.Name, type, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), typeof(TrapAnimation), typeof(ClipCurves));
+        GameObject root = Build.Asset(type.Name, type, typeof(SpriteRenderer), typeof(Animator), typeof(TrapAnimation), typeof(ClipCurves));
         Reserve(type.Name, root);
-        root.GetComponent<BoxCollider2D>().isTrigger = true;
+        Build.Box(root, new Vector2(0.2f, 0.3f), new Vector2(0f, 0.15f), true);
         Animator animator = root.GetComponent<Animator>();
         animator.runtimeAnimatorController = Clips.Controller(type.Name + " Controller", new[]
         {
             "Idle|1|loop",
             "Trap Go|1.2|AnimEventSpawnGore@0.4 hit@0.3-0.6 AnimEventResetTrapTrigger@1.2",
         }, null);
-        DamageCoin coin = Coin(root, "DamageCoin", 10f, false, 0.25f);
+        DamageCoin coin = Coin(root, "DamageCoin", 10f, false, 0.1f);
         coin.GetComponent<Collider2D>().enabled = false;
         ClipCurves curves = root.GetComponent<ClipCurves>();
         curves.Animator = animator;
@@ -1022,6 +1025,23 @@ public static class Prefabs
         GameObject root = Effect("Soul Pillar", 0f);
         Build.Kinematic(root);
         Coin(root, "Damage Coin", 1.5f, false, 0.25f).gameObject.layer = LayerEnemyColliders;
+        return root;
+    }
+
+    /// <summary>The Banshee Queen's scream, an effect that she keeps at her head, turned her way: its coin reaches from
+    /// her down to the ground and past the 2.55 she keeps the player at, for as long as she screams (BansheeScreamAL's 3 s).</summary>
+    static GameObject BansheeScreamPrefab()
+    {
+        GameObject root = Effect("Banshee Scream", 0f);
+        Build.Set(Build.Add<ParticleDamage>(root), "OverallLife", 3f);
+        // Along the effect's own forward axis (z), which her facing turns to the right or to the left; its point at the
+        // height of the player's body (the effect's x turns upwards), so that it strikes there and not at her head.
+        DamageCoin coin = Build.Child(root, "Damage Coin", typeof(DamageCoin)).GetComponent<DamageCoin>();
+        coin.transform.localPosition = new Vector3(-0.75f, 0f, 0.9f);
+        Build.Box(coin.gameObject, new Vector2(2.6f, 1.2f), new Vector2(0f, 0.35f), true);
+        coin.DamageAmount = 1f;
+        coin.DamageTypeEnum = DamageType.BansheeScream;
+        coin.gameObject.layer = LayerEnemyColliders;
         return root;
     }
 }

@@ -197,15 +197,34 @@ public static class Scenes
 
         if (boss != null)
         {
-            MakeBossFight(stage, boss, arena);
+            // The Blood Tower's hound and pit achievements, checked as the climb ends at the boss's arena.
+            GameObject checks = stageType == StageType.BLOOD_TOWER ? stage.gameObject : null;
+            MakeBossFight(stage, boss, arena, Item(Op.SendMessage, checks, "CheckForBloodTowerNoHoundDamage", 0f),
+                Item(Op.SendMessage, checks, "CheckForBloodTowerNoEelDeath", 0f));
         }
         else if (checkpoints.Count > 0)
         {
-            Trigger("Stage End", end, Item(Op.GoToNextScene, null, null, 0f));
+            // The level's achievement check as it ends (Stage), then the way on.
+            string check = stageType == StageType.BLOOD_GROUNDS ? "CheckForBloodgroundsNoDeath" : stageType == StageType.HIGHLANDS ? "ReachedEndOfHighlands" : null;
+            Trigger("Stage End", end, Item(Op.SendMessage, check != null ? stage.gameObject : null, check, 0f), Item(Op.GoToNextScene, null, null, 0f));
         }
 
         switch (stageType)
         {
+            case StageType.BLOOD_GROUNDS:
+                // Spikes between the first two checkpoints, avoided once past their reach; the hive between the third and fourth.
+                SceneCopy("TrapBase", true).transform.position = new Vector3(startX + 12f, s_Floor, 0f);
+                Trigger("Spikes Avoided", startX + 13.5f, Item(Op.SendMessage, stage.gameObject, "AvoidedSpikes_Achievement", 0f));
+                Trigger("Hive Start", startX + 25f, Item(Op.SendMessage, stage.gameObject, "StartTrackingManaUse", 0f));
+                Trigger("Hive End", startX + 31f, Item(Op.SendMessage, stage.gameObject, "CheckForHiveClearNoManaUse", 0f));
+                break;
+            case StageType.BLOOD_TOWER:
+                // The hounds' hits count from the climb's start.
+                Trigger("Climb Start", startX + 1f, Item(Op.SendMessage, stage.gameObject, "SwitchOnDamageTracking", 0f));
+                break;
+            case StageType.HIGHLANDS:
+                MakeSecretPassage(stage, startX);
+                break;
             case StageType.SKULL_PUB:
                 StageType[] entries = { StageType.BLOOD_GROUNDS, StageType.HIGHLANDS, StageType.WOLF_WOODS, StageType.SEWERS, StageType.OLD_TOWN };
                 for (int i = 0; i < entries.Length; i++)
@@ -362,17 +381,18 @@ public static class Scenes
         return go;
     }
 
-    /// <summary>A tower's boss, waiting in its arena past the last checkpoint until the player walks in, when a barrier
-    /// rises behind her. Its death starts the headbang (BossDefeatedEvents), whose end wakes the Boss Defeated Event:
-    /// back to the hub.</summary>
-    static void MakeBossFight(Stage stage, string className, float x)
+    /// <summary>A tower's boss, waiting in its arena past the last checkpoint until the player walks in, when (after the
+    /// level's own checks) a barrier rises behind her. Its death starts the headbang (BossDefeatedEvents), whose end wakes
+    /// the Boss Defeated Event: back to the hub.</summary>
+    static void MakeBossFight(Stage stage, string className, float x, params EventScriptItem[] checks)
     {
         GameObject boss = SceneCopy(className, false);
         boss.transform.position = new Vector3(x + 3.5f, s_Floor, 0f);
         GameObject barrier = SceneCopy("BossBarrier", true);
         barrier.transform.position = new Vector3(x - 1.5f, s_Floor, 0f);
         barrier.GetComponent<BoxCollider2D>().enabled = false;
-        GameObject arena = Trigger("Boss Arena", x, Item(Op.SendMessage, barrier, "Raise", 0f), Item(Op.ActivateObject, boss, null, 0f));
+        GameObject arena = Trigger("Boss Arena", x, checks);
+        Events(arena, false, Item(Op.SendMessage, barrier, "Raise", 0f), Item(Op.ActivateObject, boss, null, 0f));
         if (className == "ThornBeast" || className == "Werebeast")
         {
             // Outside the training room the level starts the fight once the boss has appeared (their spawn actions).
@@ -381,6 +401,23 @@ public static class Scenes
         }
         Events(arena, false, Item(Op.WaitForEnemyToDie, boss, null, 0f), Item(Op.SendMessage, stage.gameObject, "StartBossDefeatedEvents", 0f));
         Events(stage.BossDefeatedEvent, true, Item(Op.GoToNextScene, null, null, 0f));
+    }
+
+    /// <summary>The Highlands' secret passage: a tunnel behind the start, off the way on, that comes out on a ledge
+    /// above the way between the second and third checkpoints; its exit unlocks the achievement.</summary>
+    static void MakeSecretPassage(Stage stage, float startX)
+    {
+        GameObject ledge = Build.Make("Secret Ledge", null, typeof(BoxCollider2D));
+        ledge.layer = Prefabs.LayerGround;
+        ledge.tag = "Ground";
+        Build.Box(ledge, new Vector2(1.5f, 0.2f), new Vector2(0f, -0.1f), false);
+        ledge.transform.position = new Vector3(startX + 20f, s_Floor + 3f, 0f);
+        GameObject tunnel = SceneCopy("PortalWarp", true);
+        tunnel.transform.position = new Vector3(startX - 1.5f, s_Floor, 0f);
+        Build.Set(tunnel.GetComponent<PortalWarp>(), "PortalType", PortalType.TUNNEL);
+        tunnel.transform.Find("Destination").position = ledge.transform.position + new Vector3(0f, 0.3f, 0f);
+        Trigger("Secret Cave Exit", startX + 20f, Item(Op.SendMessage, stage.gameObject, "UsedHighlandsSecretCaveExit", 0f))
+            .transform.position = ledge.transform.position;
     }
 
     /// <summary>The hub's events: on arrival SkullPubEvents wakes the trigger that the last cleared tower asked for

@@ -149,5 +149,48 @@ public class AchievementSoundTests : GameTest
 		AssertNoScriptErrors();
 	}
 
+	[Fact]
+	public void TheBloodTowersHoundAchievementIsLostToAHitOnTheClimb()
+	{
+		Boot(Constants.Scenes.BloodTower);
+		Hold(KeyCode.RightArrow, 120);
+		Player.ApplyDamage(Hit(Player, 10));
+		Hold(KeyCode.RightArrow, 1700);
+		Assert.Equal(new[] { AchievementType.BLOODTOWER_NO_PIT_DEATH }, SteamStatsAndAchievements.Unlocked);
+		AssertNoScriptErrors();
+	}
+
+	[Fact]
+	public void TheHighlandsSecretTunnelAndItsEndWithoutAFireKillAreAchievements()
+	{
+		// Behind the start, a tunnel to a ledge over the way; from there on to the stage's end.
+		Boot(Constants.Scenes.Highlands);
+		Played();
+		Hold(KeyCode.LeftArrow, 60);
+		Frames(30);
+		Assert.Contains("ENV_tunnel", Played());
+		Assert.Equal(new[] { AchievementType.HIGHLANDS_SECRET_PASSAGE }, SteamStatsAndAchievements.Unlocked);
+		Hold(KeyCode.RightArrow, 1400);
+		Assert.Equal(Constants.Scenes.LevelIntro, SceneManager.Loaded.Last());
+		Assert.Contains(AchievementType.HIGHLANDS_NO_FLAME_KILLS, SteamStatsAndAchievements.Unlocked);
+
+		// A foe killed by the fire sword on the way loses it.
+		Boot(Constants.Scenes.Highlands);
+		SteamStatsAndAchievements.Unlocked.Clear();
+		Tap(KeyCode.Alpha2);
+		Frames(30);
+		Enemy foe = Spawn<Crawler>(Player.Position.x + 0.4f, 0f);
+		for (int i = 0; i < 4; i++)
+		{
+			Tap(KeyCode.W);
+			Frames(30);
+		}
+		Assert.True(foe.IsDead);
+		Hold(KeyCode.RightArrow, 2200);
+		Assert.Equal(Constants.Scenes.LevelIntro, SceneManager.Loaded.Last());
+		Assert.Empty(SteamStatsAndAchievements.Unlocked);
+		AssertNoScriptErrors();
+	}
+
 	static Light MoodLight(int i) { return GameObject.Find("Mood " + i).GetComponentInChildren<Light>(true); }
 }

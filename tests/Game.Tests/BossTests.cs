@@ -89,12 +89,22 @@ public class BossTests : GameTest
 	}
 
 	[Fact]
-	public void TheBansheeQueenLaysWitchEggsAndDies()
+	public void TheBansheeQueenLaysWitchEggsScreamsAndDies()
 	{
 		BansheeQueen queen = Fight<BansheeQueen>(4f);
-		Frames(600);
+		Frames(120);
 		AssertHPBar(queen, "Banshee Queen");
-		Assert.NotEmpty(Object.FindObjectsOfType<WitchSpawned>());
+		// Her scream kills the player it reaches, blocking and invincible as she is.
+		Input.SetKey(KeyCode.E, true);
+		bool eggs = false;
+		for (int i = 0; i < 900 && !Player.IsDead; i++)
+		{
+			Frames(1);
+			eggs |= Object.FindObjectsOfType<WitchSpawned>().Length > 0;
+		}
+		Input.SetKey(KeyCode.E, false);
+		Assert.True(eggs);
+		Assert.Equal("banshee_scream_death", Player.CharacterAnimation.AnimCurrent);
 
 		queen.HP = 1;
 		Strike(queen, 20);

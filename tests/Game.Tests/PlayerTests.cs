@@ -257,12 +257,16 @@ public class PlayerTests : GameTest
 		Boot(FirstStage);
 		string save = Path.Combine(DataDir, "SlainData0.dat");
 		File.Delete(save);
+		GhostChild ghost = Spawn<GhostChild>(Hero.Position.x + 1f, 0f);
 		Hold(KeyCode.Q, 10);
 		Frames(30);
 		Assert.Equal(85, Hero.MP);
 		ManaBall bolt = Find<ManaBall>();
 		Assert.NotNull(bolt);
 		Assert.True(bolt.transform.position.x > Hero.Position.x + 0.3f);
+		// It strikes as magic, which the ghost child takes at half: 31 (3, and 2% of its 50 HP) to 15, and 5 more at its head.
+		Frames(30);
+		Assert.Equal(30, ghost.HP);
 		Assert.True(CurrentGameData.HasUsedMana);
 		Assert.True(File.Exists(save));
 		AssertNoScriptErrors();

@@ -51,36 +51,55 @@ public class SceneFlowTests : GameTest
 		Assert.Equal(StageType.BLOOD_GROUNDS, CurrentGameData.UpcomingStage);
 	}
 
-	/// <summary>Reloads a level at a checkpoint, as the pause menu's Last Checkpoint does.</summary>
-	static void AtCheckpoint(int scene, int checkpoint)
-	{
-		CurrentGameData.CheckPointCurrent = checkpoint;
-		SceneManager.LoadScene(scene);
-		Host.Frames(30);
-	}
-
 	[Fact]
 	public void WalkingPastTheLastCheckpointEndsTheStage()
 	{
+		// From its start at a run: past the spikes unharmed, through the hive without mana and to its end without a death.
 		Boot(Constants.Scenes.BloodGrounds);
-		AtCheckpoint(Constants.Scenes.BloodGrounds, 7);
 		Played();
-		Hold(KeyCode.RightArrow, 300);
+		Hold(KeyCode.RightArrow, 2500);
 		Frames(60);
 		Assert.Equal(Constants.Scenes.LevelIntro, Scene);
 		Assert.Equal(StageType.BLOOD_TOWER, CurrentGameData.UpcomingStage);
 		Assert.True(CurrentGameData.BloodGroundsCleared);
 		Assert.Equal(0, CurrentGameData.CheckPointCurrent);
 		Assert.Contains("ENV_tunnel", Played());
+		Assert.Equal(new[] { AchievementType.AVOIDED_SPIKES, AchievementType.HIVE_CLEARED_NO_MANA_USE, AchievementType.BLOODGROUNDS_NO_DEATHS },
+			SteamStatsAndAchievements.Unlocked);
+
+		// Stopping on the spikes kills her; from the first checkpoint on, with a mana spirit in the hive, neither is earned.
+		Boot(Constants.Scenes.BloodGrounds);
+		SteamStatsAndAchievements.Unlocked.Clear();
+		Input.SetKey(KeyCode.RightArrow, true);
+		while (Player.Position.x < 12.85f)
+		{
+			Frames(1);
+		}
+		Input.SetKey(KeyCode.RightArrow, false);
+		Frames(60);
+		Assert.True(Player.IsDead);
+		Frames(300);
+		Assert.Equal(1, CurrentGameData.CheckPointCurrent);
+		Input.SetKey(KeyCode.RightArrow, true);
+		while (Player.Position.x < 28f)
+		{
+			Frames(1);
+		}
+		Tap(KeyCode.Q);
+		Hold(KeyCode.RightArrow, 1500);
+		Frames(60);
+		Assert.Equal(Constants.Scenes.LevelIntro, Scene);
+		Assert.Equal(new[] { AchievementType.DIED_ONCE, AchievementType.AVOIDED_SPIKES }, SteamStatsAndAchievements.Unlocked);
 		AssertNoScriptErrors();
 	}
 
 	[Fact]
 	public void ATowersBossKilledLeadsThroughTheHeadbangToTheHub()
 	{
+		// Climbed from its start without a hit: the Blood Tower's hound and pit achievements as the arena is reached.
 		Boot(Constants.Scenes.BloodTower);
-		AtCheckpoint(Constants.Scenes.BloodTower, 5);
-		Hold(KeyCode.RightArrow, 200);
+		Hold(KeyCode.RightArrow, 1800);
+		Assert.Equal(new[] { AchievementType.BLOODTOWER_NO_HOUND_DAMAGE, AchievementType.BLOODTOWER_NO_PIT_DEATH }, SteamStatsAndAchievements.Unlocked);
 		Frames(90);
 		ThornBeast beast = Find<ThornBeast>();
 		Assert.NotNull(Find<BossHealthMeter>());
