@@ -71,7 +71,7 @@ public class SceneFlowTests : GameTest
 		Boot(Constants.Scenes.BloodGrounds);
 		SteamStatsAndAchievements.Unlocked.Clear();
 		Input.SetKey(KeyCode.RightArrow, true);
-		while (Player.Position.x < 12.85f)
+		for (int i = 0; i < 600 && Player.Position.x < 12.85f; i++)
 		{
 			Frames(1);
 		}
@@ -81,7 +81,7 @@ public class SceneFlowTests : GameTest
 		Frames(300);
 		Assert.Equal(1, CurrentGameData.CheckPointCurrent);
 		Input.SetKey(KeyCode.RightArrow, true);
-		while (Player.Position.x < 28f)
+		for (int i = 0; i < 1200 && Player.Position.x < 28f; i++)
 		{
 			Frames(1);
 		}
