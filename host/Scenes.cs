@@ -3,6 +3,7 @@
 // ground, checkpoints and the objects that the stage's scripts find by name.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -198,15 +199,19 @@ public static class Scenes
         if (boss != null)
         {
             // The Blood Tower's hound and pit achievements, checked as the climb ends at the boss's arena.
-            GameObject checks = stageType == StageType.BLOOD_TOWER ? stage.gameObject : null;
-            MakeBossFight(stage, boss, arena, Item(Op.SendMessage, checks, "CheckForBloodTowerNoHoundDamage", 0f),
-                Item(Op.SendMessage, checks, "CheckForBloodTowerNoEelDeath", 0f));
+            EventScriptItem[] checks = stageType != StageType.BLOOD_TOWER ? new EventScriptItem[0] : new[]
+            {
+                Item(Op.SendMessage, stage.gameObject, "CheckForBloodTowerNoHoundDamage", 0f),
+                Item(Op.SendMessage, stage.gameObject, "CheckForBloodTowerNoEelDeath", 0f),
+            };
+            MakeBossFight(stage, boss, arena, checks);
         }
         else if (checkpoints.Count > 0)
         {
             // The level's achievement check as it ends (Stage), then the way on.
             string check = stageType == StageType.BLOOD_GROUNDS ? "CheckForBloodgroundsNoDeath" : stageType == StageType.HIGHLANDS ? "ReachedEndOfHighlands" : null;
-            Trigger("Stage End", end, Item(Op.SendMessage, check != null ? stage.gameObject : null, check, 0f), Item(Op.GoToNextScene, null, null, 0f));
+            EventScriptItem next = Item(Op.GoToNextScene, null, null, 0f);
+            Trigger("Stage End", end, check == null ? new[] { next } : new[] { Item(Op.SendMessage, stage.gameObject, check, 0f), next });
         }
 
         switch (stageType)
@@ -384,15 +389,14 @@ public static class Scenes
     /// <summary>A tower's boss, waiting in its arena past the last checkpoint until the player walks in, when (after the
     /// level's own checks) a barrier rises behind her. Its death starts the headbang (BossDefeatedEvents), whose end wakes
     /// the Boss Defeated Event: back to the hub.</summary>
-    static void MakeBossFight(Stage stage, string className, float x, params EventScriptItem[] checks)
+    static void MakeBossFight(Stage stage, string className, float x, EventScriptItem[] checks)
     {
         GameObject boss = SceneCopy(className, false);
         boss.transform.position = new Vector3(x + 3.5f, s_Floor, 0f);
         GameObject barrier = SceneCopy("BossBarrier", true);
         barrier.transform.position = new Vector3(x - 1.5f, s_Floor, 0f);
         barrier.GetComponent<BoxCollider2D>().enabled = false;
-        GameObject arena = Trigger("Boss Arena", x, checks);
-        Events(arena, false, Item(Op.SendMessage, barrier, "Raise", 0f), Item(Op.ActivateObject, boss, null, 0f));
+        GameObject arena = Trigger("Boss Arena", x, checks.Concat(new[] { Item(Op.SendMessage, barrier, "Raise", 0f), Item(Op.ActivateObject, boss, null, 0f) }).ToArray());
         if (className == "ThornBeast" || className == "Werebeast")
         {
             // Outside the training room the level starts the fight once the boss has appeared (their spawn actions).
