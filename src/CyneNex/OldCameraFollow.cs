@@ -510,7 +510,7 @@ public class OldCameraFollow : MonoBehaviour {
         CamLookTargetObj.transform.position = pos;
         SetCameraTarget(CamLookTargetObj);
         Dampening = dampening;
-        DampeningTarget = DampeningTarget;
+        DampeningTarget = dampening;
     }
 
     // stores the current follow target, so you can look back to that position.

@@ -261,6 +261,7 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
+		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 
 
 		public static void print(object message) { Debug.Log(message); }

@@ -38,6 +38,7 @@ public class SpriteFX : MonoBehaviour
 	public MaterialType MaterialType { get; set; }
 
 	private float FadeDuration { get; set; }
+	private Coroutine FadeRoutine { get; set; }
 	private Color FlashColour { get; set; }
 
 	public Shaker Shaker { get; set; }
@@ -241,14 +242,22 @@ public class SpriteFX : MonoBehaviour
 
 	public void FadeIn(float duration)
 	{
+		if (FadeRoutine != null)
+		{
+			StopCoroutine(FadeRoutine);
+		}
 		UpdateColour(0.0f);
-		StartCoroutine(RoutineFade(0.0f, 1.0f, duration));
+		FadeRoutine = StartCoroutine(RoutineFade(0.0f, 1.0f, duration));
 	}
 
 	public void FadeOut(float duration)
 	{
+		if (FadeRoutine != null)
+		{
+			StopCoroutine(FadeRoutine);
+		}
 		UpdateColour(1.0f);
-		StartCoroutine(RoutineFade(1.0f, 0.0f, duration));
+		FadeRoutine = StartCoroutine(RoutineFade(1.0f, 0.0f, duration));
 	}
 
 	private IEnumerator RoutineFade(float fromAlpha, float toAlpha, float duration)

@@ -24,7 +24,7 @@ public class DeathEffectsController : MonoBehaviour {
     private float LastFrameTimerStart;
     private float LastFrameTime;
     private string DeathText;
-    private float ScaleFactor = Screen.width;
+    private float ScaleFactor;
 
     //Properties
     private PlayerDyingAL PlayerDying { get; set; }
@@ -32,6 +32,10 @@ public class DeathEffectsController : MonoBehaviour {
     private Stage Stage { get; set; }
     private InputManager InputManager { get; set; }
     private bool CanSkip { get; set; }
+
+    private void Awake() {
+        ScaleFactor = Screen.width;
+    }
 
     public void TriggerDeathEffects(PlayerDyingAL playerDying, Stage stage, SoundPlayer soundPlayer, DamageType thisDamageType) {
         //Set GameObject Position

@@ -867,7 +867,11 @@ public class InputManager : MonoBehaviour {
 		float resultAxis = 0;
 
 		if (JoystickConnected) {
+			if (!axisIsRaw) {
 				resultAxis = Input.GetAxis (GetAxisStr (axisType, GameInputDevice.PAD));
+			} else {
+				resultAxis = Input.GetAxisRaw (GetAxisStr (axisType, GameInputDevice.PAD));
+			}
 		}
 
 		resultAxis *= GetAxisInversion (axisType); 
