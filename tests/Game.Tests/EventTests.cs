@@ -57,15 +57,20 @@ public class EventTests : GameTest
 	}
 
 	[Fact]
-	public void FrozenUntilTheEnemyDiesThenSpawnsAndPlaysASong()
+	public void FrozenUntilTheEnemyDiesThenSpawnsAndPlaysASongAndASound()
 	{
 		Boot(Constants.Scenes.BloodGrounds);
 		Enemy crawler = Spawn<Crawler>(7f, 0f);
 		GameObject point = Marker("Point", true);
 		point.transform.position = new Vector3(5f, 1f, 0f);
 		GameObject song = Marker("Torn From Light", true);
+		// The sound's clip is held by the first object's AudioSource and played on the second's.
+		GameObject bell = Marker("Bell", true);
+		bell.AddComponent<AudioSource>().clip = new AudioClip { name = "bell_toll" };
+		GameObject speaker = Marker("Speaker", true);
+		speaker.AddComponent<AudioSource>();
 		Touch(Item(Op.FreezePlayer), Item(Op.WaitForEnemyToDie, crawler.gameObject), Item(Op.UnfreezePlayer),
-			Item(Op.SpawnObject, Prefabs.ForClass("ItemMana"), point), Item(Op.PlaySong, song));
+			Item(Op.SpawnObject, Prefabs.ForClass("ItemMana"), point), Item(Op.PlaySound, bell, speaker), Item(Op.PlaySong, song));
 		float x = Player.transform.position.x;
 		Hold(KeyCode.LeftArrow, 40);
 		Assert.Equal(x, Player.transform.position.x, 2);
@@ -74,6 +79,7 @@ public class EventTests : GameTest
 		Assert.Equal(new Vector3(5f, 1f, 0f), Find<ItemMana>().transform.position);
 		Hold(KeyCode.LeftArrow, 60);
 		Assert.True(Player.transform.position.x < x - 0.3f);
+		Assert.Contains("bell_toll", Played());
 		Assert.Equal("Torn From Light", GameObject.Find("SoundPlayer/music").GetComponent<AudioSource>().clip.name);
 		AssertNoScriptErrors();
 	}

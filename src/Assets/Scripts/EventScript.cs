@@ -379,7 +379,8 @@ public class EventScript : MonoBehaviour {
 					
 					case EventScriptItem.EventScriptInstruction.PlaySound:
 						var tempAudioSource = item.ObjectParam2.GetComponent<AudioSource>();
-						var tempAudioClip = item.ObjectParam1.GetComponent<AudioClip>();
+						var tempClipSource = item.ObjectParam1.GetComponent<AudioSource>();
+						var tempAudioClip = tempClipSource ? tempClipSource.clip : null;
 						if(tempAudioSource && tempAudioClip)
 						{
 							tempAudioSource.PlayOneShot(tempAudioClip);
