@@ -56,6 +56,17 @@ namespace UnityEngine
 		}
 
 		public void Stop() { m_Playing = false; }
+
+		/// <summary>Plays the clip on a new object at the position, destroyed once the clip has played.</summary>
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+		{
+			GameObject go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource source = go.AddComponent<AudioSource>();
+			source.clip = clip;
+			source.Play();
+			Object.Destroy(go, clip.length);
+		}
 	}
 }
 

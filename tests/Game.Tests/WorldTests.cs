@@ -103,9 +103,12 @@ public class WorldTests : GameTest
 		Assert.True(File.Exists(SlotFile));
 
 		TowerKeyPickup key = At<TowerKeyPickup>();
+		key.audioClip = new AudioClip { name = "key_chime", length = 0.5f };
 		Frames(3);
 		Assert.False(key);
-		Assert.Contains("audioClip", Played());
+		Assert.Contains("key_chime", Played());
+		// Its sound plays on after the key is gone.
+		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "key_chime");
 		AssertNoScriptErrors();
 	}
 

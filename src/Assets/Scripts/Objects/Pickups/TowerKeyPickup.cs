@@ -45,9 +45,7 @@ public class TowerKeyPickup : MonoBehaviour
 			// Sound
 			if (audioClip != null) 
 			{
-				AudioSource audioSource = GetComponent<AudioSource>();
-				
-				audioSource.PlayOneShot(audioClip);
+				AudioSource.PlayClipAtPoint(audioClip, transform.position);
 			}
 			// PTFX
 			if(PTFXPrefab != null)
