@@ -160,6 +160,8 @@ public class IntroScene : MonoBehaviour
 			return WolfWoodsSprite;
 		case StageType.WOLF_TOWER:
 			return WolfTowerSprite;
+		case StageType.PETRA_WASTE:
+			return PetraWasteSprite;
 		case StageType.SEWERS:
 			return SewersSprite;
 		case StageType.OLD_TOWN:
