@@ -307,8 +307,6 @@ public class Stage : MonoBehaviour
 
     void Update()
     {
-        CursorRecordedPosition = Input.mousePosition;
-
         // Remember to UnPause...
         if (SceneType == SceneType.STAGE && InputManager.OnButtonDown(InputType.UI_PAUSE))
             PausePressed();
@@ -340,6 +338,7 @@ public class Stage : MonoBehaviour
                 Cursor.visible = false;
         }
         else if(!Cursor.visible) Cursor.visible = true;
+        CursorRecordedPosition = Input.mousePosition;
     }
 
     public void PausePressed()
