@@ -63,7 +63,7 @@ public class TrapBase : MonoBehaviour
     void TriggerTrap()
     {
         IsTriggered = true;
-        Animator.Play("Trap Go");
+        StartCoroutine(ROUTINE_TRIGGER_ANIMATION);
     }
 
     public void AnimEventResetTrapTrigger()
@@ -80,6 +80,7 @@ public class TrapBase : MonoBehaviour
             yield return new WaitForSeconds(TriggerDelay);
         }
         bAnimationTriggered = true;
+        Animator.Play("Trap Go");
     }
 
 
