@@ -110,7 +110,10 @@ public class SpawnerBase : MonoBehaviour
             newObject.SendMessage("SetSpawned", true, SendMessageOptions.DontRequireReceiver);
 
             // Play Spawning sound
-            SoundPlayer.PlaySoundDistance(SoundIdentifier.NPC_Warp_5, this.transform.position);
+            if (PlaysSpawnSound)
+            {
+                SoundPlayer.PlaySoundDistance(SoundIdentifier.NPC_Warp_5, this.transform.position);
+            }
         }
     }
 
