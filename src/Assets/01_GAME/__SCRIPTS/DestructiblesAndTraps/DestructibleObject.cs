@@ -127,6 +127,7 @@ public class DestructibleObject : MonoBehaviour {
 						ObjectToActivate.transform.parent = null;
 						ObjectToActivate.SetActive(true);
 					}
+					SpawnGore(ExplodePTFX);
 				}
 				PlayDestructionSound();
 				if(SpawnHeartOnDeath) {
