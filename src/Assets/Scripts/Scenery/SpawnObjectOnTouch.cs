@@ -52,13 +52,14 @@ public class SpawnObjectOnTouch : MonoBehaviour {
 			enabled = false;
         }
 		float remainingLifeTime = ObjectLifeTime;
-		if(EmitterLifeTime > 0 && MySpawnedObj.GetComponent<ParticleSystem>() != null) {
+		GameObject spawnedObj = MySpawnedObj;
+		if(EmitterLifeTime > 0 && spawnedObj.GetComponent<ParticleSystem>() != null) {
 			yield return new WaitForSeconds(EmitterLifeTime);
-		    MySpawnedObj.GetComponent<ParticleSystem>().Stop();
+		    if(spawnedObj != null) spawnedObj.GetComponent<ParticleSystem>().Stop();
 			remainingLifeTime -= EmitterLifeTime;
 		}
-		if(MySpawnedObj != null && remainingLifeTime > 0) {
-			Destroy(MySpawnedObj, remainingLifeTime);	
+		if(spawnedObj != null && remainingLifeTime > 0) {
+			Destroy(spawnedObj, remainingLifeTime);	
 		}
 	}
 
