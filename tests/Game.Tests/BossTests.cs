@@ -106,10 +106,24 @@ public class BossTests : GameTest
 		Assert.True(eggs);
 		Assert.Equal("banshee_scream_death", Player.CharacterAnimation.AnimCurrent);
 
+		// Stunned in flight she vanishes to teleport; killed meanwhile, she stays dying where she fell.
+		for (int i = 0; i < 900 && !(queen.State is BansheeFlyCS); i++)
+		{
+			Frames(1);
+		}
+		BoxCollider2D body = queen.GetComponent<BoxCollider2D>();
+		for (int i = 0; i < 5 && body.enabled; i++)
+		{
+			Strike(queen, 20);
+		}
+		Assert.False(body.enabled);
 		queen.HP = 1;
 		Strike(queen, 20);
 		Assert.True(queen.IsDead);
+		float x = queen.Position.x;
 		Frames(300);
+		Assert.Equal(x, queen.Position.x);
+		Assert.True(queen.State is DyingCS);
 		AssertDefeated(AchievementType.DEFEATED_BANSHEE_QUEEN);
 	}
 

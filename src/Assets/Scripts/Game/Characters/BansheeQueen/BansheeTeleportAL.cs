@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class BansheeTeleportAL : ActionLogic
 {
+    private const string ROUTINE_TELEPORT = "RoutineTeleport";
+
     private BansheeQueen BansheeQueen { get; set; }
 
     public BansheeFlyAL FlyAL { get; set; }
@@ -32,7 +34,7 @@ public class BansheeTeleportAL : ActionLogic
 
             BansheeQueen.DeactivateColliders();
 
-            StartCoroutine(RoutineTeleport());
+            StartCoroutine(ROUTINE_TELEPORT);
         }
     }
 
@@ -56,6 +58,7 @@ public class BansheeTeleportAL : ActionLogic
         {
             base.CancelAction();
 
+            StopCoroutine(ROUTINE_TELEPORT);
             BansheeQueen.ActivateColliders();
             Parent.CharacterAnimation.SpriteFX.FadeIn(0.25f);
         }
