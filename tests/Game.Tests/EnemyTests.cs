@@ -271,6 +271,19 @@ public class EnemyTests : GameTest
 		Frames(60 * 4);
 		Assert.Contains("explosion", Played());
 		Assert.InRange(tyrant.Position.x, Player.Position.x - 0.5f, Player.Position.x + 0.5f);
+
+		// Killed while underground, it bursts up no more.
+		for (int i = 0; i < 600 && tyrant.CharacterAnimation.SpriteFX.IsVisible; i++)
+		{
+			Frames(1);
+		}
+		Assert.False(tyrant.CharacterAnimation.SpriteFX.IsVisible);
+		tyrant.Kill();
+		Vector2 at = tyrant.Position;
+		Played();
+		Frames(60 * 4);
+		Assert.DoesNotContain("explosion", Played());
+		Assert.Equal(at, tyrant.Position);
 		AssertNoScriptErrors();
 	}
 

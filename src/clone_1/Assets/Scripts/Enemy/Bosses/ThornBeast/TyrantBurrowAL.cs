@@ -6,6 +6,8 @@ public class TyrantBurrowAL : ActionLogic
     private LakeHorrorTyrant HorrorTyrant { get; set; }
     private DamageCoin CollisionCoin { get; set; }
     private const string ROUTINE_BURROW_BURST = "RoutineBurrowBurst";
+    private const string ROUTINE_BURROW_WAIT = "RoutineBurrowWait";
+    private const string ROUTINE_READY_TO_EMERGE = "RoutineReadyToEmerge";
 
     public TyrantBurrowAL()
     {
@@ -45,14 +47,14 @@ public class TyrantBurrowAL : ActionLogic
     {
         this.Parent.CharacterAnimation.SpriteFX.IsVisible = false;
         this.Parent.CharacterAnimation.PlayAnim("Idle");
-        StartCoroutine(RoutineBurrowWait());
+        StartCoroutine(ROUTINE_BURROW_WAIT);
     }
 
     private IEnumerator RoutineBurrowWait()
     {
         float burrowTime = Random.Range(1.7f, 2.5f);
         yield return new WaitForSeconds(burrowTime);
-        StartCoroutine(RoutineReadyToEmerge());
+        StartCoroutine(ROUTINE_READY_TO_EMERGE);
     }
 
     private IEnumerator RoutineReadyToEmerge()
@@ -150,6 +152,8 @@ public class TyrantBurrowAL : ActionLogic
             Parent.Invulnerable = false;
             CollisionCoin.DamageAmount = 1f;
             StopCoroutine(ROUTINE_BURROW_BURST);
+            StopCoroutine(ROUTINE_BURROW_WAIT);
+            StopCoroutine(ROUTINE_READY_TO_EMERGE);
             base.CancelAction();
         }
     }
