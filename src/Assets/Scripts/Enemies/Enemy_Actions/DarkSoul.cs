@@ -305,6 +305,10 @@ public class DarkSoul : Enemy
 
 	protected virtual void SetAura(bool setOn)
 	{
+		if (this.Trail == null)
+		{
+			return;
+		}
 		if (setOn)
 		{
 			this.CharacterAnimation.SpriteFX.SpriteTrail.StartTrail(1.15f, 0.25f, this.TrailColourStart, this.TrailColourEnd, Vector2.zero);
@@ -489,8 +493,11 @@ public class DarkSoul : Enemy
 	{
 		this.SoundPlayer.PlaySoundDistance(SoundIdentifier.E_CursedSoul_Death, this.Position);
 		this.CharacterAnimation.SpriteFX.IsVisible = false;
-		this.Trail.Stop();
-		this.CharacterAnimation.SpriteFX.SpriteTrail.StopTrail();
+		if (this.Trail != null)
+		{
+			this.Trail.Stop();
+			this.CharacterAnimation.SpriteFX.SpriteTrail.StopTrail();
+		}
 		Destroy(this.gameObject, 1.15f);
 	}
 
