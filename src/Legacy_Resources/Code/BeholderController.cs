@@ -94,7 +94,7 @@ public class BeholderController : MonoBehaviour
 	{
 		bool bResult = false;
 		if (!IsDead () && !bIsTakingDamage && HP > 0) {
-			if (HP > 1) {
+			if (HP > 1 && HP > thisDamageCoinData.iDamageAmount) {
 				SpawnGore ();
 				HP -= thisDamageCoinData.iDamageAmount;
 				bIsTakingDamage = true;
@@ -137,8 +137,8 @@ public class BeholderController : MonoBehaviour
 
 	void FixedUpdate ()
 	{
-		if (IsActive () && !IsDead () && !IsASpawnTemplate) {
-			if (bIsTakingDamage && (Time.time - fHitStartTime > fHitDuration)) {
+		if (!IsDead () && !IsASpawnTemplate) {
+			if (IsActive () && bIsTakingDamage && (Time.time - fHitStartTime > fHitDuration)) {
 				bIsTakingDamage = false;
 			}
 			UpdateMovement ();
