@@ -214,10 +214,10 @@ public class Beholder : Enemy
 				}
 				if (hit.distance < CollisionWidth) {
 					if (i == 0 || i == 1) {
-						Position = new Vector2 (Position.x, hit.point.y + hit.distance * dirY);
+						Position = new Vector2 (Position.x, hit.point.y + CollisionWidth * dirY);
 						FlyVelocity = new Vector2 (FlyVelocity.x, 0f);
 					} else {
-						Position = new Vector2 (hit.point.x + hit.distance * dirX, Position.y);
+						Position = new Vector2 (hit.point.x + CollisionWidth * dirX, Position.y);
 						FlyVelocity = new Vector2 (0f, FlyVelocity.y);
 					}
 				}
@@ -260,6 +260,7 @@ public class Beholder : Enemy
 	
 	private void UpdateBeholderDirection ()
 	{
+		DecisionTick = 0f;
 		DecisionTickTarget = UnityEngine.Random.Range (0.4f, 1f);
 		float adjustedPlayerY = Player.Position.y + 0.21f;
 		if (BeholderActionCurrent == BeholderAction.SWOOP_AT_PLAYER) {
