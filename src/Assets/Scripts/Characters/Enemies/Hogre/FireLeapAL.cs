@@ -7,6 +7,7 @@ public class HogreFireLeapAL : ActionLogic
     private const string ROUTINE_FIRST_LEAP_DELAY = "RoutineFirstLeapDelay";
     private const string ROUTINE_LEAP = "RoutineLeap";
     private const string ROUTINE_LAND_DELAY = "RoutineLandDelay";
+    private const string ROUTINE_SKY_DELAY = "RoutineSkyDelay";
 
     private const float OffScreenY = 8.7f;
 
@@ -76,7 +77,7 @@ public class HogreFireLeapAL : ActionLogic
             yield return null;
         }
 
-        StartCoroutine(RoutineSkyDelay());
+        StartCoroutine(ROUTINE_SKY_DELAY);
     }
 
     private IEnumerator RoutineSkyDelay()
@@ -166,6 +167,7 @@ public class HogreFireLeapAL : ActionLogic
             StopCoroutine(ROUTINE_LEAP);
             StopCoroutine(ROUTINE_FIRST_LEAP_DELAY);
             StopCoroutine(ROUTINE_LAND_DELAY);
+            StopCoroutine(ROUTINE_SKY_DELAY);
 
             base.CancelAction();
         }
