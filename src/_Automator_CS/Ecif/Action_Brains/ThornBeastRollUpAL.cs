@@ -28,6 +28,7 @@ public class ThornBeastRollUpAL : ActionLogic {
         base.Initiate(parent);
 
         ShootDir = new GameObject("Thorn Beast Shoot Dir");
+        ShootDir.transform.SetParent(parent.transform);
 
         ThornBeast = parent.GetComponent<ThornBeast>();
     }
