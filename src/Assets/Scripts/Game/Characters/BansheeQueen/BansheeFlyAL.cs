@@ -100,7 +100,7 @@ public class BansheeFlyAL : ActionLogic
         float smallestDiff = float.PositiveInfinity;
         foreach(var pos in Nodes)
         {
-            float distX = Mathf.Abs(Parent.Position.x - pos);
+            float distX = Mathf.Abs(BansheeQueen.Player.Position.x - pos);
             float idealDiff = Mathf.Abs(distX - ComfortableDistance);
             if(idealDiff < smallestDiff)
             {
