@@ -261,6 +261,7 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
 
 		public static void print(object message) { Debug.Log(message); }

@@ -140,6 +140,13 @@ public class AchievementSoundTests : GameTest
 		Frames(30);
 		Assert.Equal(1f, MoodLight(2).intensity, 2);
 		Assert.False(MoodLight(0).gameObject.activeSelf);
+		Stage.MoodManager.ChangeMood(0, 0.5f);
+		Frames(15);
+		Stage.MoodManager.ChangeMood(2, 0.5f);
+		Frames(60);
+		Assert.True(MoodLight(2).gameObject.activeSelf);
+		Assert.Equal(1f, MoodLight(2).intensity, 2);
+		Assert.False(MoodLight(0).gameObject.activeSelf);
 
 		CurrentGameData.CheckPointCurrent = 6;
 		SceneManager.LoadScene(Constants.Scenes.BloodGrounds);

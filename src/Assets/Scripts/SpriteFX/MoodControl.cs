@@ -102,6 +102,7 @@ public class MoodControl : MonoBehaviour
 
 	private void Activate(float duration)
 	{
+		StopAllCoroutines();
 		SetMoodObjectsOn(true);
 		FadeAll(1, duration);
 		IsActive = true;
@@ -109,6 +110,7 @@ public class MoodControl : MonoBehaviour
 
 	private void Deactivate(float duration)
 	{
+		StopAllCoroutines();
 		FadeAll(0, duration);
 		IsActive = false;
 		StartCoroutine(RoutineSetMoodObjectsOff(duration));
