@@ -53,6 +53,12 @@ public class EventTests : GameTest
 		Frames(30);
 		Assert.False(Dialogue.IsActive);
 		Assert.True(after.activeSelf);
+
+		// The backdrop hidden and at once shown again stays up.
+		Touch(Item(Op.ShowDialogueBackdrop), Item(Op.HideDialogueBackdrop), Item(Op.ShowDialogueBackdrop));
+		Frames(60);
+		Assert.True(Dialogue.IsActive);
+		Assert.True(Dialogue.transform.Find("Dialogue Backdrop").gameObject.activeSelf);
 		AssertNoScriptErrors();
 	}
 

@@ -65,6 +65,7 @@ public bool IsActive { get; set; }
     IsActive = false;
     RightIcon.gameObject.SetActive(false);
     LeftIcon.gameObject.SetActive(false);
+    StopAllCoroutines();
     StartCoroutine(RoutineBoxScale(0));
   }
 
@@ -72,6 +73,7 @@ public bool IsActive { get; set; }
     IsActive = true;
     Image.gameObject.SetActive(true);
     UpdateScale(0);
+    StopAllCoroutines();
     StartCoroutine(RoutineBoxScale(1));
   }
 
