@@ -245,9 +245,12 @@ public static class Prefabs
             case "Prefabs/Effects/Mana Bomb": return ManaBombPrefab();
             case "Prefabs/Effects/Talisman Shield": return Reserve(key, Filled(Build.Asset("Talisman Shield", typeof(TalismanShield))));
             case "Prefabs/Effects/Explode Gore Player":
-                // Its gore bits are art: none here, but a list as the inspector holds one.
+                // Its gore bits are art: here one blank chunk with a body, thrown up at the inspector's default force.
                 GameObject explodeGore = Build.Asset("Explode Gore Player", typeof(ExplodeGore));
-                explodeGore.GetComponent<ExplodeGore>().ExplodeGoreBits = new List<ExplodeGore.GoreBit>();
+                GameObject chunk = Build.Asset("Gore Chunk", typeof(SpriteRenderer), typeof(Rigidbody2D));
+                chunk.AddComponent<ParticleLife>().Lifetime = 9f;
+                chunk.layer = LayerFX;
+                explodeGore.GetComponent<ExplodeGore>().ExplodeGoreBits = new List<ExplodeGore.GoreBit> { new ExplodeGore.GoreBit { GoreObject = chunk, Direction = Vector2.up } };
                 return explodeGore;
             case "Prefabs/Items/Item Heart": return Get("ItemHeart");
             case "Prefabs/Player/Player Beast New": return Get("PlayerBeast");

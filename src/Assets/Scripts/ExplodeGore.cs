@@ -45,7 +45,7 @@ public class ExplodeGore : MonoBehaviour {
 					tempDirVector = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 				}
 
-				tempRigidbody.AddForce(tempDirVector * tempForce);
+				tempRigidbody.AddForce(tempDirVector * tempForce, ForceMode2D.Impulse);
 			}
 		}
 	}
