@@ -6,7 +6,7 @@ public class Calculations : MonoBehaviour
 
     public static float GetAngle(float x, float y)
     {
-        return (Mathf.Atan2(x, y) * Mathf.Rad2Deg);
+        return (Mathf.Atan2(y, x) * Mathf.Rad2Deg);
     }
 
     public static float GetAngle (Vector2 v0, Vector2 v1)

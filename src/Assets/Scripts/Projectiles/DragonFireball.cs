@@ -12,8 +12,8 @@ public class DragonFireball : Projectile
 
         transform.localScale = new Vector3(1, 1, 1);
 
-        var angle = Calculations.GetAngle(dir.x, dir.y) - 90.0f;
-        transform.localEulerAngles = new Vector3(0, 0, -angle);
+        var angle = Calculations.GetAngle(dir.x, dir.y);
+        transform.localEulerAngles = new Vector3(0, 0, angle);
     }
 
     #endregion

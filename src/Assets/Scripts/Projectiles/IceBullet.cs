@@ -13,8 +13,8 @@ public class IceBullet : Projectile
     {
         base.Launch(dir, pos, soundPlayer);
 
-        var angle = Calculations.GetAngle(dir.x, dir.y) - 90.0f;
-        transform.localEulerAngles = new Vector3(0, 0, -angle);
+        var angle = Calculations.GetAngle(dir.x, dir.y);
+        transform.localEulerAngles = new Vector3(0, 0, angle);
     }
 
     #endregion
