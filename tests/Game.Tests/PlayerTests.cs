@@ -361,6 +361,12 @@ public class PlayerTests : GameTest
 		Tap(KeyCode.Alpha1);
 		Frames(30);
 		Assert.Equal(WeaponType.SWORD, Hero.EquippedWeapon);
+
+		// An Xbox pad's right stick: down for the fire sword, right for the sword.
+		Do("pad Controller (XBOX 360 For Windows)", "frames 2", "axis Axis 5 1", "frames 30", "axis Axis 5 0", "frames 30");
+		Assert.Equal(WeaponType.FIRE_SWORD, Hero.EquippedWeapon);
+		Do("axis Axis 4 1", "frames 30", "axis Axis 4 0", "frames 30");
+		Assert.Equal(WeaponType.SWORD, Hero.EquippedWeapon);
 		AssertNoScriptErrors();
 	}
 
@@ -581,6 +587,8 @@ public class PlayerTests : GameTest
 		UntilSwing(foe, 20);
 		Assert.True(beast.IsDead);
 		Assert.Contains("wolf death", Played());
+		Frames(10);
+		Assert.True(GameObject.Find("Gore Chunk(Clone)").transform.position.y > beast.GoreSpawnPoint.transform.position.y + 0.2f);
 		Frames(150);
 		Assert.NotNull(Find<DeathEffectsController>());
 		AssertNoScriptErrors();
