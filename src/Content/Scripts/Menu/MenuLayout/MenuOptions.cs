@@ -22,7 +22,7 @@ public class MenuOptions : MenuLayout
 
 		Vector2 arrowOptionPos = new Vector2(130, 0);
 		float arrowOptionLength = 78.5f;
-		MenuOption scanlineModeArrowOption = CreateMenuOption("CRT Mode:", MenuPanel.transform, menuPos, AnchorMiddle, UISystem.CreateControlsMenu);
+		MenuOption scanlineModeArrowOption = CreateMenuOption("CRT Mode:", MenuPanel.transform, menuPos, AnchorMiddle, null);
 		scanlineModeArrowOption.ChangeIntoArrowOption(arrowOptionLength, arrowOptionPos);
 		scanlineModeArrowOption.AddArrowOption("Off", new FunctionInt(ChangeScanlines));
 		scanlineModeArrowOption.AddArrowOption("Type 1", new FunctionInt(ChangeScanlines));
