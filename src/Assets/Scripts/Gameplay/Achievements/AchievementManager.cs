@@ -125,6 +125,7 @@ public class AchievementManager : MonoBehaviour
         {
             UnlockAchievement(AchievementType.ENEMIES_KILLED_BY_REFLECTED_PROJECTILES);
         }
+        Stage.GameSaver.SaveGameOverall();
     }
 
     public void ReturnedIceMeteor()
