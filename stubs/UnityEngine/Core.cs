@@ -262,6 +262,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
 
 		public static void print(object message) { Debug.Log(message); }
