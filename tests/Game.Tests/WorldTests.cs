@@ -289,5 +289,13 @@ public class WorldTests : GameTest
 		Assert.True(Player.Grounded);
 		Assert.InRange(Player.transform.position.x - x, 0.4f, 1.5f);
 		AssertNoScriptErrors();
+
+		// One of no width (a single ray up), carried beneath a platform low over its head, is crushed by it.
+		Spawn<MovingPlatform>(x + 4f, 0.5f);
+		Hag hag = Spawn<Hag>(x + 4f, 0.5f);
+		Frames(2);
+		Spawn<MovingPlatform>(x + 4f, 0.8f);
+		Frames(30);
+		Assert.True(hag.IsDead);
 	}
 }

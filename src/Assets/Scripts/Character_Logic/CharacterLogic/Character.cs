@@ -516,7 +516,7 @@ public class Character : CharacterStats {
                 if (ConnectedPlatform == null) {
                     Position = new Vector2(Position.x, requiredYPos);
                 } else {
-                    if (rayHit[1]) {
+                    if (rayHit[rayHit.Length / 2]) {
                         // Look like this would cause a crushing action on a platform, so its  snot allowed!
                         DamageType = DamageType.Explode;
                         Kill();
