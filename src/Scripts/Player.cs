@@ -1405,8 +1405,6 @@ public class Player : PlayableCharacter
 		teleport.transform.position = (Vector3)this.Position + (Vector3.up * 0.2f);
 
 		CharacterAnimation.SpriteFX.FadeIn(0.225f);
-
-		Teleport();
 	}
 
 	public void GotoNextScene()

@@ -230,6 +230,18 @@ public class SceneFlowTests : GameTest
 		Assert.True(Player.Grounded);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Stage.UISystem.MenuBusy);
+
+		// A warp brings her in through one teleport effect, fading in.
+		Do("spawn PortalWarp 20.8 0.3 PortalType=WARP");
+		PortalWarp warp = Object.FindObjectsOfType<PortalWarp>().Last();
+		warp.transform.Find("Destination").position = new Vector3(40f, 0f, 0f);
+		Input.SetKey(KeyCode.RightArrow, true);
+		for (int i = 0; i < 120 && Player.transform.position.x < 39f; i++) Frames(1);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Frames(10);
+		Assert.InRange(Player.transform.position.x, 39.8f, 40.5f);
+		Assert.True(Player.transform.Find("Character").GetComponent<SpriteRenderer>().color.a > 0.5f);
+		Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name.StartsWith("Teleport"));
 		AssertNoScriptErrors();
 	}
 
