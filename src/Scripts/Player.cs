@@ -134,8 +134,8 @@ public class Player : PlayableCharacter
 
 		SetInitialPosition();
 
-		// Set weapon
-		EquippedWeapon = WeaponType.BLOOD_SWORD;
+		// Set weapon (from none, so that the switch sets up whichever one is carried)
+		EquippedWeapon = (WeaponType)(-1);
 		SwitchToWeapon(CurrentGameData.EquippedWeapon, false, true);
 
 		ManaGlow = transform.Find("ManaGlow").gameObject.AddComponent<SpriteFX>();

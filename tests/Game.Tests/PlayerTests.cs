@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The player's abilities (JOBS.md A3), played in the training room (scene 18) and the first stage (scene 6).</summary>
@@ -361,6 +362,13 @@ public class PlayerTests : GameTest
 		Tap(KeyCode.Alpha1);
 		Frames(30);
 		Assert.Equal(WeaponType.SWORD, Hero.EquippedWeapon);
+
+		// The weapon carried is set up anew when the stage loads again (as at a respawn), the blood sword too: its HUD icon shows.
+		CurrentGameData.EquippedWeapon = WeaponType.BLOOD_SWORD;
+		UnityEngine.SceneManagement.SceneManager.LoadScene(FirstStage);
+		Frames(10);
+		Assert.Equal(WeaponType.BLOOD_SWORD, Hero.EquippedWeapon);
+		Assert.True(Stage.UISystem.PlayerHUD.transform.Find("Sword Icon").GetComponent<Image>().enabled);
 		AssertNoScriptErrors();
 	}
 
