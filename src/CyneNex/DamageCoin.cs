@@ -400,7 +400,7 @@ public class DamageCoin : MonoBehaviour {
                 break;
 
             case ImpactType.STONE:
-                SoundPlayer.PlayBoneImpactSoundThisFrame = true;
+                SoundPlayer.PlayStoneImpactSoundThisFrame = true;
                 break;
 
             case ImpactType.FAIL:
