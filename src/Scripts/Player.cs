@@ -134,8 +134,8 @@ public class Player : PlayableCharacter
 
 		SetInitialPosition();
 
-		// Set weapon
-		EquippedWeapon = WeaponType.BLOOD_SWORD;
+		// Set weapon (from none, so that the switch sets up whichever one is carried)
+		EquippedWeapon = (WeaponType)(-1);
 		SwitchToWeapon(CurrentGameData.EquippedWeapon, false, true);
 
 		ManaGlow = transform.Find("ManaGlow").gameObject.AddComponent<SpriteFX>();
@@ -1405,8 +1405,6 @@ public class Player : PlayableCharacter
 		teleport.transform.position = (Vector3)this.Position + (Vector3.up * 0.2f);
 
 		CharacterAnimation.SpriteFX.FadeIn(0.225f);
-
-		Teleport();
 	}
 
 	public void GotoNextScene()
