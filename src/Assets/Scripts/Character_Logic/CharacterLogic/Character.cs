@@ -111,10 +111,10 @@ public class Character : CharacterStats {
 
     public virtual void Initiate() {
         IsActive = true;
-        int playerMask = 1 << 11;
-        int urns = 1 << 15;
-        int waterfallMask = 1 << 23;
-        LayerMaskGround = playerMask | urns | waterfallMask;
+        int groundMask = 1 << 11;
+        int interactableMask = 1 << 15;
+        int platformMask = 1 << 23;
+        LayerMaskGround = groundMask | interactableMask | platformMask;
         MeleeDamageMultiplierOverride = MeleeDamageMultiplier;
         FireDamageMultiplierOverride = FireDamageMultiplier;
         IceDamageMultiplierOverride = IceDamageMultiplier;
@@ -751,7 +751,7 @@ public class Character : CharacterStats {
     public DamageCollisionType ApplyDamage(DamageCoinData thisDamageCoinData) {
         DamageType dType = thisDamageCoinData.damageType;
         DamageCollisionType result = DamageCollisionType.FAIL;
-        int manaMod = 1;
+        int damageMod = 1;
         // Not all enemies recieve damage from a melee attack when attacking themselves.
         if (IsAttacking && dType == DamageType.Collision) {
             return DamageCollisionType.FAIL;
@@ -767,11 +767,11 @@ public class Character : CharacterStats {
             }
         }
         if (IsPlayer) {
-            if (Stage.Invincible) { manaMod = 0; }
+            if (Stage.Invincible) { damageMod = 0; }
             if (IsImmuneToFire && dType == DamageType.Fire) {
                 BlockedFire();
                 receivesDamage = false;
-                manaMod = 0;
+                damageMod = 0;
             }
         }
 
@@ -782,7 +782,7 @@ public class Character : CharacterStats {
                 Invulnerable = false;
                 FlashInvulnerable = false;
                 canBeBlocked = false;
-                manaMod = 1;
+                damageMod = 1;
                 thisDamageCoinData.iDamageAmount = HP;
             }
             bool isBlocked = false;
@@ -919,7 +919,7 @@ public class Character : CharacterStats {
                         Stage.CreateHeadSpray(Head.transform.position, CharacterAnimation.FacingDir);
                     }
                 }
-                AddHP(-RawDamage * manaMod);
+                AddHP(-RawDamage * damageMod);
                 if (thisDamageCoinData.ManaDamageAmount > 0) {
                     AddMP(-thisDamageCoinData.ManaDamageAmount);
                     SoundPlayer.PlaySoundDistance(SoundIdentifier.I_ManaSteal, Position);
