@@ -303,7 +303,7 @@ public class Beholder : Enemy
 			SetShotCounterTarget ();
 			SoundPlayer.PlaySoundDistance (ShootSound, Position);
 			LaunchProjectile (ProjectileObj, Turret.transform.position);
-			GameObject particle = (GameObject)Instantiate (ProjectilePTFXObj);
+			GameObject particle = Instantiate (ProjectilePTFXObj);
 			particle.transform.position = Turret.transform.position;
 		}
 	}

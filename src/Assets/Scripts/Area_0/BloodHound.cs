@@ -99,7 +99,7 @@ public class BloodHound : Enemy
 	// utility
 	public void CreateBreath ()
 	{
-		GameObject breathInstance = (GameObject)Instantiate (BreathObj);
+		GameObject breathInstance = Instantiate (BreathObj);
 		breathInstance.transform.position = Turret.transform.position;
 		SoundPlayer.PlaySoundDistance (SoundIdentifier.E_BloodHound_Breath, Position);
 		Breath = breathInstance.GetComponent <BloodHoundBreath> ();

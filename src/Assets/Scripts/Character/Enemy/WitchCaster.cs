@@ -134,7 +134,7 @@ public class WitchCaster : Enemy {
 					SoundPlayer.PlaySoundDistance(ShootSound, Position);
 					LaunchProjectile(ProjectileObj, Turret.transform.position);
 
-					GameObject newPTFX = Instantiate(ProjectilePTFXObj) as GameObject;
+					GameObject newPTFX = Instantiate(ProjectilePTFXObj);
 					newPTFX.transform.position = Turret.transform.position;
 				} else {
 					UpdateTentacleDir();
@@ -170,7 +170,7 @@ public class WitchCaster : Enemy {
 		spawnPosition = Position + (Vector2.right * xOffset) + (Vector2.up * 0.75f);
 		
 		GameObject allyObject;
-		allyObject = Instantiate(SummonedAllyObj) as GameObject;
+		allyObject = Instantiate(SummonedAllyObj);
 		
 		Enemy enemy;
 		enemy = allyObject.GetComponent<Enemy>();
