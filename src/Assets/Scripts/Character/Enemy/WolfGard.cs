@@ -115,19 +115,19 @@ public class WolfGard : Enemy {
 
 	
 	public override void AE_AttackFinished() {
-		ActionLogic action1;
-		action1 = Actions[1];
+		ActionLogic attackAction;
+		attackAction = Actions[1];
 		
-		if(action1.IsActive) {
-			action1.CancelAction();
+		if(attackAction.IsActive) {
+			attackAction.CancelAction();
 		} else if(WolfGardMagic.IsActive) {
 			WolfGardMagic.CancelAction();
 		}
 
 
-		ActionLogic action2;
-		action2 = Actions[2];
-		action2.RunAction();
+		ActionLogic searchAndDestroyAction;
+		searchAndDestroyAction = Actions[2];
+		searchAndDestroyAction.RunAction();
 	}
 
 
@@ -137,12 +137,12 @@ public class WolfGard : Enemy {
 		spawnPosition = Position + Vector2.right * (CharacterAnimation.FacingDir * 0.50f);
 		
 		GameObject bombObject;
-		bombObject = Instantiate(BombObj) as GameObject;
+		bombObject = Instantiate(BombObj);
 		bombObject.transform.position = spawnPosition;
 		
-		WolfGardBomb boulder;
-		boulder = bombObject.GetComponent<WolfGardBomb>();
-		boulder.Initiate(Stage, this);
+		WolfGardBomb bomb;
+		bomb = bombObject.GetComponent<WolfGardBomb>();
+		bomb.Initiate(Stage, this);
 
 		BombsSpawned ++;
 	}
