@@ -80,7 +80,7 @@ public class TreasureChest : MonoBehaviour
 		Stage.SoundPlayer.PlaySound (SoundIdentifier.NPC_Warp_8);
 
 		// Spawn
-		GameObject spawn = (GameObject)Instantiate (SpawnObj);
+		GameObject spawn = Instantiate (SpawnObj);
 		spawn.transform.position = transform.position;
 	}
 
@@ -123,7 +123,7 @@ public class TreasureChest : MonoBehaviour
 	void SpawnContents ()
 	{
 		// Create content
-		GameObject contentObj = (GameObject)Instantiate (ContentsObj);
+		GameObject contentObj = Instantiate (ContentsObj);
 
 		// Get script component
 		ItemPickup spawn = contentObj.GetComponent<ItemPickup> ();

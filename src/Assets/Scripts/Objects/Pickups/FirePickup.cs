@@ -51,7 +51,7 @@ public class FirePickup : MonoBehaviour
 			
 			// Spawn fire
 			if (PTFXPrefab != null) {
-				GameObject fire = (GameObject)Instantiate (PTFXPrefab);
+				GameObject fire = Instantiate (PTFXPrefab);
 				fire.transform.position = gameObject.transform.position;
 				Destroy (fire, PTFXLife);
 			}

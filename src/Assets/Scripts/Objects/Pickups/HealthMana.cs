@@ -70,7 +70,7 @@ public class HealthMana : MonoBehaviour
 			
 			// Spawn pickup PTFX
 			if (PTFXPrefab) {
-				GameObject itemPTFX = (GameObject)Instantiate (PTFXPrefab);
+				GameObject itemPTFX = Instantiate (PTFXPrefab);
 				itemPTFX.transform.position = gameObject.transform.position;
 			}
 			

@@ -50,7 +50,7 @@ public class TowerKeyPickup : MonoBehaviour
 			// PTFX
 			if(PTFXPrefab != null)
 			{				
-				GameObject fire= (GameObject)Instantiate(PTFXPrefab);
+				GameObject fire= Instantiate(PTFXPrefab);
 				fire.transform.position = gameObject.transform.position;
 				Destroy(fire,PTFXLife);
 			}

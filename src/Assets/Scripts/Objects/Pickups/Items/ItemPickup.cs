@@ -116,7 +116,7 @@ public class ItemPickup : MonoBehaviour
 		HasBeenCollected = true;
 
 		// Create PTFX
-		GameObject collectPTFX = (GameObject)Instantiate (CollectFXObj);
+		GameObject collectPTFX = Instantiate (CollectFXObj);
 		collectPTFX.transform.position = transform.position;
 
 		// Fade glow 
