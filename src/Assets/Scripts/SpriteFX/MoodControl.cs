@@ -122,7 +122,7 @@ public class MoodControl : MonoBehaviour
 		SetMoodObjectsOn(false);
 	}
 
-	private IEnumerator RoutineFadeSprites(float alphaTarget, int com, float duration)
+	private IEnumerator RoutineFadeSprites(float alphaTarget, int index, float duration)
 	{
 		float timer = 0.0f;
 
@@ -147,7 +147,7 @@ public class MoodControl : MonoBehaviour
 			}
 
 			float alpha = Mathf.Lerp(alphaStart, alphaEnd, timer);
-			UpdateSpriteColour(com, alpha);
+			UpdateSpriteColour(index, alpha);
 
 			yield return null;
 		}
@@ -160,7 +160,7 @@ public class MoodControl : MonoBehaviour
 		Sprites[i].color = newColour;
 	}
 
-	private IEnumerator RoutineFadeLights(float intensityTarget, int com, float duration)
+	private IEnumerator RoutineFadeLights(float intensityTarget, int index, float duration)
 	{
 		float timer = 0.0f;
 
@@ -185,7 +185,7 @@ public class MoodControl : MonoBehaviour
 			}
 
 			float intensity = Mathf.Lerp(intensityStart, intensityEnd, timer);
-			UpdateLightIntensity(com, intensity);
+			UpdateLightIntensity(index, intensity);
 
 			yield return null;
 		}
@@ -196,7 +196,7 @@ public class MoodControl : MonoBehaviour
 		Lights[i].intensity = LightIntensity[i] * intensity;
 	}
 
-	private IEnumerator RoutineFadeParticles(float alphaTarget, int com, float duration)
+	private IEnumerator RoutineFadeParticles(float alphaTarget, int index, float duration)
 	{
 		float timer = 0.0f;
 
@@ -221,7 +221,7 @@ public class MoodControl : MonoBehaviour
 			}
 
 			float alpha = Mathf.Lerp(alphaStart, alphaEnd, timer);
-			UpdateParticleColour(com, alpha);
+			UpdateParticleColour(index, alpha);
 
 			yield return null;
 		}
@@ -234,13 +234,13 @@ public class MoodControl : MonoBehaviour
 		Particles[i].GetComponent<Renderer>().material.SetColor("_TintColor", newColour);
 	}
 
-	private void SetMoodObjectsOn(bool com)
+	private void SetMoodObjectsOn(bool isOn)
 	{
 		if (HasSprites)
 		{
 			foreach (SpriteRenderer spriteRenderer in Sprites)
 			{
-				spriteRenderer.gameObject.SetActive(com);
+				spriteRenderer.gameObject.SetActive(isOn);
 			}
 		}
 
@@ -248,7 +248,7 @@ public class MoodControl : MonoBehaviour
 		{
 			foreach (ParticleSystem particleSystem in Particles)
 			{
-				particleSystem.gameObject.SetActive(com);
+				particleSystem.gameObject.SetActive(isOn);
 			}
 		}
 
@@ -256,7 +256,7 @@ public class MoodControl : MonoBehaviour
 		{
 			foreach (Light light in Lights)
 			{
-				light.gameObject.SetActive(com);
+				light.gameObject.SetActive(isOn);
 			}
 		}
 	}
