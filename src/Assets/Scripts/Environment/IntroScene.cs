@@ -103,15 +103,11 @@ public class IntroScene : MonoBehaviour
 
     private float GetDescriptionTextWidth()
     {
-        StageType stageType = StageType;
-
         return 630.0f;
     }
 
 	private Vector2 GetDescriptionTextOffset ()
 	{
-        StageType stageType = StageType;
-
         return new Vector2(0.0f, -85.0f);
 	}
 
