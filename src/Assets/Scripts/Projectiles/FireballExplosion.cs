@@ -27,10 +27,10 @@ public class FireballExplosion : ParticleDamage
 
         // Mask for projectiles
         int bulletMask =
-            1 << 11 |
-            1 << 15 |
-            1 << 23 |
-            1 << 9;
+            1 << Constants.Layers.Ground |
+            1 << Constants.Layers.Collision |
+            1 << Constants.Layers.PlayerOnlyCollision |
+            1 << Constants.Layers.Player;
 
         var bulletCount = ProjectileTotal;
         var angleSize = 360.0f / bulletCount;

@@ -41,7 +41,7 @@ public class LightningBreath : MonoBehaviour
         Bolt.transform.localEulerAngles = new Vector3(0.0f, 0.0f, angle);
 
         LayerMaskGround =
-            1 << 11;
+            1 << Constants.Layers.Ground;
 
         PTFX.Play();
 

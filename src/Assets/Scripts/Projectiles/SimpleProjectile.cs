@@ -65,7 +65,7 @@ public class SimpleProjectile : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.tag == "Player" || col.tag == "Object" || col.gameObject.layer == 15 || col.gameObject.layer == 11)
+        if (col.tag == "Player" || col.tag == "Object" || col.gameObject.layer == Constants.Layers.Collision || col.gameObject.layer == Constants.Layers.Ground)
             Destroy(gameObject);
     }
 
