@@ -541,8 +541,7 @@ public class Stage : MonoBehaviour
     public Vector3 GetCheckPointPosition()
     {
         int checkPoint = GetCheckPointCurrent();
-        Vector3 position = CheckPoints[checkPoint - 1].transform.position;
-        return position;
+        return CheckPoints[checkPoint - 1].transform.position;
     }
 
     void SpecialCheckPointAction()
@@ -910,8 +909,8 @@ public class Stage : MonoBehaviour
 
         Player.gameObject.SetActive(false);
         PlayerBeastObject = GameObjectFactory.CreateObject(PathFinder.ForPlayerPrefab("Player Beast New"));
-        var pc = PlayerBeastObject.GetComponent<PlayerControl>();
-        pc.Initiate(this);
+        var playerControl = PlayerBeastObject.GetComponent<PlayerControl>();
+        playerControl.Initiate(this);
         var character = PlayerBeastObject.GetComponent<Character>();
         character.SetToPosition(TransformDestination);
         character.FindGround();
@@ -982,17 +981,17 @@ public class Stage : MonoBehaviour
 
         if (source != null)
         {
-            var obj = (GameObject)Instantiate(source);
+            var obj = Instantiate(source);
             obj.transform.position = pos;
         }
     }
 
     public void CreateHeadSpray(Vector2 pos, int dir)
     {
-        var heatSpray = (GameObject)Instantiate(HeadHitSpray);
-        heatSpray.transform.position = pos;
-        if(dir == 1) heatSpray.transform.localEulerAngles = new Vector3(-33, 270, 270);
-        else heatSpray.transform.localEulerAngles = new Vector3(-33, 90, 270);
+        var headSpray = Instantiate(HeadHitSpray);
+        headSpray.transform.position = pos;
+        if(dir == 1) headSpray.transform.localEulerAngles = new Vector3(-33, 270, 270);
+        else headSpray.transform.localEulerAngles = new Vector3(-33, 90, 270);
     }
 
     public void RemovePlayerHUD()
@@ -1065,7 +1064,7 @@ public class Stage : MonoBehaviour
 
         for (int i = 0; i < orbManaRequired.Count; i++)
         {
-            var obj = (GameObject)Instantiate(ManaOrbObj);
+            var obj = Instantiate(ManaOrbObj);
             var orb = obj.GetComponent<ManaOrb>();
             orb.Initiate(orbManaRequired[i], spawnPoint, Player.GetComponent<PlayableCharacter>(), SoundPlayer);
         }
@@ -1085,8 +1084,8 @@ public class Stage : MonoBehaviour
     
     public void CreateLandDust(Vector2 pos)
     {
-        GameObject heatSpray = Instantiate(LandDust);
-        heatSpray.transform.position = pos;
+        GameObject landDust = Instantiate(LandDust);
+        landDust.transform.position = pos;
     }
 
     public void PlayStageMusic()
@@ -1197,7 +1196,7 @@ public class Stage : MonoBehaviour
 
     public void SpawnHeart(Vector3 pos, HeartPower heartPower)
     {
-        var obj = (GameObject)Instantiate(HeartItemObj);
+        var obj = Instantiate(HeartItemObj);
         var heart = obj.GetComponent<ItemHeart>();
         heart.HeartPower = heartPower;
         heart.SpawnFromChest(pos);
