@@ -220,10 +220,10 @@ public class Stage : MonoBehaviour
                     }
                 }
                 
-                Physics2D.IgnoreLayerCollision(9, 18, true);
-                Physics2D.IgnoreLayerCollision(9, 18, true);
-                Physics2D.IgnoreLayerCollision(9, 22, true);
-                Physics2D.IgnoreLayerCollision(18, 18, true);
+                Physics2D.IgnoreLayerCollision(Constants.Layers.Player, Constants.Layers.EnemyPhysics, true);
+                Physics2D.IgnoreLayerCollision(Constants.Layers.Player, Constants.Layers.EnemyPhysics, true);
+                Physics2D.IgnoreLayerCollision(Constants.Layers.Player, Constants.Layers.MonsterBlockers, true);
+                Physics2D.IgnoreLayerCollision(Constants.Layers.EnemyPhysics, Constants.Layers.EnemyPhysics, true);
 
                 var playerObject = GameObject.FindWithTag("Player");
                 Player = playerObject.GetComponent<Player>();
@@ -293,7 +293,7 @@ public class Stage : MonoBehaviour
             case SceneType.FIRST_SCREEN:
 
                 UISystem.InitiateCredits(this);
-                SceneToLoad = 1;
+                SceneToLoad = Constants.Scenes.Title;
                 LoadScene();
 
                 break;
@@ -415,14 +415,14 @@ public class Stage : MonoBehaviour
     {
         UISystem.ClearAllMenus();
         CurrentGameData.VrollFormCurrent = 0;
-        FadeOutToScene(4, false, DefaultFadeDuration, true);
+        FadeOutToScene(Constants.Scenes.TheSkullPub, false, DefaultFadeDuration, true);
     }
 
     public void Option_Quit()
     {
         UISystem.ClearAllMenus();
         CurrentGameData.VrollFormCurrent = 0;
-        FadeOutToScene(1, false, DefaultFadeDuration, true);
+        FadeOutToScene(Constants.Scenes.Title, false, DefaultFadeDuration, true);
     }
 
     public void Option_ContinueFromLevelIntroToLevel()
@@ -647,7 +647,7 @@ public class Stage : MonoBehaviour
     public void GoToNextScene()
     {
         // Go to next scene if handling level progression, otherwise just fade out
-        int sceneToLoad = 1;
+        int sceneToLoad = Constants.Scenes.Title;
         var useASyncLoading = true;
         var fadeDuration = DefaultFadeDuration;
         var soundIdentifier = SoundIdentifier.None;
@@ -659,14 +659,14 @@ public class Stage : MonoBehaviour
                 switch (StageType)
                 {
                     case StageType.INTRO:
-                        sceneToLoad = 3;
+                        sceneToLoad = Constants.Scenes.LevelIntro;
                         useASyncLoading = false;
                         CurrentGameData.UpcomingStage = StageType.BLOOD_GROUNDS;
                         soundIdentifier = SoundIdentifier.NPC_Warp_10;
                         break;
 
                     case StageType.BLOOD_GROUNDS:
-                        sceneToLoad = 3;
+                        sceneToLoad = Constants.Scenes.LevelIntro;
                         useASyncLoading = false;
                         CurrentGameData.UpcomingStage = StageType.BLOOD_TOWER;
                         CurrentGameData.BloodGroundsCleared = true;
@@ -674,14 +674,14 @@ public class Stage : MonoBehaviour
                         break;
                     
                     case StageType.BLOOD_TOWER:
-                        sceneToLoad = 4;
+                        sceneToLoad = Constants.Scenes.TheSkullPub;
                         CurrentGameData.SkullPubEvent = 1;
                         CurrentGameData.BloodTowerCleared = true;
                         soundIdentifier = SoundIdentifier.NPC_Warp_10;
                         break;
                     
                     case StageType.HIGHLANDS:
-                        sceneToLoad = 3;
+                        sceneToLoad = Constants.Scenes.LevelIntro;
                         useASyncLoading = false;
                         CurrentGameData.UpcomingStage = StageType.HIGH_TOWER;
                         CurrentGameData.HighlandsCleared = true;
@@ -689,14 +689,14 @@ public class Stage : MonoBehaviour
                         break;
                     
                     case StageType.HIGH_TOWER:
-                        sceneToLoad = 4;
+                        sceneToLoad = Constants.Scenes.TheSkullPub;
                         CurrentGameData.SkullPubEvent = 2;
                         CurrentGameData.HighTowerCleared = true;
                         soundIdentifier = SoundIdentifier.NPC_Warp_10;
                         break;
                     
                     case StageType.WOLF_WOODS:
-                        sceneToLoad = 3;
+                        sceneToLoad = Constants.Scenes.LevelIntro;
                         useASyncLoading = false;
                         CurrentGameData.UpcomingStage = StageType.WOLF_TOWER;
                         CurrentGameData.WolfWoodsCleared = true;
@@ -704,20 +704,20 @@ public class Stage : MonoBehaviour
                         break;
                     
                     case StageType.WOLF_TOWER:
-                        sceneToLoad = 4;
+                        sceneToLoad = Constants.Scenes.TheSkullPub;
                         CurrentGameData.SkullPubEvent = 3;
                         CurrentGameData.WolfTowerCleared = true;
                         soundIdentifier = SoundIdentifier.NPC_Warp_10;
                         break;
 
                     case StageType.SEWERS:
-                        sceneToLoad = 4;
+                        sceneToLoad = Constants.Scenes.TheSkullPub;
                         CurrentGameData.SewersCleared = true;
                         soundIdentifier = SoundIdentifier.NPC_Warp_10;
                         break;
                     
                     case StageType.OLD_TOWN:
-                        sceneToLoad = 3;
+                        sceneToLoad = Constants.Scenes.LevelIntro;
                         useASyncLoading = false;
                         CurrentGameData.UpcomingStage = StageType.THE_GREAT_HALL;
                         CurrentGameData.OldTownCleared = true;
@@ -725,7 +725,7 @@ public class Stage : MonoBehaviour
                         break;
                     
                     case StageType.THE_GREAT_HALL:
-                        sceneToLoad = 3;
+                        sceneToLoad = Constants.Scenes.LevelIntro;
                         useASyncLoading = false;
                         CurrentGameData.UpcomingStage = StageType.CASTLE_BRIDGE;
                         CurrentGameData.TheGreatHallCleared = true;
@@ -733,7 +733,7 @@ public class Stage : MonoBehaviour
                         break;
                     
                     case StageType.CASTLE_BRIDGE:
-                        sceneToLoad = 3;
+                        sceneToLoad = Constants.Scenes.LevelIntro;
                         useASyncLoading = false;
                         CurrentGameData.UpcomingStage = StageType.VROLLS_CASTLE;
                         CurrentGameData.CastlebridgeCleared = true;
@@ -741,7 +741,7 @@ public class Stage : MonoBehaviour
                         break;
                     
                     case StageType.VROLLS_CASTLE:
-                        sceneToLoad = 2;
+                        sceneToLoad = Constants.Scenes.Credits;
                         useASyncLoading = false;
                         CurrentGameData.VrollsCastleCleared = true;
                         CurrentGameData.StageCurrent = StageType.SKULL_PUB;
@@ -808,12 +808,12 @@ public class Stage : MonoBehaviour
 
     public void GoToCredits()
     {
-        FadeOutToScene(2, true, 1f, true);
+        FadeOutToScene(Constants.Scenes.Credits, true, 1f, true);
     }
     
     public void GoToTrainingRoom()
     {
-        FadeOutToScene(18, true, 1f, true);
+        FadeOutToScene(Constants.Scenes.BattleTest, true, 1f, true);
     }
 
     public void Quit()
@@ -854,7 +854,7 @@ public class Stage : MonoBehaviour
         CurrentGameData.ResetValues();
         CurrentGameData.SaveSlot = slot;
         CurrentGameData.EquippedWeapon = WeaponType.SWORD;
-        FadeOutToScene(5, true, DefaultFadeDuration, true);
+        FadeOutToScene(Constants.Scenes.Intro, true, DefaultFadeDuration, true);
     }
 
     public void OpenSaveSlot(int slot)
@@ -1043,10 +1043,10 @@ public class Stage : MonoBehaviour
     public void SpawnManaOrbs(int manaTotal, Vector3 spawnPoint)
     {
         List<int> orbManaRequired = new List<int>();
-        while (manaTotal > 10)
+        while (manaTotal > ManaOrb.ManaOrbLargeValue)
         {
-            orbManaRequired.Add(10);
-            manaTotal -= 10;
+            orbManaRequired.Add(ManaOrb.ManaOrbLargeValue);
+            manaTotal -= ManaOrb.ManaOrbLargeValue;
         }
         while (manaTotal > 0)
         {
@@ -1287,7 +1287,7 @@ public class Stage : MonoBehaviour
 
             if (phase == 2)
             {
-                if (VrollTimeCounter <= 180) // 3 minutes
+                if (VrollTimeCounter <= AchievementManager.VrollTimeLimit) // 3 minutes
                     AchievementManager.UnlockAchievement(AchievementType.VROLL_QUICK_KILL);
             
                 if (CurrentGameData.TrackingVrollNoDamage)
@@ -1311,13 +1311,13 @@ public class Stage : MonoBehaviour
         }
 
         MultiKillCount++;
-        if(MultiKillCount == 8)
+        if(MultiKillCount == AchievementManager.TotalMultiKillRequired)
             AchievementManager.UnlockAchievement(AchievementType.MULTI_KILL);
     }
 
     IEnumerator RoutineMultiKill()
     {
-        yield return new WaitForSeconds(0.75f);
+        yield return new WaitForSeconds(AchievementManager.DurationForMultiKill);
         RecordingMultiKill = false;
         MultiKillCount = 0;
     }
