@@ -70,7 +70,7 @@ public class LevelStartPoint : MonoBehaviour
         return false;
 	}
 
-	bool HasFufilledRequirements()
+	bool HasFulfilledRequirements()
 	{
 		bool result = false;
 		switch (StageEntry)
@@ -115,7 +115,7 @@ public class LevelStartPoint : MonoBehaviour
 		if (!PlayerRef && col.gameObject.tag == "Player" && !Stage.UISystem.MenuActive && !Stage.UISystem.MenuBusy)
 		{
 			PlayerRef = col.gameObject;
-			if (HasFufilledRequirements())
+			if (HasFulfilledRequirements())
 			{
 				ReadyToEnter = true;
 			}
@@ -138,13 +138,13 @@ public class LevelStartPoint : MonoBehaviour
 		CanvasObject = new GameObject("Floaty Message Canvas");
 		Canvas canvas = CanvasObject.AddComponent<Canvas>();
 		canvas.sortingLayerName = "UI";
-		RectTransform rectTransform = CanvasObject.GetComponent<RectTransform>() as RectTransform;
+		RectTransform rectTransform = CanvasObject.GetComponent<RectTransform>();
 		rectTransform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		rectTransform.sizeDelta = new Vector2(20.0f, 20.0f);
 		rectTransform.position = new Vector3(0.0f, 0.0f, 0.0f);
 
 		string str = "Locked";
-		if (HasFufilledRequirements())
+		if (HasFulfilledRequirements())
 		{
 			str = "Press Attack to enter";
 		}
@@ -203,7 +203,7 @@ public class LevelStartPoint : MonoBehaviour
 		enabled = false;
 		GetComponent<BoxCollider2D>().enabled = false;
 		SetSceneToLoad();
-		Stage.FadeOutToScene(3, false, 0.425f, true);
+		Stage.FadeOutToScene(Constants.Scenes.LevelIntro, false, Stage.DefaultFadeDuration, true);
 	}
 
 	public void Pause(bool paused)
