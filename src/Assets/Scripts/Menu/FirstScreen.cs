@@ -22,12 +22,12 @@ public class FirstScreen : MonoBehaviour
 		ButtonPressed = true;
 	}
 
-	IEnumerator TextAppearDelay(int com) 
+	IEnumerator TextAppearDelay(int page) 
 	{
 		yield return new WaitForSeconds(0.3f);
 
 		string str = null;
-		if (com == 0)
+		if (page == 0)
 		{
 			UISystem = Stage.UISystem;
 			str = "Thank you for buying Slain! - if you were familiar with the development of our title, we had a little trouble close to launch and were forced to ship Slain! in a state we were not happy with.\nPurchasing the game now is helping us finish development to get the game to our initial vision, so thank you very much.\n\nPatch 1 has already been released and 1.5 is on its way with 2 coming within 6 weeks.\nOf course, please refund if you would like to wait for the final product (we will be doing another 10% sale around the time of Patch 2 release) but your custom now is greatly helping us finish this title ASAP! - Thanks";
@@ -87,7 +87,7 @@ public class FirstScreen : MonoBehaviour
 			}
 			else
 			{
-				Stage.FadeOutToScene(1, false, 0.6f, false);
+				Stage.FadeOutToScene(Constants.Scenes.Title, false, 0.6f, false);
 			}
 		}
 	}
