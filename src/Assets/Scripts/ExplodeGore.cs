@@ -20,7 +20,7 @@ public class ExplodeGore : MonoBehaviour {
 			var tempDirVector = Vector2.zero;
 			var tempForce = 0f;
 
-			var tempGoreObject = Instantiate(goreBit.GoreObject) as GameObject;
+			var tempGoreObject = Instantiate(goreBit.GoreObject);
 			tempGoreObject.transform.position = pos;
 
 			var tempRigidbody = tempGoreObject.GetComponent<Rigidbody2D>();

@@ -65,8 +65,8 @@ public class ManaOrb : MonoBehaviour
 
 		ExtraSpeed = Mathf.MoveTowards(ExtraSpeed, 10f, Time.deltaTime * 1.3f);
 
-		var vector = new Vector2(VelocityX, VelocityY);
-		transform.position += (Vector3)vector * Time.deltaTime;
+		var velocity = new Vector2(VelocityX, VelocityY);
+		transform.position += (Vector3)velocity * Time.deltaTime;
 		transform.position = Vector2.MoveTowards(transform.position, playerCenter, ExtraSpeed * Time.deltaTime);
 
 		if (CollectionCD > 0f)
