@@ -140,9 +140,7 @@ public class SoundPlayer : MonoBehaviour
 	private AudioMixerSnapshot GetSnapshot(int volInt)
 	{
 		var snapShotName = volInt.ToString();
-		var snapshot = SFXMixer.audioMixer.FindSnapshot(snapShotName);
-
-		return snapshot;
+		return SFXMixer.audioMixer.FindSnapshot(snapShotName);
 	}
 
 	public void UpdateSFXVolume()
@@ -180,8 +178,7 @@ public class SoundPlayer : MonoBehaviour
 
 	private float ConvertVolumeIntToFloat(int volInt)
 	{
-		float volFloat = ((float)volInt)*.1f;
-		return volFloat;
+		return volInt*.1f;
 	}
 
 	private void LateUpdate()
@@ -386,7 +383,7 @@ public class SoundPlayer : MonoBehaviour
 
 		SoundAudioSources = new List<SoundAudioSource>();
 
-		for(int i = 0; i < 17; i++)
+		for(int i = 0; i < Constants.Sound.NumberOfAudioSources; i++)
 		{
 			var soundAudioSource = CreateAudioSource(soundHolder);
 			SoundAudioSources.Add(soundAudioSource);
