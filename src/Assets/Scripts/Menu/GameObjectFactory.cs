@@ -6,25 +6,21 @@ public class GameObjectFactory
 	public static GameObject CreateObject(string path, string theName = null) 
 	{
 		Object prefab = Resources.Load(path);
-		GameObject clone = Object.Instantiate(prefab) as GameObject;
-		return clone;
+		return Object.Instantiate(prefab) as GameObject;
 	}
 
 	public static GameObject GetObject(string path) 
 	{
-		GameObject play = Resources.Load(path, typeof(GameObject)) as GameObject;
-		return play;
+		return Resources.Load(path, typeof(GameObject)) as GameObject;
 	}
 
 	public static Texture2D GetTexture(string path) 
 	{
-		Texture2D tex = Resources.Load(path) as Texture2D;
-		return tex;
+		return Resources.Load(path) as Texture2D;
 	}
 
 	public static Material GetMaterial(string path) 
 	{
-		Material mat = Resources.Load(path) as Material;
-		return mat;
+		return Resources.Load(path) as Material;
 	}
 }

@@ -156,7 +156,7 @@ public class GameSaver : MonoBehaviour
     {
         if (Stage.UISystem != null)
         {
-            GUIElement saveIcon = Stage.UISystem.CreateGUIElement(Stage.UISystem.SaveIconObj, Stage.UISystem.transform, new Vector2(-60f, -55), new Vector2(1, 1));
+            Stage.UISystem.CreateGUIElement(Stage.UISystem.SaveIconObj, Stage.UISystem.transform, new Vector2(-60f, -55), new Vector2(1, 1));
         }
     }
 
