@@ -62,7 +62,7 @@ public class EventScript : MonoBehaviour {
 	private DialogueBox DialogueBox { get; set; }
 	private Stage Stage { get; set; }
 	private bool bRunning;
-	private float savedFloat;
+	private float moveTimeRemaining;
 	private bool CheckForInput;
 	private bool SkipPressed;
 	public bool DestroyObjectOnEnd = true;
@@ -513,14 +513,14 @@ public class EventScript : MonoBehaviour {
 	
 	IEnumerator AreObjectsNearEachOther(EventScriptItem item)
 	{
-		savedFloat = item.FloatParam;
+		moveTimeRemaining = item.FloatParam;
 		
 		var distanceBetweenObjects = Vector3.Distance(item.ObjectParam1.transform.position, item.ObjectParam2.transform.position);
 		var deltaMove = Mathf.Abs(distanceBetweenObjects / (item.FloatParam / Time.deltaTime));
 		
 		while(distanceBetweenObjects > distanceToleranceForNearness)
 		{			
-			if (savedFloat <= 0)
+			if (moveTimeRemaining <= 0)
 			{
 				item.ObjectParam1.transform.position = item.ObjectParam2.transform.position;
 			}
@@ -528,7 +528,7 @@ public class EventScript : MonoBehaviour {
 			{ 
 				item.ObjectParam1.transform.position = Vector3.MoveTowards(item.ObjectParam1.transform.position, item.ObjectParam2.transform.position, deltaMove);	
 				yield return new WaitForEndOfFrame();
-				savedFloat -= Time.deltaTime;	
+				moveTimeRemaining -= Time.deltaTime;	
 			}
 			
 			distanceBetweenObjects = Vector3.Distance(item.ObjectParam1.transform.position, item.ObjectParam2.transform.position);
