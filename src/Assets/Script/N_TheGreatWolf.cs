@@ -56,7 +56,7 @@ public class TheGreatWolf : Enemy
 		
 		Position = MovementNodes[NodeCurrent].transform.position;
 		
-		((AudioSource)GetComponent<AudioSource>()).Play();
+		GetComponent<AudioSource>().Play();
 		
 		Appear();
 		
@@ -168,7 +168,7 @@ public class TheGreatWolf : Enemy
 	{
 		WolfPTFX.Stop();
 		
-		((AudioSource)GetComponent<AudioSource>()).Stop();
+		GetComponent<AudioSource>().Stop();
 		
 		CharacterAnimation.SpriteFX.FadeOut(0.8F);
 		TentaclePTFX.Stop();
