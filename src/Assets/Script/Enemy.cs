@@ -295,7 +295,7 @@ public class Enemy : Character
 	
 	protected void LaunchProjectile(GameObject projectileObj, Vector3 pos)
 	{
-		GameObject ProjectileObj = Instantiate(projectileObj) as GameObject;
+		GameObject ProjectileObj = Instantiate(projectileObj);
 		Projectile ProjScript = ProjectileObj.GetComponent<Projectile>();
 		ProjScript.Launch((Vector2.right * CharacterAnimation.FacingDir), pos, SoundPlayer);
 	}
@@ -493,7 +493,7 @@ public class Enemy : Character
 	{
 		if (SpawnPTFX != null)
 		{
-			GameObject VectorSpawnObj = Instantiate(SpawnPTFX) as GameObject;
+			GameObject VectorSpawnObj = Instantiate(SpawnPTFX);
 			
 			VectorSpawnObj.transform.position = Position + new Vector2(SpawnPTFXOffset.x * CharacterAnimation.FacingDir, SpawnPTFXOffset.y);
 		}	

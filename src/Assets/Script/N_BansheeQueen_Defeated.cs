@@ -41,7 +41,7 @@ public class BansheeQueenDefeated : Enemy
 		GlowControl.FadeOut(1.00F);
 		SwitchOffPTFX();
 		
-		GameObject DeathObj = Instantiate(DeathPTFX) as GameObject;
+		GameObject DeathObj = Instantiate(DeathPTFX);
 		DeathObj.transform.position = Position + Vector2.up * 0.975F;
 		
 		SoundPlayer.PlaySound(SoundIdentifier.B_Banshee_Explode);

@@ -8,7 +8,7 @@ public class Hag : Enemy
 		base.Initiate();
 		
 		FacePlayer();
-        GameObject Warp = Instantiate(SpawnPTFX) as GameObject;
+        GameObject Warp = Instantiate(SpawnPTFX);
         Warp.transform.position = Position + Vector2.up * 0.360F;
 		SoundPlayer.PlaySound(SoundIdentifier.NPC_Warp_1);
         CharacterAnimation.SpriteFX.IsVisible = true;
@@ -22,7 +22,7 @@ public class Hag : Enemy
 	
 	public void Vanish()
 	{
-        GameObject Warp = Instantiate(DeathPTFX) as GameObject;
+        GameObject Warp = Instantiate(DeathPTFX);
         Warp.transform.position = Position + Vector2.up * 0.475F;
         CharacterAnimation.SpriteFX.FadeOut(0.40F);
         SoundPlayer.PlaySound(SoundIdentifier.NPC_Warp_4);

@@ -430,7 +430,7 @@ public class ThornBeast : Boss
     }
     public override void AE_SpawnProjectile()
     {
-        GameObject Obj = Instantiate(RootAttackObj) as GameObject;
+        GameObject Obj = Instantiate(RootAttackObj);
         Obj.transform.position = new Vector3(Player.Position.x, Position.y + 1.415f, 0f);
     }
     #endregion

@@ -292,7 +292,7 @@ public class Werebeast : Boss
 
         LaunchProjectile(ProjectileObj, Turret.transform.position);
 
-        GameObject PTFX = Instantiate(ProjectilePTFXObj) as GameObject;
+        GameObject PTFX = Instantiate(ProjectilePTFXObj);
         PTFX.transform.position = Turret.transform.position;
     }
 

@@ -166,7 +166,7 @@ public class IceBeastWhirlWindAL : ActionLogic {
             yield return new WaitForSeconds(0.03f);
 
             // Create and fire a projectile.
-            GameObject projectileInst = GameObject.Instantiate (IceBeast.ProjectileObj) as GameObject;
+            GameObject projectileInst = GameObject.Instantiate (IceBeast.ProjectileObj);
             Projectile projectile = projectileInst.GetComponent<Projectile>();
             projectile.Launch(ShootDir.transform.up, IceBeast.Turret.transform.position + ShootDir.transform.up * 0.2f, Parent.SoundPlayer);
 

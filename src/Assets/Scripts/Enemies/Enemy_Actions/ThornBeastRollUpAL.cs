@@ -178,7 +178,7 @@ public class ThornBeastRollUpAL : ActionLogic {
             yield return new WaitForSeconds(0.03f);
 
             // Create and fire a projectile.
-            GameObject projectileInst = GameObject.Instantiate (ThornBeast.ProjectileObj) as GameObject;
+            GameObject projectileInst = GameObject.Instantiate (ThornBeast.ProjectileObj);
             Projectile projectile = projectileInst.GetComponent<Projectile>();
             projectile.Launch(new Vector2(-Parent.CharacterAnimation.FacingDir, 0.0f), ThornBeast.Turret.transform.position, Parent.SoundPlayer);
 

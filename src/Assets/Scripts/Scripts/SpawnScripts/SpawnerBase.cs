@@ -63,7 +63,7 @@ public class SpawnerBase : MonoBehaviour
             // Play a visual effect where the spawner is spawning
             if (PtfxToSpawn)
             {
-                GameObject newSparkle = Instantiate(PtfxToSpawn) as GameObject;
+                GameObject newSparkle = Instantiate(PtfxToSpawn);
 
                 if (PtfxSpawnPoint)
                 {
@@ -76,7 +76,7 @@ public class SpawnerBase : MonoBehaviour
             }
 
             // Put the object where the spawner is
-            GameObject newObject = Instantiate(ObjectToSpawn) as GameObject;
+            GameObject newObject = Instantiate(ObjectToSpawn);
             newObject.transform.position = this.transform.position;
 
             if (newObject.GetComponent<Enemy>())

@@ -96,7 +96,7 @@ public class DestructibleObject : MonoBehaviour {
 
 	private void SpawnGore(GameObject gorePTFX) {
 		if(gorePTFX != null) {
-			GameObject thisGorePTFX = Instantiate(gorePTFX) as GameObject;
+			GameObject thisGorePTFX = Instantiate(gorePTFX);
 			if(GoreSpawnPoint != null) {
 				thisGorePTFX.transform.position = GoreSpawnPoint.transform.position;
 			} else {

@@ -48,7 +48,7 @@ public class TrapBase : MonoBehaviour
     {
         if (GorePrefab != null)
         {
-            GameObject gorePTFX = Instantiate(GorePrefab) as GameObject;
+            GameObject gorePTFX = Instantiate(GorePrefab);
             if (GoreSpawnPoint != null)
             {
                 gorePTFX.transform.position = GoreSpawnPoint.transform.position;

@@ -187,7 +187,7 @@ public class Egg : Enemy
 
     private void Hatch()
     {
-        GameObject Obj = Instantiate(SpawnObj) as GameObject;
+        GameObject Obj = Instantiate(SpawnObj);
         Character Baby = Obj.GetComponent<Character>();
 
         Baby.SetToPosition(GoreSpawnPoint.transform.position);
@@ -200,7 +200,7 @@ public class Egg : Enemy
     {
         SoundPlayer.PlaySoundDistance(SoundIdentifier.E_Egg_Hatch, Position);
 
-        GameObject PTFX = Instantiate(DeathPTFX) as GameObject;
+        GameObject PTFX = Instantiate(DeathPTFX);
         PTFX.transform.position = GoreSpawnPoint.transform.position;
 
         Destroy(gameObject);
