@@ -27,34 +27,34 @@ public class Boss : Enemy
     {
         switch(this.BossType)
         {
-        case global::BossType.THORN_BEAST:
+        case BossType.THORN_BEAST:
             return "Thorn Beast";
 
-        case global::BossType.BANSHEE_QUEEN:
+        case BossType.BANSHEE_QUEEN:
             return "Banshee Queen";
 
-        case global::BossType.WEREBEAST:
+        case BossType.WEREBEAST:
             return "Lupus Rex";
 
-        case global::BossType.MOTHER_BEHOLDER:
+        case BossType.MOTHER_BEHOLDER:
             return "Mother Beholder";
 
-        case global::BossType.ICE_BEAST:
+        case BossType.ICE_BEAST:
             return "Ice Beast";
 
-        case global::BossType.IMP:
+        case BossType.IMP:
             return "Malikesh";
 
-        case global::BossType.HOGRE:
+        case BossType.HOGRE:
             return "Hogre";
 
-        case global::BossType.VROLL:
+        case BossType.VROLL:
             return "Lord Vroll";
 
-        case global::BossType.DRAGON:
+        case BossType.DRAGON:
             return "Dragon Vroll";
 
-        case global::BossType.SOUL_VROLL:
+        case BossType.SOUL_VROLL:
             return "Spirit of Vroll";
 
         default:
