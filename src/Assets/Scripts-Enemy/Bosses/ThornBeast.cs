@@ -166,7 +166,7 @@ public class ThornBeast : Boss
             CharacterAnimation.SpriteFX.IsVisible = false;
         }
 
-        Actions[0].RunAction();
+        Actions[(int)ThornBeastActionOrder.SPAWN].RunAction();
         CreateSpawnPTFX();
     }
 

@@ -152,7 +152,7 @@ public class Werebeast : Boss
 
     protected override void InitiateAI()
     {
-        Actions[0].RunAction();
+        Actions[(int)WerebeastActionOrder.SPAWN].RunAction();
     }
 
     //Starts the battle proper.
@@ -228,17 +228,17 @@ public class Werebeast : Boss
 
     public override void AE_SpawnProjectile()
     {
-        Actions[4].GetComponent<WerebeastShootAL>().StartShooting();
+        Actions[(int)WerebeastActionOrder.SHOOT].GetComponent<WerebeastShootAL>().StartShooting();
     }
 
     public override void AE_SummonFinished()
     {
-        Actions[4].GetComponent<WerebeastShootAL>().ShootFinished();
+        Actions[(int)WerebeastActionOrder.SHOOT].GetComponent<WerebeastShootAL>().ShootFinished();
     }
 
     public override void AE_ChangePhase()
     {
-        Actions[6].GetComponent<WerebeastChangePhaseAL>().ChangePhase();
+        Actions[(int)WerebeastActionOrder.PHASE_CHANGE].GetComponent<WerebeastChangePhaseAL>().ChangePhase();
     }
     #endregion
 
