@@ -493,9 +493,9 @@ public class Enemy : Character
 	{
 		if (SpawnPTFX != null)
 		{
-			GameObject VectorSpawnObj = Instantiate(SpawnPTFX);
+			GameObject SpawnPTFXObj = Instantiate(SpawnPTFX);
 			
-			VectorSpawnObj.transform.position = Position + new Vector2(SpawnPTFXOffset.x * CharacterAnimation.FacingDir, SpawnPTFXOffset.y);
+			SpawnPTFXObj.transform.position = Position + new Vector2(SpawnPTFXOffset.x * CharacterAnimation.FacingDir, SpawnPTFXOffset.y);
 		}	
 	}
 	

@@ -61,10 +61,10 @@ public class GhostWolfGenerator : MonoBehaviour {
     {
 		float wolfX = Random.Range(NodeLeft.transform.position.x + SkinWidth, NodeRight.transform.position.x - SkinWidth);
 
-        GameObject ghostWolfEgg1 = Instantiate(GhostWolfEggObj);
-		ghostWolfEgg1.transform.position = new Vector2(wolfX, transform.position.y);
+        GameObject ghostWolfEgg = Instantiate(GhostWolfEggObj);
+		ghostWolfEgg.transform.position = new Vector2(wolfX, transform.position.y);
   
-        WolfGardBomb wolfEgg = ghostWolfEgg1.GetComponent<WolfGardBomb>();
+        WolfGardBomb wolfEgg = ghostWolfEgg.GetComponent<WolfGardBomb>();
         wolfEgg.Initiate(Stage, null);
         wolfEgg.InitiateEgg(this);
     }

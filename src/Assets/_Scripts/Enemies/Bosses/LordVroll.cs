@@ -298,11 +298,11 @@ public class LordVroll : VrollBoss
                     };
                     for(int i = 0; i < meteorSpeeds.Length; i++)
                     {
-                        GameObject clone2 = Instantiate(IceMeteorObj);
+                        GameObject iceMeteor = Instantiate(IceMeteorObj);
                         Vector2 iceMeteorPos = Position + Vector2.right * (float)CharacterAnimation.FacingDir * 0.5f;
                         iceMeteorPos += Vector2.up * 0.18f;
-                        clone2.transform.position = iceMeteorPos;
-                        VrollIceMeteor meteorProjectile = clone2.GetComponent<VrollIceMeteor>();
+                        iceMeteor.transform.position = iceMeteorPos;
+                        VrollIceMeteor meteorProjectile = iceMeteor.GetComponent<VrollIceMeteor>();
                         meteorProjectile.Launch(new Vector2((float)CharacterAnimation.FacingDir, 0.0f), iceMeteorPos, SoundPlayer);
                         meteorProjectile.SetMeteorSpeed(meteorSpeeds[i]);
 
