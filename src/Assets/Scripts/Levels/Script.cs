@@ -51,7 +51,7 @@ public class Script
 
     public static class Tutorial
     {
-        public static TutorialData GetTutorialText(int com, InputManager inputManager)
+        public static TutorialData GetTutorialText(int tutorialIndex, InputManager inputManager)
         {
             string tutorialStr = null;
             float duration = 0;
@@ -67,7 +67,7 @@ public class Script
             string weaponIceStr = GetTutorialButtonStr(InputType.P_WEAPON_ICEAXE, inputManager);
             string blockStr = GetTutorialButtonStr(InputType.P_BLOCK, inputManager);
 
-            switch (com)
+            switch (tutorialIndex)
             {
                 case 0:
                     tutorialStr = "Press " + attackStr + " to Attack and " + dodgeBackStr + " to dodge backwards.";
