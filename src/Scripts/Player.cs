@@ -588,28 +588,28 @@ public class Player : PlayableCharacter
 	#region Action Finished Events
 	public override void AE_BlockFinished()
 	{
-		Actions[5].FinishAction();
+		Actions[(int)PlayerActionOrder.BLOCK].FinishAction();
 	}
 
 	public override void AE_ManaballFinished()
 	{
-		Actions[2].FinishAction();
+		Actions[(int)PlayerActionOrder.MANABALL].FinishAction();
 	}
 
 	public override void AE_DodgeFinished()
 	{
-		Actions[7].FinishAction();
+		Actions[(int)PlayerActionOrder.DODGE].FinishAction();
 	}
 
 	public override void AE_DecapFinished()
 	{
-		if (Actions[9].IsActive)
+		if (Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].IsActive)
 		{
-			Actions[9].FinishAction();
+			Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].FinishAction();
 		}
 		else
 		{
-			Actions[4].FinishAction();
+			Actions[(int)PlayerActionOrder.DECAP].FinishAction();
 		}
 	}
 	#endregion Action Finished Events
@@ -617,22 +617,22 @@ public class Player : PlayableCharacter
 	#region Input Buffering Events
 	public override void AE_EnableBlockInputBuffer()
 	{
-		Actions[5].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.BLOCK].EnableInputBuffer();
 	}
 
 	public override void AE_EnableDodgeInputBuffer()
 	{
-		Actions[7].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.DODGE].EnableInputBuffer();
 	}
 	
 	public override void AE_EnableManaballInputBuffer()
 	{
-		Actions[2].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.MANABALL].EnableInputBuffer();
 	}
 
 	public override void AE_EnableDecapInputBuffer()
 	{
-		Actions[4].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.DECAP].EnableInputBuffer();
 	}
 	#endregion Input Buffering Events
 
@@ -852,7 +852,7 @@ public class Player : PlayableCharacter
 			if (AttackHeldFrames == 5)
 			{
 				StopCoroutine(ROUTINE_MANA_CHARGED_EFFECT);
-				Actions[10].ActionPressed();
+				Actions[(int)PlayerActionOrder.BRUTAL_ATTACK].ActionPressed();
 			}
 		}
 	}
@@ -863,18 +863,18 @@ public class Player : PlayableCharacter
 		{
 			if (HeadbangingOn == false || HeadbangingOn == true && Grounded == false)     
 			{
-				Actions[1].WeaponType = EquippedWeapon;
-				Actions[1].ActionPressed();
+				Actions[(int)PlayerActionOrder.ATTACK].WeaponType = EquippedWeapon;
+				Actions[(int)PlayerActionOrder.ATTACK].ActionPressed();
 			}
 			else
 			{
-				Actions[11].RunAction();
+				Actions[(int)PlayerActionOrder.HEADBANG].RunAction();
 			}
 		}
 		else
 		{
-			Actions[9].WeaponType = EquippedWeapon;
-			Actions[9].ActionPressed();
+			Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].WeaponType = EquippedWeapon;
+			Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].ActionPressed();
 		}
 	}
 
@@ -882,7 +882,7 @@ public class Player : PlayableCharacter
 	{
 		if (Grounded)
 		{
-			Actions[4].ActionPressed();
+			Actions[(int)PlayerActionOrder.DECAP].ActionPressed();
 		}
 	}
 
@@ -931,7 +931,7 @@ public class Player : PlayableCharacter
 	{
 		if (DodgeCounter == 0f)
 		{
-			Actions[7].ActionPressed(); // Dodge
+			Actions[(int)PlayerActionOrder.DODGE].ActionPressed(); // Dodge
 		}
 	}
 
@@ -1001,7 +1001,7 @@ public class Player : PlayableCharacter
 			
 			if (Grounded)
 			{
-				Actions[2].ActionPressed();
+				Actions[(int)PlayerActionOrder.MANABALL].ActionPressed();
 			}
 			else
 			{
@@ -1083,7 +1083,7 @@ public class Player : PlayableCharacter
 		{
 			fSmartBombStartTime = Time.time;
 			AddMP(-MPMax);
-			Actions[3].RunAction();
+			Actions[(int)PlayerActionOrder.MANABOMB].RunAction();
 			UsedMana();
 		
 			GameObject smartBomb = Instantiate(ManaBombObj) as GameObject;
@@ -1240,7 +1240,7 @@ public class Player : PlayableCharacter
 			damageBlocked = (int)value;
 		}
 
-		Actions[5].RunAction();
+		Actions[(int)PlayerActionOrder.BLOCK].RunAction();
 		
 		int damageLimit = Mathf.Clamp(damageAmount, 0, 40);
 
@@ -1274,7 +1274,7 @@ public class Player : PlayableCharacter
 		Invulnerable = true;
 		ParryWindow = 0f;
 
-		Actions[5].RunAction();
+		Actions[(int)PlayerActionOrder.BLOCK].RunAction();
 		
 		Stage.SetTimeScale(0.45f);
 	
@@ -1381,7 +1381,7 @@ public class Player : PlayableCharacter
 
 		DeactivateTalisman();
 
-		Actions[8].RunAction();
+		Actions[(int)PlayerActionOrder.DYING].RunAction();
 	}
 
 	public void Teleport()
