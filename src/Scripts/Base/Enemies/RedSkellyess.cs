@@ -68,7 +68,7 @@ public class RedSkellyess : Enemy
 	// Called by the burst once its bone blast is over
 	public void BurstFinished()
 	{
-		Actions[2].RunAction();
+		Actions[(int)EnemyActionOrder.SEARCH_AND_DESTROY].RunAction();
 	}
 
 	// Bursts when worn down: once below 60% HP, once more below 22%
@@ -82,7 +82,7 @@ public class RedSkellyess : Enemy
 
 			if (BurstCount == 0)
 			{
-				if (HPDecimal <= 0.6f && !Actions[1].IsActive && !Actions[3].IsActive)
+				if (HPDecimal <= 0.6f && !Actions[(int)EnemyActionOrder.ATTACK].IsActive && !Actions[(int)EnemyActionOrder.STUN].IsActive)
 				{
 					SkellyBurst.RunAction();
 					BurstCount = 1;
@@ -90,7 +90,7 @@ public class RedSkellyess : Enemy
 			}
 			else if (BurstCount == 1)
 			{
-				if (HPDecimal <= 0.22f && !Actions[1].IsActive && !Actions[3].IsActive && !SkellyBurst.IsActive)
+				if (HPDecimal <= 0.22f && !Actions[(int)EnemyActionOrder.ATTACK].IsActive && !Actions[(int)EnemyActionOrder.STUN].IsActive && !SkellyBurst.IsActive)
 				{
 					SkellyBurst.RunAction();
 					BurstCount = 2;
