@@ -981,7 +981,7 @@ public class Player : PlayableCharacter
 			AddMP(-LargeManaballCost);
 		}
 
-		GameObject manaball = Instantiate(tempMana) as GameObject;
+		GameObject manaball = Instantiate(tempMana);
 		Projectile proj = manaball.GetComponent<Projectile>();
 		proj.Launch(Vector2.right * CharacterAnimation.FacingDir, ManaballSpawnPoint.transform.position, SoundPlayer);
 	}
@@ -1086,7 +1086,7 @@ public class Player : PlayableCharacter
 			Actions[(int)PlayerActionOrder.MANABOMB].RunAction();
 			UsedMana();
 		
-			GameObject smartBomb = Instantiate(ManaBombObj) as GameObject;
+			GameObject smartBomb = Instantiate(ManaBombObj);
 			ManaBomb script = smartBomb.GetComponent<ManaBomb>();
 			script.Initiate(this);
 
@@ -1122,7 +1122,7 @@ public class Player : PlayableCharacter
 			
 			SoundPlayer.PlaySound(SoundIdentifier.I_Critical_Hit);
 			
-			GameObject gore = Instantiate(CriticalHitObj) as GameObject;
+			GameObject gore = Instantiate(CriticalHitObj);
 			gore.transform.position = (Vector3.right * goreSpawnPoint.x) + (Vector3.up * (Position.y + 0.275f));
 			
 			if (CharacterAnimation.FacingDir == 1)
@@ -1159,7 +1159,7 @@ public class Player : PlayableCharacter
 				break;
 		}
 		
-		GameObject gore = Instantiate(gorePrefab) as GameObject;
+		GameObject gore = Instantiate(gorePrefab);
 		gore.transform.position = (Vector3.right * goreSpawnPoint.x) + (Vector3.up * (Position.y + 0.275f));
 		
 		Transform _gore1 = gore.transform.Find("Blood");
@@ -1185,7 +1185,7 @@ public class Player : PlayableCharacter
 		SoundPlayer.StopSound(SoundIdentifier.P_Brutal_Attack_Charge);
 		SoundPlayer.PlaySound(SoundIdentifier.P_Brutal_Attack_Charge_Fail);
 		
-		GameObject gore = Instantiate(BrutalAttackFailObj) as GameObject;
+		GameObject gore = Instantiate(BrutalAttackFailObj);
 		gore.transform.SetParent(SwordEffect.PlayerLight.transform);
 		gore.transform.localPosition = Vector3.zero;
 		gore.transform.localEulerAngles = Vector3.zero;
@@ -1291,7 +1291,7 @@ public class Player : PlayableCharacter
 
 	void CreateBlockSparks()
 	{
-		GameObject sparks = Instantiate(BlueSparksObj) as GameObject;
+		GameObject sparks = Instantiate(BlueSparksObj);
 		
 		Vector2 sparkLocalOffset = Vector2.zero;
 		
@@ -1395,13 +1395,13 @@ public class Player : PlayableCharacter
 
 	void CreateTeleportPTFX()
 	{
-		GameObject teleport = Instantiate(Stage.TeleportPTFX) as GameObject;
+		GameObject teleport = Instantiate(Stage.TeleportPTFX);
 		teleport.transform.position = (Vector3)this.Position + (Vector3.up * 0.2f);
 	}
 
 	public void WarpIn()
 	{
-		GameObject teleport = Instantiate(Stage.TeleportPTFX) as GameObject;
+		GameObject teleport = Instantiate(Stage.TeleportPTFX);
 		teleport.transform.position = (Vector3)this.Position + (Vector3.up * 0.2f);
 
 		CharacterAnimation.SpriteFX.FadeIn(0.225f);
