@@ -1162,21 +1162,21 @@ public class Player : PlayableCharacter
 		GameObject gore = Instantiate(gorePrefab);
 		gore.transform.position = (Vector3.right * goreSpawnPoint.x) + (Vector3.up * (Position.y + 0.275f));
 		
-		Transform _gore1 = gore.transform.Find("Blood");
-		Transform _gore2 = gore.transform.Find("Shockwave");
-		Transform _gore3 = gore.transform.Find("Shine");
+		Transform blood = gore.transform.Find("Blood");
+		Transform shockwave = gore.transform.Find("Shockwave");
+		Transform shine = gore.transform.Find("Shine");
 
-		_gore3.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0f, 360f));
+		shine.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0f, 360f));
 		
 		if (CharacterAnimation.FacingDir == 1)
 		{
-			_gore1.transform.localEulerAngles = new Vector3(330, 90, 0);
-			_gore2.transform.localEulerAngles = new Vector3(0, 90, 0);
+			blood.transform.localEulerAngles = new Vector3(330, 90, 0);
+			shockwave.transform.localEulerAngles = new Vector3(0, 90, 0);
 		}
 		else
 		{
-			_gore1.transform.localEulerAngles = new Vector3(330, 270, 0);
-			_gore2.transform.localEulerAngles = new Vector3(0, 270, 0);
+			blood.transform.localEulerAngles = new Vector3(330, 270, 0);
+			shockwave.transform.localEulerAngles = new Vector3(0, 270, 0);
 		}
 	}
 
