@@ -50,7 +50,7 @@ public class GhostChild : Enemy
 
 	protected override int ManaReturn { get { return 12; } }
 
-	private new bool IsRunnning { get; set; } // to override Enemy.cs's unused flag
+	private new bool IsRunning { get; set; } // to override Enemy.cs's unused flag
 	private Color TrailColourStart { get; set; }
 	private Color TrailColourEnd { get; set; }
 	private float ActionCounter { get; set; }
@@ -80,7 +80,7 @@ public class GhostChild : Enemy
 		{
 			if (!IsBackingOff)
 			{
-				if (!IsRunnning)
+				if (!IsRunning)
 					PlayAnim("Walk");
 				else
 					PlayAnim("Run");
@@ -155,7 +155,7 @@ public class GhostChild : Enemy
 
 	private void UpdateActions()
 	{
-		if (SearchAndDestroy.IsActive && SearchAndDestroy.CanSeePlayer && !IsRunnning) // so she doesn't teleport all the time
+		if (SearchAndDestroy.IsActive && SearchAndDestroy.CanSeePlayer && !IsRunning) // so she doesn't teleport all the time
 		{
 			float xDist = GetXDistanceToPlayer();
 			float yDist = GetYDistanceToPlayer();
@@ -167,7 +167,7 @@ public class GhostChild : Enemy
 			}
 		}
 
-		if (IsRunnning) // so she doesn't run forever if the player is too hard to reach
+		if (IsRunning) // so she doesn't run forever if the player is too hard to reach
 		{
 			ActionCounter += Time.deltaTime;
 			if (ActionCounter >= 4.5f)
@@ -187,7 +187,7 @@ public class GhostChild : Enemy
 
 		SearchAndDestroy.IsRangedOverride = true;
 		SetActionLimit();
-		IsRunnning = false;
+		IsRunning = false;
 		GspMultiplier = 1.0f;
 
 		CharacterAnimation.SpriteFX.SpriteTrail.StopTrail();
@@ -197,7 +197,7 @@ public class GhostChild : Enemy
 	{
 		// NOTE: hitbox for this enemy is located between her legs, so no need to do anything differently to make her run right at the player
 
-		IsRunnning = true;
+		IsRunning = true;
 		SearchAndDestroy.IsRangedOverride = false;
 
 		ActivateColliders();
