@@ -24,14 +24,14 @@ public class CameraEffectsManager : MonoBehaviour
         }
 	}
 
-    public void SetScanlinesMode (int com)
+    public void SetScanlinesMode (int mode)
     {
-        if (this.ScanlinesMode != com)
+        if (this.ScanlinesMode != mode)
         {
-            PlayerPrefs.SetInt("Scanlines", com);      
-            this.ScanlinesMode = com;
+            PlayerPrefs.SetInt("Scanlines", mode);      
+            this.ScanlinesMode = mode;
 
-            if (com > 0)
+            if (mode > 0)
             {
                 this.CRT.enabled = true;
                 this.CRT.curShader = Shader.Find("Custom/CRT");
@@ -43,7 +43,7 @@ public class CameraEffectsManager : MonoBehaviour
                 this.CRT.rgb1 = new Color(0.8f, 0.8f, 0.8f, 1.0f);
                 this.CRT.rgb2 = Color.white;
 
-                switch (com)
+                switch (mode)
                 {
                     case 1:
                         this.CRT.scanSize = CRTScanLinesSizes.S512;
