@@ -938,7 +938,7 @@ public class Player : PlayableCharacter
 	// Casting Functions
 	public override void AE_CastManaball()
 	{
-		GameObject tempMana = null;
+		GameObject manaballPrefab = null;
 		
 		UsedMana();
 
@@ -947,15 +947,15 @@ public class Player : PlayableCharacter
 			switch (EquippedWeapon)
 			{
 				case WeaponType.SWORD:
-					tempMana = ManaballStandardObj;
+					manaballPrefab = ManaballStandardObj;
 					break;
 
 				case WeaponType.FIRE_SWORD:
-					tempMana = ManaballFireObj;
+					manaballPrefab = ManaballFireObj;
 					break;
 
 				case WeaponType.ICE_AXE:
-					tempMana = ManaballIceObj;
+					manaballPrefab = ManaballIceObj;
 					break;
 			}
 
@@ -966,22 +966,22 @@ public class Player : PlayableCharacter
 			switch (EquippedWeapon)
 			{
 				case WeaponType.SWORD:
-					tempMana = ManaballStandardLargeObj;
+					manaballPrefab = ManaballStandardLargeObj;
 					break;
 
 				case WeaponType.FIRE_SWORD:
-					tempMana = ManaballFireLargeObj;
+					manaballPrefab = ManaballFireLargeObj;
 					break;
 
 				case WeaponType.ICE_AXE:
-					tempMana = ManaballIceLargeObj;
+					manaballPrefab = ManaballIceLargeObj;
 					break;
 			}
 
 			AddMP(-LargeManaballCost);
 		}
 
-		GameObject manaball = Instantiate(tempMana);
+		GameObject manaball = Instantiate(manaballPrefab);
 		Projectile proj = manaball.GetComponent<Projectile>();
 		proj.Launch(Vector2.right * CharacterAnimation.FacingDir, ManaballSpawnPoint.transform.position, SoundPlayer);
 	}
@@ -1087,8 +1087,8 @@ public class Player : PlayableCharacter
 			UsedMana();
 		
 			GameObject smartBomb = Instantiate(ManaBombObj);
-			ManaBomb script = smartBomb.GetComponent<ManaBomb>();
-			script.Initiate(this);
+			ManaBomb manaBomb = smartBomb.GetComponent<ManaBomb>();
+			manaBomb.Initiate(this);
 
 		}
 
