@@ -588,28 +588,28 @@ public class Player : PlayableCharacter
 	#region Action Finished Events
 	public override void AE_BlockFinished()
 	{
-		Actions[5].FinishAction();
+		Actions[(int)PlayerActionOrder.BLOCK].FinishAction();
 	}
 
 	public override void AE_ManaballFinished()
 	{
-		Actions[2].FinishAction();
+		Actions[(int)PlayerActionOrder.MANABALL].FinishAction();
 	}
 
 	public override void AE_DodgeFinished()
 	{
-		Actions[7].FinishAction();
+		Actions[(int)PlayerActionOrder.DODGE].FinishAction();
 	}
 
 	public override void AE_DecapFinished()
 	{
-		if (Actions[9].IsActive)
+		if (Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].IsActive)
 		{
-			Actions[9].FinishAction();
+			Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].FinishAction();
 		}
 		else
 		{
-			Actions[4].FinishAction();
+			Actions[(int)PlayerActionOrder.DECAP].FinishAction();
 		}
 	}
 	#endregion Action Finished Events
@@ -617,22 +617,22 @@ public class Player : PlayableCharacter
 	#region Input Buffering Events
 	public override void AE_EnableBlockInputBuffer()
 	{
-		Actions[5].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.BLOCK].EnableInputBuffer();
 	}
 
 	public override void AE_EnableDodgeInputBuffer()
 	{
-		Actions[7].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.DODGE].EnableInputBuffer();
 	}
 	
 	public override void AE_EnableManaballInputBuffer()
 	{
-		Actions[2].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.MANABALL].EnableInputBuffer();
 	}
 
 	public override void AE_EnableDecapInputBuffer()
 	{
-		Actions[4].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.DECAP].EnableInputBuffer();
 	}
 	#endregion Input Buffering Events
 
@@ -852,7 +852,7 @@ public class Player : PlayableCharacter
 			if (AttackHeldFrames == 5)
 			{
 				StopCoroutine(ROUTINE_MANA_CHARGED_EFFECT);
-				Actions[10].ActionPressed();
+				Actions[(int)PlayerActionOrder.BRUTAL_ATTACK].ActionPressed();
 			}
 		}
 	}
@@ -863,18 +863,18 @@ public class Player : PlayableCharacter
 		{
 			if (HeadbangingOn == false || HeadbangingOn == true && Grounded == false)     
 			{
-				Actions[1].WeaponType = EquippedWeapon;
-				Actions[1].ActionPressed();
+				Actions[(int)PlayerActionOrder.ATTACK].WeaponType = EquippedWeapon;
+				Actions[(int)PlayerActionOrder.ATTACK].ActionPressed();
 			}
 			else
 			{
-				Actions[11].RunAction();
+				Actions[(int)PlayerActionOrder.HEADBANG].RunAction();
 			}
 		}
 		else
 		{
-			Actions[9].WeaponType = EquippedWeapon;
-			Actions[9].ActionPressed();
+			Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].WeaponType = EquippedWeapon;
+			Actions[(int)PlayerActionOrder.CRITICAL_STRIKE].ActionPressed();
 		}
 	}
 
@@ -882,7 +882,7 @@ public class Player : PlayableCharacter
 	{
 		if (Grounded)
 		{
-			Actions[4].ActionPressed();
+			Actions[(int)PlayerActionOrder.DECAP].ActionPressed();
 		}
 	}
 
@@ -931,14 +931,14 @@ public class Player : PlayableCharacter
 	{
 		if (DodgeCounter == 0f)
 		{
-			Actions[7].ActionPressed(); // Dodge
+			Actions[(int)PlayerActionOrder.DODGE].ActionPressed(); // Dodge
 		}
 	}
 
 	// Casting Functions
 	public override void AE_CastManaball()
 	{
-		GameObject tempMana = null;
+		GameObject manaballPrefab = null;
 		
 		UsedMana();
 
@@ -947,15 +947,15 @@ public class Player : PlayableCharacter
 			switch (EquippedWeapon)
 			{
 				case WeaponType.SWORD:
-					tempMana = ManaballStandardObj;
+					manaballPrefab = ManaballStandardObj;
 					break;
 
 				case WeaponType.FIRE_SWORD:
-					tempMana = ManaballFireObj;
+					manaballPrefab = ManaballFireObj;
 					break;
 
 				case WeaponType.ICE_AXE:
-					tempMana = ManaballIceObj;
+					manaballPrefab = ManaballIceObj;
 					break;
 			}
 
@@ -966,22 +966,22 @@ public class Player : PlayableCharacter
 			switch (EquippedWeapon)
 			{
 				case WeaponType.SWORD:
-					tempMana = ManaballStandardLargeObj;
+					manaballPrefab = ManaballStandardLargeObj;
 					break;
 
 				case WeaponType.FIRE_SWORD:
-					tempMana = ManaballFireLargeObj;
+					manaballPrefab = ManaballFireLargeObj;
 					break;
 
 				case WeaponType.ICE_AXE:
-					tempMana = ManaballIceLargeObj;
+					manaballPrefab = ManaballIceLargeObj;
 					break;
 			}
 
 			AddMP(-LargeManaballCost);
 		}
 
-		GameObject manaball = Instantiate(tempMana) as GameObject;
+		GameObject manaball = Instantiate(manaballPrefab);
 		Projectile proj = manaball.GetComponent<Projectile>();
 		proj.Launch(Vector2.right * CharacterAnimation.FacingDir, ManaballSpawnPoint.transform.position, SoundPlayer);
 	}
@@ -1001,7 +1001,7 @@ public class Player : PlayableCharacter
 			
 			if (Grounded)
 			{
-				Actions[2].ActionPressed();
+				Actions[(int)PlayerActionOrder.MANABALL].ActionPressed();
 			}
 			else
 			{
@@ -1083,12 +1083,12 @@ public class Player : PlayableCharacter
 		{
 			fSmartBombStartTime = Time.time;
 			AddMP(-MPMax);
-			Actions[3].RunAction();
+			Actions[(int)PlayerActionOrder.MANABOMB].RunAction();
 			UsedMana();
 		
-			GameObject smartBomb = Instantiate(ManaBombObj) as GameObject;
-			ManaBomb script = smartBomb.GetComponent<ManaBomb>();
-			script.Initiate(this);
+			GameObject smartBomb = Instantiate(ManaBombObj);
+			ManaBomb manaBomb = smartBomb.GetComponent<ManaBomb>();
+			manaBomb.Initiate(this);
 
 		}
 
@@ -1122,7 +1122,7 @@ public class Player : PlayableCharacter
 			
 			SoundPlayer.PlaySound(SoundIdentifier.I_Critical_Hit);
 			
-			GameObject gore = Instantiate(CriticalHitObj) as GameObject;
+			GameObject gore = Instantiate(CriticalHitObj);
 			gore.transform.position = (Vector3.right * goreSpawnPoint.x) + (Vector3.up * (Position.y + 0.275f));
 			
 			if (CharacterAnimation.FacingDir == 1)
@@ -1159,24 +1159,24 @@ public class Player : PlayableCharacter
 				break;
 		}
 		
-		GameObject gore = Instantiate(gorePrefab) as GameObject;
+		GameObject gore = Instantiate(gorePrefab);
 		gore.transform.position = (Vector3.right * goreSpawnPoint.x) + (Vector3.up * (Position.y + 0.275f));
 		
-		Transform _gore1 = gore.transform.Find("Blood");
-		Transform _gore2 = gore.transform.Find("Shockwave");
-		Transform _gore3 = gore.transform.Find("Shine");
+		Transform blood = gore.transform.Find("Blood");
+		Transform shockwave = gore.transform.Find("Shockwave");
+		Transform shine = gore.transform.Find("Shine");
 
-		_gore3.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0f, 360f));
+		shine.transform.Rotate(Vector3.up * UnityEngine.Random.Range(0f, 360f));
 		
 		if (CharacterAnimation.FacingDir == 1)
 		{
-			_gore1.transform.localEulerAngles = new Vector3(330, 90, 0);
-			_gore2.transform.localEulerAngles = new Vector3(0, 90, 0);
+			blood.transform.localEulerAngles = new Vector3(330, 90, 0);
+			shockwave.transform.localEulerAngles = new Vector3(0, 90, 0);
 		}
 		else
 		{
-			_gore1.transform.localEulerAngles = new Vector3(330, 270, 0);
-			_gore2.transform.localEulerAngles = new Vector3(0, 270, 0);
+			blood.transform.localEulerAngles = new Vector3(330, 270, 0);
+			shockwave.transform.localEulerAngles = new Vector3(0, 270, 0);
 		}
 	}
 
@@ -1185,7 +1185,7 @@ public class Player : PlayableCharacter
 		SoundPlayer.StopSound(SoundIdentifier.P_Brutal_Attack_Charge);
 		SoundPlayer.PlaySound(SoundIdentifier.P_Brutal_Attack_Charge_Fail);
 		
-		GameObject gore = Instantiate(BrutalAttackFailObj) as GameObject;
+		GameObject gore = Instantiate(BrutalAttackFailObj);
 		gore.transform.SetParent(SwordEffect.PlayerLight.transform);
 		gore.transform.localPosition = Vector3.zero;
 		gore.transform.localEulerAngles = Vector3.zero;
@@ -1240,7 +1240,7 @@ public class Player : PlayableCharacter
 			damageBlocked = (int)value;
 		}
 
-		Actions[5].RunAction();
+		Actions[(int)PlayerActionOrder.BLOCK].RunAction();
 		
 		int damageLimit = Mathf.Clamp(damageAmount, 0, 40);
 
@@ -1274,7 +1274,7 @@ public class Player : PlayableCharacter
 		Invulnerable = true;
 		ParryWindow = 0f;
 
-		Actions[5].RunAction();
+		Actions[(int)PlayerActionOrder.BLOCK].RunAction();
 		
 		Stage.SetTimeScale(0.45f);
 	
@@ -1291,7 +1291,7 @@ public class Player : PlayableCharacter
 
 	void CreateBlockSparks()
 	{
-		GameObject sparks = Instantiate(BlueSparksObj) as GameObject;
+		GameObject sparks = Instantiate(BlueSparksObj);
 		
 		Vector2 sparkLocalOffset = Vector2.zero;
 		
@@ -1381,7 +1381,7 @@ public class Player : PlayableCharacter
 
 		DeactivateTalisman();
 
-		Actions[8].RunAction();
+		Actions[(int)PlayerActionOrder.DYING].RunAction();
 	}
 
 	public void Teleport()
@@ -1395,13 +1395,13 @@ public class Player : PlayableCharacter
 
 	void CreateTeleportPTFX()
 	{
-		GameObject teleport = Instantiate(Stage.TeleportPTFX) as GameObject;
+		GameObject teleport = Instantiate(Stage.TeleportPTFX);
 		teleport.transform.position = (Vector3)this.Position + (Vector3.up * 0.2f);
 	}
 
 	public void WarpIn()
 	{
-		GameObject teleport = Instantiate(Stage.TeleportPTFX) as GameObject;
+		GameObject teleport = Instantiate(Stage.TeleportPTFX);
 		teleport.transform.position = (Vector3)this.Position + (Vector3.up * 0.2f);
 
 		CharacterAnimation.SpriteFX.FadeIn(0.225f);
