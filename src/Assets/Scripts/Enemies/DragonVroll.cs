@@ -343,7 +343,7 @@ public class DragonVroll : VrollBoss {
         Stage.Cam.ShakeCamera(0.14f, 1.2F);
         SoundPlayer.PlaySound(SoundIdentifier.B_Vroll_Dragon_Transform);
         //Transform FX
-        GameObject transFXObj = (GameObject)Instantiate(TransformationObj);
+        GameObject transFXObj = Instantiate(TransformationObj);
         transFXObj.transform.position = Position;
         ParticleSystem transFX = transFXObj.GetComponent<ParticleSystem>();
         StartCoroutine(RoutineTransformFXVanish(transFX));
@@ -445,20 +445,20 @@ public class DragonVroll : VrollBoss {
             Vector2 launchPos = Turret.transform.position;
             projObj.transform.position = launchPos;
 
-            float bitchXPos = Player.Position.x;
+            float targetX = Player.Position.x;
             float minDistance = 2.1f;
 
             if (CharacterAnimation.FacingDir == 1)
             {
-                bitchXPos = Mathf.Clamp(bitchXPos, Position.x + minDistance, Mathf.Infinity);
+                targetX = Mathf.Clamp(targetX, Position.x + minDistance, Mathf.Infinity);
             }
             else
             {
-                bitchXPos = Mathf.Clamp(bitchXPos, Mathf.NegativeInfinity, Position.x - minDistance);
+                targetX = Mathf.Clamp(targetX, Mathf.NegativeInfinity, Position.x - minDistance);
             }
 
-            Vector2 bitchPos = new Vector2(bitchXPos, Position.y) + Vector2.up * 0.21f;
-            Vector2 travelDir = (bitchPos - launchPos).normalized;
+            Vector2 targetPos = new Vector2(targetX, Position.y) + Vector2.up * 0.21f;
+            Vector2 travelDir = (targetPos - launchPos).normalized;
 
             Projectile proj = projObj.GetComponent<Projectile> ();
             proj.Launch (travelDir, launchPos, SoundPlayer);
@@ -621,9 +621,8 @@ public class DragonVroll : VrollBoss {
     {
 
         FlyAL.Launch ();
-        GameObject dustObj = (GameObject)Instantiate(LaunchDustObj);
+        GameObject dustObj = Instantiate(LaunchDustObj);
         dustObj.transform.position = Position;
-        ParticleSystem dustFX = dustObj.GetComponent<ParticleSystem>();
 
         if (CharacterAnimation.FacingDir == 1)
         {
@@ -640,7 +639,7 @@ public class DragonVroll : VrollBoss {
     private void CreateDust (float dustX)
     {
 
-        GameObject dustObj = (GameObject)Instantiate(LandDustObj);
+        GameObject dustObj = Instantiate(LandDustObj);
         dustObj.transform.position = Position + Vector2.right * CharacterAnimation.FacingDir * dustX;
 
     }
@@ -702,9 +701,9 @@ public class DragonVroll : VrollBoss {
 
         if (Phase < 1)
         {
-            float hpBuffer = (float)HP / (float)HPMax;
+            float hpFraction = (float)HP / (float)HPMax;
 
-            if (hpBuffer <= 0.5F)
+            if (hpFraction <= 0.5F)
             {
                 Phase = 1;
                 NumberOfHitsToTheFaceLimit = 3;

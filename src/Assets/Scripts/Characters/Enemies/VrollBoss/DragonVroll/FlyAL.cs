@@ -52,7 +52,7 @@ public class DragonVrollFlyAL : ActionLogic
         float duration = 0.7f;
 
         Vector2 startingPos = Parent.Position;
-        Vector2 targetPos = Parent.Position + (Vector2.right * 1.7f * (float)-DirFacing) + (Vector2.up * -0.35f);
+        Vector2 targetPos = Parent.Position + (Vector2.right * 1.7f * -DirFacing) + (Vector2.up * -0.35f);
 
         while (timer < 1.0f)
         {
