@@ -283,8 +283,8 @@ public class Elly : Enemy
 	{
 		Camera.main.GetComponent<OldCameraFollow>().ShakeCamera(0.11f, 0.5f);
 		this.SoundPlayer.PlaySound(SoundIdentifier.B_Hogre_AxeSmash);
-		GameObject gObj = Instantiate(SmashPTFX);
-		gObj.transform.position = Position + Vector2.right * this.CharacterAnimation.FacingDir * 0.723f;
+		GameObject smashEffect = Instantiate(SmashPTFX);
+		smashEffect.transform.position = Position + Vector2.right * this.CharacterAnimation.FacingDir * 0.723f;
 	}
 
 	public override void AE_PlayAttackSound()

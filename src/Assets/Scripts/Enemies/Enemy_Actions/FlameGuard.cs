@@ -297,11 +297,11 @@ public class FlameGuard : Enemy
 	public override void AE_DeathFinished()
 	{
 		base.AE_DeathFinished();
-		ParticleSystem sWordPTFX = this.CharacterTrans.transform.Find("SWord_ptfx").GetComponent<ParticleSystem>();
+		ParticleSystem swordPTFX = this.CharacterTrans.transform.Find("SWord_ptfx").GetComponent<ParticleSystem>();
 		ParticleSystem shieldPTFX = this.CharacterTrans.transform.Find("Shield_ptfx").GetComponent<ParticleSystem>();
-		sWordPTFX.Stop();
+		swordPTFX.Stop();
 		shieldPTFX.Stop();
-		Destroy(sWordPTFX.gameObject, 1.5f);
+		Destroy(swordPTFX.gameObject, 1.5f);
 		Destroy(shieldPTFX.gameObject, 1.5f);
 	}
 

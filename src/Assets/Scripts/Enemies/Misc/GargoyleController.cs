@@ -57,8 +57,8 @@ public class GargoyleController : MonoBehaviour
 
 	private void SpawnGore(GameObject ptfx)
 	{
-		GameObject gObj = Instantiate(ptfx);
-		gObj.transform.position = GoreSpawnPoint.transform.position;
+		GameObject gore = Instantiate(ptfx);
+		gore.transform.position = GoreSpawnPoint.transform.position;
 	}
 
 	public bool ApplyDamage(DamageCoinData thisDamageCoinData)

@@ -23,7 +23,7 @@ public class BansheeDeathAL : ActionLogic
 
         Parent.SoundPlayer.PlaySound(SoundIdentifier.B_Banshee_Death);
 
-		var DeathPTFXObjGO = GameObject.Instantiate(BansheeQueen.DeathPTFX); //Death PTFX object instantiate
-		DeathPTFXObjGO.transform.position = Parent.GoreSpawnPoint.transform.position; //Sets position to Gore spawn point on the Parent game character
+		var deathPTFXObj = GameObject.Instantiate(BansheeQueen.DeathPTFX); //Death PTFX object instantiate
+		deathPTFXObj.transform.position = Parent.GoreSpawnPoint.transform.position; //Sets position to Gore spawn point on the Parent game character
     }
 }
