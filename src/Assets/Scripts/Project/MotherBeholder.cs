@@ -35,10 +35,6 @@ public class MotherBeholder : Boss
 
 	public override float MagicDamageMultiplier { get { return 0.825f; } }
 
-	public MotherBeholder()
-	{
-	}
-
 	private float ArenaEdgeLeft { get; set; }
 
 	private float ArenaEdgeRight { get; set; }
@@ -212,7 +208,7 @@ public class MotherBeholder : Boss
 			timer += Time.deltaTime / MoveXDuration;
 			timer = Mathf.Clamp(timer, 0f, 1f);
 			float xDistance = Calculations.EaseInOutQuad(0f, TravelXDistance, timer, 1f);
-			float xPos = startingPoint + xDistance * (float)dir;
+			float xPos = startingPoint + xDistance * dir;
 			Position = new Vector2(xPos, Position.y);
 			if (timer == 1f)
 			{
@@ -265,7 +261,7 @@ public class MotherBeholder : Boss
 			timer += Time.deltaTime / MoveYDuration;
 			timer = Mathf.Clamp(timer, 0f, 1f);
 			float yDistance = Calculations.EaseInOutQuad(0f, TravelYDistance, timer, 1f);
-			float yPos = startingPoint + yDistance * (float)dir;
+			float yPos = startingPoint + yDistance * dir;
 			Position = new Vector2(Position.x, yPos);
 			if (timer == 1f)
 			{
@@ -351,8 +347,8 @@ public class MotherBeholder : Boss
 	{
 		this.SoundPlayer.PlaySoundDistance(SoundIdentifier.B_MotherBeholder_Shoot, Position);
 		LaunchProjectile(ProjectileObj, Turrets[TurretCurrent].transform.position);
-		GameObject obj = (GameObject)Instantiate(ProjectilePTFXObj);
-		obj.transform.position = Turrets[TurretCurrent].transform.position;
+		GameObject ptfx = Instantiate(ProjectilePTFXObj);
+		ptfx.transform.position = Turrets[TurretCurrent].transform.position;
 		TurretCurrent++;
 		if (TurretCurrent == Turrets.Length)
 		{
@@ -394,8 +390,8 @@ public class MotherBeholder : Boss
 		Quaternion quatPos = Quaternion.AngleAxis(EggSpawnerSpawnAngle, Vector3.forward);
 		Vector3 offset = quatPos * Vector3.up;
 		offset *= EggSpawnerDistance;
-		GameObject obj = UnityEngine.Object.Instantiate(EggSpawnerObj) as GameObject;
-		MotherBeholderEggSpawner eggSpawner = obj.GetComponent<MotherBeholderEggSpawner>();
+		GameObject eggSpawnerInst = UnityEngine.Object.Instantiate(EggSpawnerObj);
+		MotherBeholderEggSpawner eggSpawner = eggSpawnerInst.GetComponent<MotherBeholderEggSpawner>();
 		eggSpawner.SetMotherOffset(this, offset);
 		eggSpawner.SpawnedByBoss = true;
 		EggSpawners.Add(eggSpawner);
@@ -427,7 +423,7 @@ public class MotherBeholder : Boss
 	protected override void RunDeathAction()
 	{
 		GlowControl.FadeOut(0.6f);
-		GameObject gameObject = (GameObject)Instantiate(DeathPTFX, Position, Quaternion.identity);
+		Instantiate(DeathPTFX, Position, Quaternion.identity);
 		CharacterAnimation.SpriteFX.IsVisible = false;
 		this.SoundPlayer.PlaySound(SoundIdentifier.B_MotherBeholder_Death);
 		this.SoundPlayer.PlaySound(SoundIdentifier.I_Dramatic);
@@ -438,8 +434,8 @@ public class MotherBeholder : Boss
 		{
 			spawner.Kill();
 		}
-		Transform transform = CharacterTrans.transform.Find("tenticlflypart");
-		transform.GetComponent<ParticleSystem>().Stop();
+		Transform tentacleParticles = CharacterTrans.transform.Find("tenticlflypart");
+		tentacleParticles.GetComponent<ParticleSystem>().Stop();
 		Stage.Cam.ShakeCameraFreezeFrame(0.155f, 0.5f);
 		Fader fader = Stage.UISystem.CreateFader(Stage.UISystem.transform);
 		fader.AlphaMult = 0.75f;

@@ -15,10 +15,6 @@ public class MotherBeholderEggSpawner : Enemy
 	[SerializeField]
 	private GameObject EggObj;
 
-	public MotherBeholderEggSpawner()
-	{
-	}
-
 	protected override void SetupActions()
 	{
 	}
@@ -63,8 +59,8 @@ public class MotherBeholderEggSpawner : Enemy
 		SetState(new BeholderCS());
 		SpawnedByBoss = true;
 		SetSpawnLimit();
-		int gNum = UnityEngine.Random.Range(0, 4);
-		float rotation = (float)gNum * 90f;
+		int quarterTurns = UnityEngine.Random.Range(0, 4);
+		float rotation = quarterTurns * 90f;
 		base.transform.localEulerAngles = new Vector3(0f, 0f, rotation);
 		float duration = 0.65f;
 		CharacterAnimation.SpriteFX.FadeIn(duration);
@@ -96,8 +92,8 @@ public class MotherBeholderEggSpawner : Enemy
 	protected override void RunDeathAction()
 	{
 		SoundPlayer.PlaySoundDistance(DeathSound, Position);
-		GameObject obj = Instantiate(DeathPTFX);
-		obj.transform.position = GoreSpawnPoint.transform.position;
+		GameObject deathEffect = Instantiate(DeathPTFX);
+		deathEffect.transform.position = GoreSpawnPoint.transform.position;
 		MotherBeholder.RemoveSpawnerFromList(this);
 		StopCoroutine(ROUTINE_APPEAR);
 		SpawningOn = false;
@@ -127,8 +123,8 @@ public class MotherBeholderEggSpawner : Enemy
 		{
 			SpawnCounter = 0f;
 			SetSpawnLimit();
-			GameObject obj = Instantiate(EggObj);
-			Egg egg = obj.GetComponent<Egg>();
+			GameObject eggInst = Instantiate(EggObj);
+			Egg egg = eggInst.GetComponent<Egg>();
 			egg.SetToPosition(Position);
 			if (MotherOffset.x < 0f)
 			{
