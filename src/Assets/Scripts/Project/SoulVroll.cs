@@ -54,14 +54,6 @@ public class SoulVroll : VrollBoss
 
 
 
-	// Constructor --------------------
-	public SoulVroll()
-	{
-	}
-
-
-
-
 	// Properties ---------------------
 	private float ActionCounter { get; set; }
 
@@ -124,7 +116,7 @@ public class SoulVroll : VrollBoss
 
 	public void SetToInitialPosition()
 	{
-		SetToPosition(new Vector3(this.Ending.SoulVrollStartingX, 0.868f, 0f));
+		SetToPosition(new Vector3(this.Ending.SoulVrollStartingX, GroundDistanceClosest, 0f));
 	}
 
 	public void Appear()
@@ -207,9 +199,9 @@ public class SoulVroll : VrollBoss
 	{
 		this.Stage.Cam.ShakeCamera(0.15f, 0.85f);
 		this.SoundPlayer.PlaySound(SoundIdentifier.NPC_Warp_8);
-		GameObject obj = UnityEngine.Object.Instantiate(SoulVortexObj);
-		obj.transform.position = Turret.transform.position;
-		this.SoulVortex = obj.GetComponent<SoulVortex>();
+		GameObject vortexObj = UnityEngine.Object.Instantiate(SoulVortexObj);
+		vortexObj.transform.position = Turret.transform.position;
+		this.SoulVortex = vortexObj.GetComponent<SoulVortex>();
 		float random = UnityEngine.Random.value;
 		int soulVortexMoveDir = 1;
 		if (random > 0.5f)
@@ -258,10 +250,10 @@ public class SoulVroll : VrollBoss
 			float angle = Calculations.GetSpacedPosition(i, orbCount, orbSpacing) + 90f;
 			Vector3 dir = Calculations.ConvertAngleToDirection(angle);
 			// Spawn
-			GameObject obj = UnityEngine.Object.Instantiate(SoulOrbObj);
+			GameObject orbObj = UnityEngine.Object.Instantiate(SoulOrbObj);
 			Vector3 pos = Turret.transform.position + dir * 0.15f;
 			// Launch
-			SoulOrb soulOrb = obj.GetComponent<SoulOrb>();
+			SoulOrb soulOrb = orbObj.GetComponent<SoulOrb>();
 			soulOrb.SetupOrb(SoulShotCurrent, Phase);
 			soulOrb.Launch(dir, pos, this.SoundPlayer);
 			SoulOrbs.Add(soulOrb);
@@ -295,16 +287,16 @@ public class SoulVroll : VrollBoss
 	{
 		if (Phase < 2)
 		{
-			float num = (float)HP / (float)HPMax;
+			float hpFraction = (float)HP / (float)HPMax;
 			if (Phase == 0)
 			{
-				if (num <= 0.7f)
+				if (hpFraction <= 0.7f)
 				{
 					Phase = 1;
 					NumberOfShotCycles = 2;
 				}
 			}
-			else if (Phase == 1 && num <= 0.35f)
+			else if (Phase == 1 && hpFraction <= 0.35f)
 			{
 				Phase = 2;
 				NumberOfShotCycles = 3;
@@ -326,9 +318,9 @@ public class SoulVroll : VrollBoss
 	{
 		if (DamageType == DamageType.Melee)
 		{
-			int num = Mathf.RoundToInt((float)damage * 0.75f);
-			num = Mathf.Clamp(num, 0, 55);
-			Stage.SpawnManaOrbs(num, GoreSpawnPoint.transform.position);
+			int manaOrbCount = Mathf.RoundToInt(damage * 0.75f);
+			manaOrbCount = Mathf.Clamp(manaOrbCount, 0, 55);
+			Stage.SpawnManaOrbs(manaOrbCount, GoreSpawnPoint.transform.position);
 		}
 	}
 
@@ -367,16 +359,14 @@ public class SoulVroll : VrollBoss
 	public void ShowDyingFX()
 	{
 		CharacterTrans.transform.Find("Energy PTFX").GetComponent<ParticleSystem>().Stop();
-		GameObject original = SoulEruptionObj;
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(original);
-		obj.transform.position = Position;
+		GameObject eruption = UnityEngine.Object.Instantiate(SoulEruptionObj);
+		eruption.transform.position = Position;
 	}
 
 	public void Erupt()
 	{
-		GameObject original = SoulFinalEruptionObj;
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(original);
-		obj.transform.position = Position;
+		GameObject eruption = UnityEngine.Object.Instantiate(SoulFinalEruptionObj);
+		eruption.transform.position = Position;
 		AuroraPTFX.Stop();
 		this.SoundPlayer.PlaySound(SoundIdentifier.B_Vroll_Dragon_Scream);
 		this.SoundPlayer.PlaySound(SoundIdentifier.B_Soul_Vroll_Death);
