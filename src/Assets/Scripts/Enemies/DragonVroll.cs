@@ -438,7 +438,7 @@ public class DragonVroll : VrollBoss {
     public override void AE_SpawnProjectile ()
     {
 
-        if (Actions [0].IsActive)
+        if (Actions [(int)DragonVrollActionOrder.BREATHE_FIRE].IsActive)
         {
             GameObject projObj = Instantiate (ProjectileObj);
 

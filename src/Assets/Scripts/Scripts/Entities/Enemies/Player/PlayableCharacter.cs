@@ -64,7 +64,7 @@ public class PlayableCharacter : Character
 		if (Grounded && State.IsAcceptingJumpInput)
 		{
 			#pragma warning disable 0618
-			Actions[0].ActionPressed();
+			Actions[(int)PlayerActionOrder.JUMP].ActionPressed();
 			#pragma warning restore 0618
 		}
 	}
@@ -156,12 +156,12 @@ public class PlayableCharacter : Character
 
 	public virtual void AE_EnableAttackInputBuffer()
 	{
-		Actions[1].EnableInputBuffer();
+		Actions[(int)PlayerActionOrder.ATTACK].EnableInputBuffer();
 	}
 
 	public virtual void AE_AttackFinished()
 	{
-		ActionLogic attackAction = Actions[1];
+		ActionLogic attackAction = Actions[(int)PlayerActionOrder.ATTACK];
 		attackAction.CancelAction();
 
 		// We forceren het resetten van de attacks niet als de keuze nog niet gemaakt is - dit doen we bij UseBufferedAction();
@@ -250,7 +250,7 @@ public class PlayableCharacter : Character
 	protected override void KnockBack (int dir, int damage)
 	{
 		base.KnockBack (dir, damage);
-		Actions[1].ResetAttacks();	
+		Actions[(int)PlayerActionOrder.ATTACK].ResetAttacks();	
 	}
 
 	public override void KnockBackFinished()
