@@ -165,7 +165,6 @@ public class MotherBeholder : Boss
 		SetPhase(0);
 		StartCoroutine(MoveSidewaysInitial());
 		StartCoroutine(MoveUpAndDownInitial());
-		yield break;
 	}
 
 	private IEnumerator MoveSidewaysInitial()
@@ -187,7 +186,6 @@ public class MotherBeholder : Boss
 			yield return null;
 		}
 		StartCoroutine(MoveSideways(1));
-		yield break;
 	}
 
 	private IEnumerator MoveSideways(int dir)
@@ -217,7 +215,6 @@ public class MotherBeholder : Boss
 			yield return null;
 		}
 		StartCoroutine(MoveSideways(-dir));
-		yield break;
 	}
 
 	private IEnumerator MoveUpAndDownInitial()
@@ -240,7 +237,6 @@ public class MotherBeholder : Boss
 		}
 		ArenaLower = Position.y;
 		StartCoroutine(MoveUpAndDown(1));
-		yield break;
 	}
 
 	private IEnumerator MoveUpAndDown(int dir)
@@ -270,7 +266,6 @@ public class MotherBeholder : Boss
 			yield return null;
 		}
 		StartCoroutine(MoveUpAndDown(-dir));
-		yield break;
 	}
 
 	private void SetPhase(int phase)
@@ -455,6 +450,5 @@ public class MotherBeholder : Boss
 	{
 		yield return new WaitForSeconds(0.15f);
 		Stage.SetTimeScale(1f);
-		yield break;
 	}
 }

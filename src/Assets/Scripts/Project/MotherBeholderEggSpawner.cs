@@ -73,7 +73,6 @@ public class MotherBeholderEggSpawner : Enemy
 		yield return new WaitForSeconds(duration);
 		SpawningOn = true;
 		SpawnCounter = 4.5f;
-		yield break;
 	}
 
 	public void SetMotherOffset(MotherBeholder motherBeholder, Vector3 offset)
