@@ -86,7 +86,6 @@ public class MotherBeholder : Boss
 		base.Initiate();
 		EggSpawners = new List<MotherBeholderEggSpawner>();
 		InitiateHPBar();
-		Transform trans = CharacterTrans;
 		Vector3 pos = new Vector3(162.175f, 9.98f, 0f);
 		MoveYDuration = 5.5f;
 		SetToPosition(pos);
@@ -96,7 +95,7 @@ public class MotherBeholder : Boss
 		Turrets = new Transform[4];
 		for (int i = 0; i < Turrets.Length; i++)
 		{
-			Turrets[i] = trans.transform.Find("Turret " + i).transform;
+			Turrets[i] = CharacterTrans.transform.Find("Turret " + i).transform;
 		}
 		DamageSounds = new SoundIdentifier[]
 		{
