@@ -35,10 +35,6 @@ public class MotherBeholder : Boss
 
 	public override float MagicDamageMultiplier { get { return 0.825f; } }
 
-	public MotherBeholder()
-	{
-	}
-
 	private float ArenaEdgeLeft { get; set; }
 
 	private float ArenaEdgeRight { get; set; }
@@ -90,7 +86,6 @@ public class MotherBeholder : Boss
 		base.Initiate();
 		EggSpawners = new List<MotherBeholderEggSpawner>();
 		InitiateHPBar();
-		Transform trans = CharacterTrans;
 		Vector3 pos = new Vector3(162.175f, 9.98f, 0f);
 		MoveYDuration = 5.5f;
 		SetToPosition(pos);
@@ -100,7 +95,7 @@ public class MotherBeholder : Boss
 		Turrets = new Transform[4];
 		for (int i = 0; i < Turrets.Length; i++)
 		{
-			Turrets[i] = trans.transform.Find("Turret " + i).transform;
+			Turrets[i] = CharacterTrans.transform.Find("Turret " + i).transform;
 		}
 		DamageSounds = new SoundIdentifier[]
 		{
@@ -169,7 +164,6 @@ public class MotherBeholder : Boss
 		SetPhase(0);
 		StartCoroutine(MoveSidewaysInitial());
 		StartCoroutine(MoveUpAndDownInitial());
-		yield break;
 	}
 
 	private IEnumerator MoveSidewaysInitial()
@@ -191,7 +185,6 @@ public class MotherBeholder : Boss
 			yield return null;
 		}
 		StartCoroutine(MoveSideways(1));
-		yield break;
 	}
 
 	private IEnumerator MoveSideways(int dir)
@@ -212,7 +205,7 @@ public class MotherBeholder : Boss
 			timer += Time.deltaTime / MoveXDuration;
 			timer = Mathf.Clamp(timer, 0f, 1f);
 			float xDistance = Calculations.EaseInOutQuad(0f, TravelXDistance, timer, 1f);
-			float xPos = startingPoint + xDistance * (float)dir;
+			float xPos = startingPoint + xDistance * dir;
 			Position = new Vector2(xPos, Position.y);
 			if (timer == 1f)
 			{
@@ -221,7 +214,6 @@ public class MotherBeholder : Boss
 			yield return null;
 		}
 		StartCoroutine(MoveSideways(-dir));
-		yield break;
 	}
 
 	private IEnumerator MoveUpAndDownInitial()
@@ -244,7 +236,6 @@ public class MotherBeholder : Boss
 		}
 		ArenaLower = Position.y;
 		StartCoroutine(MoveUpAndDown(1));
-		yield break;
 	}
 
 	private IEnumerator MoveUpAndDown(int dir)
@@ -265,7 +256,7 @@ public class MotherBeholder : Boss
 			timer += Time.deltaTime / MoveYDuration;
 			timer = Mathf.Clamp(timer, 0f, 1f);
 			float yDistance = Calculations.EaseInOutQuad(0f, TravelYDistance, timer, 1f);
-			float yPos = startingPoint + yDistance * (float)dir;
+			float yPos = startingPoint + yDistance * dir;
 			Position = new Vector2(Position.x, yPos);
 			if (timer == 1f)
 			{
@@ -274,7 +265,6 @@ public class MotherBeholder : Boss
 			yield return null;
 		}
 		StartCoroutine(MoveUpAndDown(-dir));
-		yield break;
 	}
 
 	private void SetPhase(int phase)
@@ -351,8 +341,8 @@ public class MotherBeholder : Boss
 	{
 		this.SoundPlayer.PlaySoundDistance(SoundIdentifier.B_MotherBeholder_Shoot, Position);
 		LaunchProjectile(ProjectileObj, Turrets[TurretCurrent].transform.position);
-		GameObject obj = (GameObject)Instantiate(ProjectilePTFXObj);
-		obj.transform.position = Turrets[TurretCurrent].transform.position;
+		GameObject ptfx = Instantiate(ProjectilePTFXObj);
+		ptfx.transform.position = Turrets[TurretCurrent].transform.position;
 		TurretCurrent++;
 		if (TurretCurrent == Turrets.Length)
 		{
@@ -394,8 +384,8 @@ public class MotherBeholder : Boss
 		Quaternion quatPos = Quaternion.AngleAxis(EggSpawnerSpawnAngle, Vector3.forward);
 		Vector3 offset = quatPos * Vector3.up;
 		offset *= EggSpawnerDistance;
-		GameObject obj = UnityEngine.Object.Instantiate(EggSpawnerObj) as GameObject;
-		MotherBeholderEggSpawner eggSpawner = obj.GetComponent<MotherBeholderEggSpawner>();
+		GameObject eggSpawnerInst = UnityEngine.Object.Instantiate(EggSpawnerObj);
+		MotherBeholderEggSpawner eggSpawner = eggSpawnerInst.GetComponent<MotherBeholderEggSpawner>();
 		eggSpawner.SetMotherOffset(this, offset);
 		eggSpawner.SpawnedByBoss = true;
 		EggSpawners.Add(eggSpawner);
@@ -427,7 +417,7 @@ public class MotherBeholder : Boss
 	protected override void RunDeathAction()
 	{
 		GlowControl.FadeOut(0.6f);
-		GameObject gameObject = (GameObject)Instantiate(DeathPTFX, Position, Quaternion.identity);
+		Instantiate(DeathPTFX, Position, Quaternion.identity);
 		CharacterAnimation.SpriteFX.IsVisible = false;
 		this.SoundPlayer.PlaySound(SoundIdentifier.B_MotherBeholder_Death);
 		this.SoundPlayer.PlaySound(SoundIdentifier.I_Dramatic);
@@ -438,8 +428,8 @@ public class MotherBeholder : Boss
 		{
 			spawner.Kill();
 		}
-		Transform transform = CharacterTrans.transform.Find("tenticlflypart");
-		transform.GetComponent<ParticleSystem>().Stop();
+		Transform tentacleParticles = CharacterTrans.transform.Find("tenticlflypart");
+		tentacleParticles.GetComponent<ParticleSystem>().Stop();
 		Stage.Cam.ShakeCameraFreezeFrame(0.155f, 0.5f);
 		Fader fader = Stage.UISystem.CreateFader(Stage.UISystem.transform);
 		fader.AlphaMult = 0.75f;
@@ -459,6 +449,5 @@ public class MotherBeholder : Boss
 	{
 		yield return new WaitForSeconds(0.15f);
 		Stage.SetTimeScale(1f);
-		yield break;
 	}
 }
