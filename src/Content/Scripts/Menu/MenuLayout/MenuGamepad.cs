@@ -72,13 +72,13 @@ public class MenuGamepad : MenuLayout
 		GamepadLayoutImage = GameObjectFactory.CreateObject(path);
 		GamepadLayoutImage.transform.SetParent(MenuPanel.transform);
 		GamepadLayoutImage.transform.localPosition = Vector3.zero;
-		GamepadLayoutImage.transform.localScale = new Vector3(1.15f, 1.15f, 1f);
+		GamepadLayoutImage.transform.localScale = new Vector3(GamepadScale, GamepadScale, 1f);
 		GamepadLayoutImage.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -23f);
-		GUIElement gUIElement = UISystem.CreateHeading("Gamepad Settings", MenuPanel.transform, new Vector2(0f, 191f));
-		Vector2 vector = new Vector2(0f, 145f);
+		GUIElement heading = UISystem.CreateHeading("Gamepad Settings", MenuPanel.transform, new Vector2(0f, 191f));
+		Vector2 schemePosition = new Vector2(0f, 145f);
 		if (CanChangeScheme)
 		{
-			SchemeOption = CreateMenuOption("Scheme", MenuPanel.transform, vector);
+			SchemeOption = CreateMenuOption("Scheme", MenuPanel.transform, schemePosition);
 			SchemeOption.ChangeIntoArrowOption(40f, new Vector2(90f, 0f));
 			SchemeOption.AddArrowOption("A", ChangeLayoutArrow);
 			SchemeOption.AddArrowOption("B", ChangeLayoutArrow);
@@ -89,17 +89,16 @@ public class MenuGamepad : MenuLayout
 		}
 		else
 		{
-			gUIElement.SetPosition(new Vector2(0f, 184f));
+			heading.SetPosition(new Vector2(0f, 184f));
 		}
-		WaitingForInputText = UISystem.CreateText(string.Empty, MenuPanel.transform, vector);
+		WaitingForInputText = UISystem.CreateText(string.Empty, MenuPanel.transform, schemePosition);
 		WaitingForInputText.Text.color = new Color(1f, 0.6431f, 0f);
 		BackOption = CreateMenuOption("Back", MenuPanel.transform, new Vector2(0f, -190f), delegate
 		{
 			BackOptionPressed();
 		});
 		GamepadButtons = GamepadLayoutImage.GetComponentsInChildren<GamepadButton>();
-		GamepadButton[] gamepadButtons = GamepadButtons;
-		foreach (GamepadButton gamepadButton in gamepadButtons)
+		foreach (GamepadButton gamepadButton in GamepadButtons)
 		{
 			gamepadButton.GetComponent<UnityEngine.UI.Image>().enabled = false;
 		}
@@ -140,31 +139,30 @@ public class MenuGamepad : MenuLayout
 		GamepadLayoutImage.GetComponent<UnityEngine.UI.Image>().enabled = true;
 		LineRenderers = new List<UILineRenderer>();
 		Labels = new List<GUIElement>();
-		List<InputType> list = new List<InputType>(InputManager.JoystickInputs.Keys);
-		List<KeyCode> list2 = new List<KeyCode>(InputManager.JoystickInputs.Values);
-		GamepadButton[] gamepadButtons = GamepadButtons;
-		foreach (GamepadButton gamepadButton in gamepadButtons)
+		List<InputType> inputTypes = new List<InputType>(InputManager.JoystickInputs.Keys);
+		List<KeyCode> keyCodes = new List<KeyCode>(InputManager.JoystickInputs.Values);
+		foreach (GamepadButton gamepadButton in GamepadButtons)
 		{
 			if (gamepadButton.GamepadInputType == GamepadInputType.BUTTON)
 			{
-				List<InputType> list3 = new List<InputType>();
-				for (int j = 0; j < list.Count; j++)
+				List<InputType> buttonInputTypes = new List<InputType>();
+				for (int j = 0; j < inputTypes.Count; j++)
 				{
-					if (gamepadButton.KeyCode == list2[j] && list2[j] != 0)
+					if (gamepadButton.KeyCode == keyCodes[j] && keyCodes[j] != 0)
 					{
-						list3.Add(list[j]);
+						buttonInputTypes.Add(inputTypes[j]);
 					}
 				}
-				if (list3.Count > 0)
+				if (buttonInputTypes.Count > 0)
 				{
-					DrawGamepadLabelLine(gamepadButton, list3);
+					DrawGamepadLabelLine(gamepadButton, buttonInputTypes);
 				}
 			}
 			else if (gamepadButton.GamepadInputType == InputManager.JoystickMovementInputType)
 			{
-				List<InputType> list4 = new List<InputType>();
-				list4.Add(InputType.P_MOVEMENT);
-				DrawGamepadLabelLine(gamepadButton, list4);
+				List<InputType> movementInputTypes = new List<InputType>();
+				movementInputTypes.Add(InputType.P_MOVEMENT);
+				DrawGamepadLabelLine(gamepadButton, movementInputTypes);
 			}
 			else
 			{
@@ -172,49 +170,49 @@ public class MenuGamepad : MenuLayout
 				{
 					continue;
 				}
-				List<InputType> list5 = new List<InputType>();
-				list5.Add(InputType.P_CHANGE_WEAPON);
+				List<InputType> changeWeaponInputTypes = new List<InputType>();
+				changeWeaponInputTypes.Add(InputType.P_CHANGE_WEAPON);
 				if (gamepadButton.GamepadInputType != GamepadInputType.D_PAD)
 				{
-					float[] array = new float[3] { 0f, 90f, 180f };
-					float num = 18.5f;
-					Vector2[] array2 = new Vector2[3]
+					float[] arrowRotations = new float[3] { 0f, 90f, 180f };
+					float arrowOffset = 18.5f;
+					Vector2[] arrowPositions = new Vector2[3]
 					{
-						new Vector2(num, 0f),
-						new Vector2(-1f, num),
-						new Vector2(0f - num, -1f)
+						new Vector2(arrowOffset, 0f),
+						new Vector2(-1f, arrowOffset),
+						new Vector2(0f - arrowOffset, -1f)
 					};
 					for (int j = 0; j < 3; j++)
 					{
-						Vector2 anchoredPosition = array2[j];
-						GUIElement gUIElement = UISystem.CreateGUIElement(UISystem.MenuArrowObj, gamepadButton.transform, anchoredPosition);
-						gUIElement.SetRotation(array[j]);
-						gUIElement.SetWidthAndHeight(new Vector2(32f, 28f));
-						gUIElement.SetImageToBright();
-						Labels.Add(gUIElement);
+						Vector2 anchoredPosition = arrowPositions[j];
+						GUIElement arrow = UISystem.CreateGUIElement(UISystem.MenuArrowObj, gamepadButton.transform, anchoredPosition);
+						arrow.SetRotation(arrowRotations[j]);
+						arrow.SetWidthAndHeight(new Vector2(32f, 28f));
+						arrow.SetImageToBright();
+						Labels.Add(arrow);
 					}
 				}
-				DrawGamepadLabelLine(gamepadButton, list5);
+				DrawGamepadLabelLine(gamepadButton, changeWeaponInputTypes);
 			}
 		}
-		string[] array3 = new string[1] { "Mana Blast:" };
-		string[] array4 = new string[1] { "Down + Mana Spirit" };
-		float num2 = -380f;
-		float num3 = -141f;
-		float num4 = -19.5f;
-		float num5 = -47.5f;
-		for (int j = 0; j < array3.Length; j++)
+		string[] hintTitles = new string[1] { "Mana Blast:" };
+		string[] hintTexts = new string[1] { "Down + Mana Spirit" };
+		float hintX = -380f;
+		float hintY = -141f;
+		float hintTextOffsetY = -19.5f;
+		float hintSpacingY = -47.5f;
+		for (int j = 0; j < hintTitles.Length; j++)
 		{
-			float y = num3 + num5 * (float)j;
-			GUIElement gUIElement2 = UISystem.CreateText(array3[j], MenuPanel.transform, new Vector2(num2, y));
-			gUIElement2.Text.alignment = TextAnchor.MiddleLeft;
-			gUIElement2.Text.fontSize = 18;
-			GUIElement gUIElement3 = UISystem.CreateText(array4[j], MenuPanel.transform, new Vector2(num2, y + num4));
-			gUIElement3.Text.alignment = TextAnchor.MiddleLeft;
-			gUIElement3.Text.fontSize = 18;
-			gUIElement3.Text.color = new Color(0.396f, 0.6039f, 0.5843f);
-			Labels.Add(gUIElement2);
-			Labels.Add(gUIElement3);
+			float y = hintY + hintSpacingY * (float)j;
+			GUIElement hintTitle = UISystem.CreateText(hintTitles[j], MenuPanel.transform, new Vector2(hintX, y));
+			hintTitle.Text.alignment = TextAnchor.MiddleLeft;
+			hintTitle.Text.fontSize = 18;
+			GUIElement hintText = UISystem.CreateText(hintTexts[j], MenuPanel.transform, new Vector2(hintX, y + hintTextOffsetY));
+			hintText.Text.alignment = TextAnchor.MiddleLeft;
+			hintText.Text.fontSize = 18;
+			hintText.Text.color = new Color(0.396f, 0.6039f, 0.5843f);
+			Labels.Add(hintTitle);
+			Labels.Add(hintText);
 		}
 	}
 
@@ -222,7 +220,7 @@ public class MenuGamepad : MenuLayout
 	{
 		GamepadLayoutImage.GetComponent<UnityEngine.UI.Image>().enabled = false;
 		CustomOptions = new List<MenuOption>();
-		Vector2 vector = new Vector2(0f, 95f);
+		Vector2 optionPosition = new Vector2(0f, 95f);
 		InputTypeList = new List<InputType>();
 		InputTypeList.Add(InputType.P_MOVE_UP);
 		InputTypeList.Add(InputType.P_MOVE_DOWN);
@@ -240,49 +238,49 @@ public class MenuGamepad : MenuLayout
 		InputTypeList.Add(InputType.UI_ENTER);
 		InputTypeList.Add(InputType.UI_BACK);
 		ActionInputList = new List<GUIElement>();
-		int num = 8;
-		float num2 = -25f;
-		float[] array = new float[2] { -365f, 30f };
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		while (num5 < InputTypeList.Count)
+		int rowsPerColumn = 8;
+		float rowSpacing = -25f;
+		float[] columnX = new float[2] { -365f, 30f };
+		int column = 0;
+		int row = 0;
+		int inputIndex = 0;
+		while (inputIndex < InputTypeList.Count)
 		{
-			Vector2 position = vector + new Vector2(array[num3], (float)num4 * num2);
-			MenuOption menuOption = CreateMenuOption(InputManager.GetActionTypeStr(InputTypeList[num5]), MenuPanel.transform, position);
+			Vector2 position = optionPosition + new Vector2(columnX[column], (float)row * rowSpacing);
+			MenuOption menuOption = CreateMenuOption(InputManager.GetActionTypeStr(InputTypeList[inputIndex]), MenuPanel.transform, position);
 			menuOption.Text.fontSize = 22;
 			menuOption.Text.alignment = TextAnchor.MiddleLeft;
 			menuOption.CallFunctionInt = SelectInput;
-			menuOption.IntCallId = num5;
+			menuOption.IntCallId = inputIndex;
 			CustomOptions.Add(menuOption);
-			GUIElement gUIElement = UISystem.CreateText(string.Empty, MenuPanel.transform, position + new Vector2(340f, 0f));
-			gUIElement.Text.fontSize = 22;
-			gUIElement.Text.alignment = TextAnchor.MiddleRight;
-			gUIElement.Text.color = new Color(242f / 255f, 183f / 255f, 30f / 255f);
-			ActionInputList.Add(gUIElement);
-			num4++;
-			if (num4 == num)
+			GUIElement inputText = UISystem.CreateText(string.Empty, MenuPanel.transform, position + new Vector2(340f, 0f));
+			inputText.Text.fontSize = 22;
+			inputText.Text.alignment = TextAnchor.MiddleRight;
+			inputText.Text.color = new Color(242f / 255f, 183f / 255f, 30f / 255f);
+			ActionInputList.Add(inputText);
+			row++;
+			if (row == rowsPerColumn)
 			{
-				num4 = 0;
-				num3++;
+				row = 0;
+				column++;
 			}
-			num5++;
+			inputIndex++;
 		}
 		MenuOptions.Remove(BackOption);
-		vector = new Vector2(0f, -130f);
-		MenuOption item = CreateMenuOption("Reset To Defaults", MenuPanel.transform, vector, delegate
+		optionPosition = new Vector2(0f, -130f);
+		MenuOption resetOption = CreateMenuOption("Reset To Defaults", MenuPanel.transform, optionPosition, delegate
 		{
 			ResetToDefaults();
 		});
-		CustomOptions.Add(item);
-		vector += MenuOptionSpacing;
-		MenuOption item2 = CreateMenuOption("Confirm Changes", MenuPanel.transform, vector, delegate
+		CustomOptions.Add(resetOption);
+		optionPosition += MenuOptionSpacing;
+		MenuOption confirmOption = CreateMenuOption("Confirm Changes", MenuPanel.transform, optionPosition, delegate
 		{
 			ConfirmChanges();
 		});
-		CustomOptions.Add(item2);
-		vector += MenuOptionSpacing;
-		BackOption.SetPosition(vector);
+		CustomOptions.Add(confirmOption);
+		optionPosition += MenuOptionSpacing;
+		BackOption.SetPosition(optionPosition);
 		MenuOptions.Add(BackOption);
 		ShowInputText();
 	}
@@ -492,64 +490,64 @@ public class MenuGamepad : MenuLayout
 
 	private void DrawGamepadLabelLine(GamepadButton button, List<InputType> inputTypes)
 	{
-		Vector2[] array = new Vector2[button.UILineDirection.Length + 1];
-		for (int i = 0; i < array.Length; i++)
+		Vector2[] linePoints = new Vector2[button.UILineDirection.Length + 1];
+		for (int i = 0; i < linePoints.Length; i++)
 		{
 			if (i == 0)
 			{
-				array[i] = button.GetComponent<RectTransform>().anchoredPosition;
+				linePoints[i] = button.GetComponent<RectTransform>().anchoredPosition;
 			}
 			else
 			{
-				array[i] = array[i - 1] + GetLineDir(button.UILineDirection[i - 1]) * (float)button.LineLengths[i - 1];
+				linePoints[i] = linePoints[i - 1] + GetLineDir(button.UILineDirection[i - 1]) * (float)button.LineLengths[i - 1];
 			}
 		}
-		UILineRenderer uILineRenderer = UISystem.CreateLineRenderer(GamepadLayoutImage.transform, Vector2.zero);
-		uILineRenderer.Points = array;
-		LineRenderers.Add(uILineRenderer);
-		float num = 0.85f;
-		Vector2 vector = array[array.Length - 1];
-		float num2 = 20f;
+		UILineRenderer lineRenderer = UISystem.CreateLineRenderer(GamepadLayoutImage.transform, Vector2.zero);
+		lineRenderer.Points = linePoints;
+		LineRenderers.Add(lineRenderer);
+		float labelScale = 0.85f;
+		Vector2 lineEnd = linePoints[linePoints.Length - 1];
+		float labelSpacing = 20f;
 		for (int j = 0; j < inputTypes.Count; j++)
 		{
-			Vector2 position = vector + new Vector2(0f, Calculations.GetSpacedPosition(j, inputTypes.Count, num2));
-			GUIElement gUIElement = UISystem.CreateGUIElement(UISystem.GamepadLabelObj, GamepadLayoutImage.transform, position);
-			gUIElement.transform.localScale = new Vector3(num, num, 1f);
-			gUIElement.Text.text = InputManager.GetActionTypeStr(inputTypes[j]);
-			gUIElement.SetWidthAndHeight(GetLabelScale(inputTypes[j]));
-			Labels.Add(gUIElement);
+			Vector2 position = lineEnd + new Vector2(0f, Calculations.GetSpacedPosition(j, inputTypes.Count, labelSpacing));
+			GUIElement label = UISystem.CreateGUIElement(UISystem.GamepadLabelObj, GamepadLayoutImage.transform, position);
+			label.transform.localScale = new Vector3(labelScale, labelScale, 1f);
+			label.Text.text = InputManager.GetActionTypeStr(inputTypes[j]);
+			label.SetWidthAndHeight(GetLabelScale(inputTypes[j]));
+			Labels.Add(label);
 		}
 	}
 
 	private Vector2 GetLabelScale(InputType inputType)
 	{
-		float num = 25f;
+		float labelHeight = 25f;
 		switch (inputType)
 		{
 		case InputType.P_MOVEMENT:
-			return new Vector2(90f, num);
+			return new Vector2(90f, labelHeight);
 		case InputType.P_CHANGE_WEAPON:
-			return new Vector2(90f, num * 2f);
+			return new Vector2(90f, labelHeight * 2f);
 		case InputType.P_JUMP:
-			return new Vector2(90f, num);
+			return new Vector2(90f, labelHeight);
 		case InputType.P_ATTACK:
-			return new Vector2(90f, num);
+			return new Vector2(90f, labelHeight);
 		case InputType.P_DECAP:
-			return new Vector2(146f, num);
+			return new Vector2(146f, labelHeight);
 		case InputType.P_BLOCK:
-			return new Vector2(90f, num);
+			return new Vector2(90f, labelHeight);
 		case InputType.P_DODGE:
-			return new Vector2(90f, num);
+			return new Vector2(90f, labelHeight);
 		case InputType.P_MANABALL:
-			return new Vector2(119f, num);
+			return new Vector2(119f, labelHeight);
 		case InputType.P_MANABOMB:
-			return new Vector2(90f, num);
+			return new Vector2(90f, labelHeight);
 		case InputType.UI_PAUSE:
-			return new Vector2(90f, num);
+			return new Vector2(90f, labelHeight);
 		case InputType.UI_ENTER:
-			return new Vector2(146f, num);
+			return new Vector2(146f, labelHeight);
 		case InputType.UI_BACK:
-			return new Vector2(116f, num);
+			return new Vector2(116f, labelHeight);
 		default:
 			return Vector2.zero;
 		}
@@ -605,19 +603,19 @@ public class MenuGamepad : MenuLayout
 
 	private IEnumerator RoutineWaitingForInput(int com)
 	{
-		string str = string.Empty;
+		string prompt = string.Empty;
 		switch (com)
 		{
 		case 0:
-			str = "Waiting for Directional Input:  ";
+			prompt = "Waiting for Directional Input:  ";
 			break;
 		case 1:
-			str = "Waiting for Button Input:  ";
+			prompt = "Waiting for Button Input:  ";
 			break;
 		}
 		int secondsRemaining = 5;
-		string text = secondsRemaining.ToString();
-		WaitingForInputText.Text.text = str + text;
+		string secondsText = secondsRemaining.ToString();
+		WaitingForInputText.Text.text = prompt + secondsText;
 		float frameCounter = 0f;
 		while (secondsRemaining > -1)
 		{
@@ -628,8 +626,8 @@ public class MenuGamepad : MenuLayout
 				secondsRemaining--;
 				if (secondsRemaining >= 0)
 				{
-					text = secondsRemaining.ToString();
-					WaitingForInputText.Text.text = str + text;
+					secondsText = secondsRemaining.ToString();
+					WaitingForInputText.Text.text = prompt + secondsText;
 				}
 			}
 			yield return null;
@@ -736,26 +734,26 @@ public class MenuGamepad : MenuLayout
 
 	private void CheckForOtherInputsUsingAxis(string axisStr, float axisFloat)
 	{
-		string text = string.Empty;
+		string previousAxis = string.Empty;
 		switch (WaitingForInput)
 		{
 		case InputType.P_MOVE_UP:
 		case InputType.P_MOVE_DOWN:
-			text = CurrentGameData.GamepadMovementY;
+			previousAxis = CurrentGameData.GamepadMovementY;
 			break;
 		case InputType.P_MOVE_LEFT:
 		case InputType.P_MOVE_RIGHT:
-			text = CurrentGameData.GamepadMovementX;
+			previousAxis = CurrentGameData.GamepadMovementX;
 			break;
 		case InputType.P_WEAPON_STEELSWORD:
-			text = CurrentGameData.GamepadChangeWeaponY;
+			previousAxis = CurrentGameData.GamepadChangeWeaponY;
 			break;
 		case InputType.P_WEAPON_FIRESWORD:
 		case InputType.P_WEAPON_ICEAXE:
-			text = CurrentGameData.GamepadChangeWeaponX;
+			previousAxis = CurrentGameData.GamepadChangeWeaponX;
 			break;
 		}
-		InputType[] array = new InputType[7]
+		InputType[] axisInputTypes = new InputType[7]
 		{
 			InputType.P_MOVE_UP,
 			InputType.P_MOVE_DOWN,
@@ -765,7 +763,7 @@ public class MenuGamepad : MenuLayout
 			InputType.P_WEAPON_FIRESWORD,
 			InputType.P_WEAPON_ICEAXE
 		};
-		foreach (InputType inputType in array)
+		foreach (InputType inputType in axisInputTypes)
 		{
 			if (inputType == WaitingForInput)
 			{
@@ -777,27 +775,27 @@ public class MenuGamepad : MenuLayout
 			case InputType.P_MOVE_DOWN:
 				if (CurrentGameData.GamepadMovementY == axisStr)
 				{
-					SetAxis(InputType.P_MOVE_UP, text, axisFloat);
+					SetAxis(InputType.P_MOVE_UP, previousAxis, axisFloat);
 				}
 				break;
 			case InputType.P_MOVE_LEFT:
 			case InputType.P_MOVE_RIGHT:
 				if (CurrentGameData.GamepadMovementX == axisStr)
 				{
-					SetAxis(InputType.P_MOVE_LEFT, text, axisFloat);
+					SetAxis(InputType.P_MOVE_LEFT, previousAxis, axisFloat);
 				}
 				break;
 			case InputType.P_WEAPON_STEELSWORD:
 				if (CurrentGameData.GamepadChangeWeaponY == axisStr)
 				{
-					SetAxis(InputType.P_WEAPON_STEELSWORD, text, axisFloat);
+					SetAxis(InputType.P_WEAPON_STEELSWORD, previousAxis, axisFloat);
 				}
 				break;
 			case InputType.P_WEAPON_FIRESWORD:
 			case InputType.P_WEAPON_ICEAXE:
 				if (CurrentGameData.GamepadChangeWeaponX == axisStr)
 				{
-					SetAxis(InputType.P_WEAPON_FIRESWORD, text, axisFloat);
+					SetAxis(InputType.P_WEAPON_FIRESWORD, previousAxis, axisFloat);
 				}
 				break;
 			}
@@ -824,27 +822,27 @@ public class MenuGamepad : MenuLayout
 
 	private void CheckForOtherInputsUsingButton(KeyCode kc)
 	{
-		KeyCode keyCode = KeyCode.None;
+		KeyCode previousButton = KeyCode.None;
 		switch (WaitingForInput)
 		{
 		case InputType.UI_ENTER:
-			keyCode = CurrentGameData.GamepadMenuEnter;
+			previousButton = CurrentGameData.GamepadMenuEnter;
 			break;
 		case InputType.UI_BACK:
-			keyCode = CurrentGameData.GamepadMenuBack;
+			previousButton = CurrentGameData.GamepadMenuBack;
 			break;
 		case InputType.UI_PAUSE:
-			keyCode = CurrentGameData.GamepadMenuPause;
+			previousButton = CurrentGameData.GamepadMenuPause;
 			break;
 		}
-		List<InputType> list = new List<InputType>();
-		list.Add(InputType.UI_ENTER);
-		list.Add(InputType.UI_BACK);
-		list.Add(InputType.UI_PAUSE);
-		for (int i = 0; i < list.Count; i++)
+		List<InputType> menuInputTypes = new List<InputType>();
+		menuInputTypes.Add(InputType.UI_ENTER);
+		menuInputTypes.Add(InputType.UI_BACK);
+		menuInputTypes.Add(InputType.UI_PAUSE);
+		for (int i = 0; i < menuInputTypes.Count; i++)
 		{
-			InputType inputType = list[i];
-			if (inputType == WaitingForInput || !list.Contains(WaitingForInput))
+			InputType inputType = menuInputTypes[i];
+			if (inputType == WaitingForInput || !menuInputTypes.Contains(WaitingForInput))
 			{
 				continue;
 			}
@@ -853,19 +851,19 @@ public class MenuGamepad : MenuLayout
 			case InputType.UI_ENTER:
 				if (CurrentGameData.GamepadMenuEnter == kc)
 				{
-					SetButton(InputType.UI_ENTER, keyCode);
+					SetButton(InputType.UI_ENTER, previousButton);
 				}
 				break;
 			case InputType.UI_BACK:
 				if (CurrentGameData.GamepadMenuBack == kc)
 				{
-					SetButton(InputType.UI_BACK, keyCode);
+					SetButton(InputType.UI_BACK, previousButton);
 				}
 				break;
 			case InputType.UI_PAUSE:
 				if (CurrentGameData.GamepadMenuPause == kc)
 				{
-					SetButton(InputType.UI_PAUSE, keyCode);
+					SetButton(InputType.UI_PAUSE, previousButton);
 				}
 				break;
 			}
@@ -987,8 +985,7 @@ public class MenuGamepad : MenuLayout
 			Stage.ArrowOption_GamepadLayout(i);
 			return;
 		}
-		bool flag = HaveChangesBeenMade();
-		if (flag)
+		if (HaveChangesBeenMade())
 		{
 			TriedToChangeToControlScheme = i;
 			UISystem.CreateSaveCustomGamepadChangesMenu();
@@ -1001,8 +998,7 @@ public class MenuGamepad : MenuLayout
 
 	private void BackOptionPressed()
 	{
-		bool flag = AttemptToExitViaPressingBack();
-		if (flag)
+		if (AttemptToExitViaPressingBack())
 		{
 			UISystem.CreateControlsMenu();
 		}
@@ -1010,23 +1006,23 @@ public class MenuGamepad : MenuLayout
 
 	public bool AttemptToExitViaPressingBack()
 	{
-		bool flag = HaveChangesBeenMade();
-		if (flag)
+		bool changesMade = HaveChangesBeenMade();
+		if (changesMade)
 		{
 			UISystem.CreateSaveCustomGamepadChangesMenu();
 			TriedToExitViaBackButton = true;
 		}
-		return !flag;
+		return !changesMade;
 	}
 
 	public bool AttemptToExitViaUnpause()
 	{
-		bool flag = HaveChangesBeenMade();
-		if (flag)
+		bool changesMade = HaveChangesBeenMade();
+		if (changesMade)
 		{
 			UISystem.CreateSaveCustomGamepadChangesMenu();
 			TriedToExitViaUnpause = true;
 		}
-		return !flag;
+		return !changesMade;
 	}
 }
