@@ -172,7 +172,7 @@ public class OldCameraFollow : MonoBehaviour {
         }
 
         // Do full parallax update
-        SpriteParallaxer[] SpriteParallaxerArray = FindObjectsOfType<SpriteParallaxer>() as SpriteParallaxer[];
+        SpriteParallaxer[] SpriteParallaxerArray = FindObjectsOfType<SpriteParallaxer>();
         foreach(SpriteParallaxer Parallaxer in SpriteParallaxerArray)
         {
             Parallaxer.Initiate();

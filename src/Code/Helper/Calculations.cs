@@ -259,7 +259,7 @@ public class Calculations : MonoBehaviour
             elapsedTime = duration;
         }
         
-        return (-distance * Mathf.Cos(elapsedTime / duration * ((float)Mathf.PI / 2f)) + distance + start);
+        return (-distance * Mathf.Cos(elapsedTime / duration * (Mathf.PI / 2f)) + distance + start);
     }
     
     public static float EaseOutSine(float start, float distance, float elapsedTime, float duration)
@@ -269,7 +269,7 @@ public class Calculations : MonoBehaviour
             elapsedTime = duration;
         }
         
-        return (distance * Mathf.Sin(elapsedTime / duration * ((float)Mathf.PI / 2f)) + start);
+        return (distance * Mathf.Sin(elapsedTime / duration * (Mathf.PI / 2f)) + start);
     }
     
     public static float EaseInOutSine(float start, float distance, float elapsedTime, float duration)

@@ -168,7 +168,7 @@ public class BattleTest : MonoBehaviour
   
     private void SpawnEnemy(GameObject prefabToSpawn) 
     {
-        GameObject enemyObject = Instantiate(prefabToSpawn) as GameObject;
+        GameObject enemyObject = Instantiate(prefabToSpawn);
         
         Enemy enemy = enemyObject.GetComponent<Enemy>();
         

@@ -176,7 +176,7 @@ public class PlayerDyingAL : ActionLogic
 		if(pSpawnName != null)
 		{
 			GameObject prefab = GameObjectFactory.GetObject(PathFinder.ForPlayerDeathPrefab(pSpawnName));
-			GameObject pSpawnPrefab = GameObject.Instantiate(prefab) as GameObject;
+			GameObject pSpawnPrefab = GameObject.Instantiate(prefab);
 			Vector2 spawnPosition = Parent.GoreSpawnPoint.transform.position;
 
 			if(DT == DamageType.Magic)
@@ -243,7 +243,7 @@ public class PlayerDyingAL : ActionLogic
 		Destroy(UISystem.PlayerHUD.gameObject);
 
 
-		GameObject dead = GameObject.Instantiate(UISystem.DeathScreenObj) as GameObject;
+		GameObject dead = GameObject.Instantiate(UISystem.DeathScreenObj);
 		DeathEffectsController dec = dead.GetComponent<DeathEffectsController>();
 
 		dec.TriggerDeathEffects(this, UISystem.Stage, UISystem.SoundPlayer,  Parent.DamageType);

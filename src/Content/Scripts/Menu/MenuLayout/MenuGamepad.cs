@@ -203,7 +203,7 @@ public class MenuGamepad : MenuLayout
 		float hintSpacingY = -47.5f;
 		for (int j = 0; j < hintTitles.Length; j++)
 		{
-			float y = hintY + hintSpacingY * (float)j;
+			float y = hintY + hintSpacingY * j;
 			GUIElement hintTitle = UISystem.CreateText(hintTitles[j], MenuPanel.transform, new Vector2(hintX, y));
 			hintTitle.Text.alignment = TextAnchor.MiddleLeft;
 			hintTitle.Text.fontSize = 18;
@@ -246,7 +246,7 @@ public class MenuGamepad : MenuLayout
 		int inputIndex = 0;
 		while (inputIndex < InputTypeList.Count)
 		{
-			Vector2 position = optionPosition + new Vector2(columnX[column], (float)row * rowSpacing);
+			Vector2 position = optionPosition + new Vector2(columnX[column], row * rowSpacing);
 			MenuOption menuOption = CreateMenuOption(InputManager.GetActionTypeStr(InputTypeList[inputIndex]), MenuPanel.transform, position);
 			menuOption.Text.fontSize = 22;
 			menuOption.Text.alignment = TextAnchor.MiddleLeft;
@@ -499,7 +499,7 @@ public class MenuGamepad : MenuLayout
 			}
 			else
 			{
-				linePoints[i] = linePoints[i - 1] + GetLineDir(button.UILineDirection[i - 1]) * (float)button.LineLengths[i - 1];
+				linePoints[i] = linePoints[i - 1] + GetLineDir(button.UILineDirection[i - 1]) * button.LineLengths[i - 1];
 			}
 		}
 		UILineRenderer lineRenderer = UISystem.CreateLineRenderer(GamepadLayoutImage.transform, Vector2.zero);
