@@ -106,15 +106,15 @@ public class BossDefeatedEvents : MonoBehaviour
         float scaleX = 0.855f;
         float[] offsets = new float[] { -scaleX, scaleX };
         
-        GameObject obj = Object.Instantiate(this.HeadbangAmbienceObj) as GameObject;
+        GameObject ambienceObj = Object.Instantiate(this.HeadbangAmbienceObj);
 
-        obj.transform.position = this.Player.Position;
+        ambienceObj.transform.position = this.Player.Position;
         
-        this.HeadbangAmbience = obj.GetComponent<ParticleSystem>();
+        this.HeadbangAmbience = ambienceObj.GetComponent<ParticleSystem>();
 
         for (int i = 0; i < this.HeadbangBackground.Length; i++) 
         {
-            GameObject backObj = Object.Instantiate(this.HeadbangBackgroundObj) as GameObject;
+            GameObject backObj = Object.Instantiate(this.HeadbangBackgroundObj);
 
             backObj.transform.position = this.Player.Position + (Vector2.right * offsets[i]);
 

@@ -69,7 +69,7 @@ public class BeholderController : MonoBehaviour
 	void SpawnGore ()
 	{
 		if (GorePTFX) {
-			GameObject newGore = (GameObject)Instantiate (GorePTFX);
+			GameObject newGore = Instantiate (GorePTFX);
 			if (GoreSpawnPoint != null) {
 				newGore.transform.position = GoreSpawnPoint.transform.position;
 			} else {
@@ -81,7 +81,7 @@ public class BeholderController : MonoBehaviour
 	void SpawnDeathGore ()
 	{
 		if (DeathPTFX) {
-			GameObject newGore = (GameObject)Instantiate (DeathPTFX);
+			GameObject newGore = Instantiate (DeathPTFX);
 			if (GoreSpawnPoint != null) {
 				newGore.transform.position = GoreSpawnPoint.transform.position;
 			} else {
@@ -125,9 +125,9 @@ public class BeholderController : MonoBehaviour
 
 		if (HP > 0) {
 			Vector3 displacementVector = transform.position - playerGameObject.transform.position;
-			float magSquared = displacementVector.magnitude;
+			float distance = displacementVector.magnitude;
 			
-			if (magSquared <= ActivationRange) {
+			if (distance <= ActivationRange) {
 				return true;
 			}
 		}
