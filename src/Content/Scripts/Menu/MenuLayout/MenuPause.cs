@@ -52,8 +52,8 @@ public class MenuPause : MenuLayout
 		CoordinateText = new GUIElement[2];
 
 		Vector2[] zoomPositions = new Vector2[] { new Vector2(-390, -180), new Vector2(-390f, -210f) };
-		GameObject obj = Camera.main.gameObject;
-		string[] strs = new string[] { "X: " + obj.transform.position.x, "Y: " + obj.transform.position.y };
+		GameObject cameraObj = Camera.main.gameObject;
+		string[] strs = new string[] { "X: " + cameraObj.transform.position.x, "Y: " + cameraObj.transform.position.y };
 		
 		for (int i = 0; i < zoomPositions.Length; i++)
 		{

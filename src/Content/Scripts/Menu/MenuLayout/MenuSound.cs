@@ -21,18 +21,18 @@ public class MenuSound : MenuLayout
 		sfxSlider.ChangeIntoArrowOption(arrowOptionLength, arrowOptionPos);
 		nenuPos += MenuOptionSpacing * 1.5f;
 
-		MenuOption moveSlider = CreateMenuOption("Music Volume", MenuPanel.transform, nenuPos, AnchorMiddle, null);
-		moveSlider.ChangeIntoArrowOption(arrowOptionLength, arrowOptionPos);
+		MenuOption musicSlider = CreateMenuOption("Music Volume", MenuPanel.transform, nenuPos, AnchorMiddle, null);
+		musicSlider.ChangeIntoArrowOption(arrowOptionLength, arrowOptionPos);
 
 		for (int i = 0; i < 11; i++)
 		{
 			string str = i.ToString();
 			sfxSlider.AddArrowOption(str, new FunctionInt(Stage.ArrowOption_SFXVolume));
-			moveSlider.AddArrowOption(str, new FunctionInt(Stage.ArrowOption_MusicVolume));
+			musicSlider.AddArrowOption(str, new FunctionInt(Stage.ArrowOption_MusicVolume));
 		}
 
 		sfxSlider.SetArrowOptionCurrent(Stage.SoundPlayer.SFXVolumeInt);
-		moveSlider.SetArrowOptionCurrent(Stage.SoundPlayer.MusicVolumeInt);
+		musicSlider.SetArrowOptionCurrent(Stage.SoundPlayer.MusicVolumeInt);
 
 		nenuPos += MenuOptionSpacing * 1.5f;
 		nenuPos = new Vector2(0, nenuPos.y);
