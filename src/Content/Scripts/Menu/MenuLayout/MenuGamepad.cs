@@ -148,7 +148,7 @@ public class MenuGamepad : MenuLayout
 				List<InputType> buttonInputTypes = new List<InputType>();
 				for (int j = 0; j < inputTypes.Count; j++)
 				{
-					if (gamepadButton.KeyCode == keyCodes[j] && keyCodes[j] != 0)
+					if (gamepadButton.KeyCode == keyCodes[j] && keyCodes[j] != KeyCode.None)
 					{
 						buttonInputTypes.Add(inputTypes[j]);
 					}
@@ -180,7 +180,7 @@ public class MenuGamepad : MenuLayout
 					{
 						new Vector2(arrowOffset, 0f),
 						new Vector2(-1f, arrowOffset),
-						new Vector2(0f - arrowOffset, -1f)
+						new Vector2(-arrowOffset, -1f)
 					};
 					for (int j = 0; j < 3; j++)
 					{
@@ -598,7 +598,7 @@ public class MenuGamepad : MenuLayout
 		{
 			SchemeOption.gameObject.SetActive(false);
 		}
-		StartCoroutine("RoutineWaitingForInput", com);
+		StartCoroutine(ROUTINE_WAITING_FOR_INPUT, com);
 	}
 
 	private IEnumerator RoutineWaitingForInput(int com)
@@ -903,7 +903,7 @@ public class MenuGamepad : MenuLayout
 
 	private void InputHasBeenSet()
 	{
-		StopCoroutine("RoutineWaitingForInput");
+		StopCoroutine(ROUTINE_WAITING_FOR_INPUT);
 		if (CanChangeScheme)
 		{
 			SchemeOption.gameObject.SetActive(true);
