@@ -514,12 +514,12 @@ public class MenuGamepad : MenuLayout
 			GUIElement label = UISystem.CreateGUIElement(UISystem.GamepadLabelObj, GamepadLayoutImage.transform, position);
 			label.transform.localScale = new Vector3(labelScale, labelScale, 1f);
 			label.Text.text = InputManager.GetActionTypeStr(inputTypes[j]);
-			label.SetWidthAndHeight(GetLabelScale(inputTypes[j]));
+			label.SetWidthAndHeight(GetLabelSize(inputTypes[j]));
 			Labels.Add(label);
 		}
 	}
 
-	private Vector2 GetLabelScale(InputType inputType)
+	private Vector2 GetLabelSize(InputType inputType)
 	{
 		float labelHeight = 25f;
 		switch (inputType)
