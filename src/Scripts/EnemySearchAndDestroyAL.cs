@@ -41,13 +41,13 @@ public class EnemySearchAndDestroyAL : ActionLogic
         base.Initiate(parent);
 
         // Collision Masks
-        int playerLayerMask = 1 << 11;
-        int spriteIconLayerMask = 1 << 15;
-        int enemyLayerMask = 1 << 23;
-        int collidersLayerMask = 1 << 9;
-        int groundLayerMask = 1 << 22;
+        int groundLayerMask = 1 << Constants.Layers.Ground;
+        int collisionLayerMask = 1 << Constants.Layers.Collision;
+        int playerOnlyCollisionLayerMask = 1 << Constants.Layers.PlayerOnlyCollision;
+        int playerLayerMask = 1 << Constants.Layers.Player;
+        int monsterBlockersLayerMask = 1 << Constants.Layers.MonsterBlockers;
 
-        this.PlayerAndGroundLayerMask = playerLayerMask | spriteIconLayerMask | enemyLayerMask | collidersLayerMask | groundLayerMask;
+        this.PlayerAndGroundLayerMask = groundLayerMask | collisionLayerMask | playerOnlyCollisionLayerMask | playerLayerMask | monsterBlockersLayerMask;
 
         this.Enemy = this.Parent.GetComponent<Enemy>();
         this.IsRangedOverride = this.Enemy.IsRanged;

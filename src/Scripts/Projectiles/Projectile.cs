@@ -167,7 +167,7 @@ public class Projectile : MonoBehaviour
         }
         if (CanHitObjects)
         {
-            if (col.tag == "Object" || col.layer == 15 || col.layer == 11)
+            if (col.tag == "Object" || col.layer == Constants.Layers.Collision || col.layer == Constants.Layers.Ground)
             {
                 Explode(true, true);
             }

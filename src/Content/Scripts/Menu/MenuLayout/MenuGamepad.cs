@@ -592,19 +592,19 @@ public class MenuGamepad : MenuLayout
 		}
 	}
 
-	private void ActivateInputRoutine(int com)
+	private void ActivateInputRoutine(int inputKind)
 	{
 		if (CanChangeScheme)
 		{
 			SchemeOption.gameObject.SetActive(false);
 		}
-		StartCoroutine(ROUTINE_WAITING_FOR_INPUT, com);
+		StartCoroutine(ROUTINE_WAITING_FOR_INPUT, inputKind);
 	}
 
-	private IEnumerator RoutineWaitingForInput(int com)
+	private IEnumerator RoutineWaitingForInput(int inputKind)
 	{
 		string prompt = string.Empty;
-		switch (com)
+		switch (inputKind)
 		{
 		case 0:
 			prompt = "Waiting for Directional Input:  ";

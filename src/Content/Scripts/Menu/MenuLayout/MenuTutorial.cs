@@ -48,11 +48,11 @@ public class MenuTutorial : MenuLayout
 		DisplayTutorialText(i);
 	}
 	
-	private void DisplayTutorialText(int com)
+	private void DisplayTutorialText(int page)
 	{
 		int[] indexList = new int[0];
 
-		switch (com)
+		switch (page)
 		{
 			case 0:
 				indexList = new int[] { 0, 15, 10, 11 };
