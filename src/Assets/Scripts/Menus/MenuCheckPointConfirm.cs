@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MenuCheckPointConfirm : MenuYesNo
 {
-    public override MenuType MenuType { get { return global::MenuType.CHECKPOINT_CONFIRM; } }
+    public override MenuType MenuType { get { return MenuType.CHECKPOINT_CONFIRM; } }
 
     public override void CreateMenu()
     {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MenuContinue : MenuSaveSlots
 {
-    public override MenuType MenuType { get { return global::MenuType.CONTINUE; } }
+    public override MenuType MenuType { get { return MenuType.CONTINUE; } }
 
     public override void CreateMenu()
     {

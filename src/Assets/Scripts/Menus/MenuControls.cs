@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MenuControls : MenuLayout
 {
-    public override MenuType MenuType { get { return global::MenuType.CONTROLS; } }
+    public override MenuType MenuType { get { return MenuType.CONTROLS; } }
 
     private InputManager InputManager { get; set; }
     private bool JoystickConnected { get; set; }

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class MenuEnterStage : MenuYesNo
 {
-    public override MenuType MenuType { get { return global::MenuType.ENTER_STAGE; } }
+    public override MenuType MenuType { get { return MenuType.ENTER_STAGE; } }
 
     public override void CreateMenu()
     {
-        global::Stage.InputsActive = false;
+        Stage.InputsActive = false;
         base.CreateMenu();
     }
 
@@ -14,7 +14,7 @@ public class MenuEnterStage : MenuYesNo
     {
         if (IsActive == true)
         {
-            global::Stage.InputsActive = true;
+            Stage.InputsActive = true;
         }
 
         base.ClearMenu();
