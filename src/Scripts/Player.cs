@@ -1236,7 +1236,7 @@ public class Player : PlayableCharacter
 			BlockDamageBuildup = Mathf.Clamp(BlockDamageBuildup, 0f, 125f);
 
 			float blockDecimal = GetBlockDamageDecimal();
-			float value = Mathf.Round((float)damageAmount * blockDecimal);
+			float value = Mathf.Round(damageAmount * blockDecimal);
 			damageBlocked = (int)value;
 		}
 

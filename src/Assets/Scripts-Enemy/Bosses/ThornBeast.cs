@@ -400,7 +400,7 @@ public class ThornBeast : Boss
     {
         if (Phase == 0)
         {
-            float HPDecimal = (float)HP / (float)HPMax;
+            float HPDecimal = (float)HP / HPMax;
 
             if (HPDecimal <= HPDecimalToActivate2ndPhase)
             {

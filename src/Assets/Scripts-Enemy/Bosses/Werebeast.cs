@@ -380,7 +380,7 @@ public class Werebeast : Boss
     {
         if (Phase == 0)
         {
-            float HPDecimal = (float)HP / (float)HPMax;
+            float HPDecimal = (float)HP / HPMax;
             if (HPDecimal <= 0.6f)
             {
                 return true;

@@ -44,7 +44,7 @@ public class AncientSpirit : Spirit
 		{
 			if (ShockCount < 2) 
 			{
-				float HPDecimal = (float)HP / (float)HPMax;
+				float HPDecimal = (float)HP / HPMax;
 
 				if (ShockCount == 0) {
 					if (HPDecimal <= 0.6f && !Actions [1].IsActive && !Actions [3].IsActive) {

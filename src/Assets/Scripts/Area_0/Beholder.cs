@@ -317,7 +317,7 @@ public class Beholder : Enemy
 	protected override void KnockBack (int dir, int damage)
 	{
 		int clampedDamage = Mathf.Clamp (damage, 0, 40);
-		float force = (float)clampedDamage * (float)dir * 0.1f * KnockbackMultiplier * State.KnockbackMultiplier;
+		float force = (float)clampedDamage * dir * 0.1f * KnockbackMultiplier * State.KnockbackMultiplier;
 		FlyVelocity = new Vector2 (force, FlyVelocity.y);
 	}
 	

@@ -701,7 +701,7 @@ public class DragonVroll : VrollBoss {
 
         if (Phase < 1)
         {
-            float hpFraction = (float)HP / (float)HPMax;
+            float hpFraction = (float)HP / HPMax;
 
             if (hpFraction <= 0.5F)
             {

@@ -294,7 +294,7 @@ public class MotherBeholder : Boss
 	{
 		if (Phase < 2)
 		{
-			float hpPerc = (float)HP / (float)HPMax;
+			float hpPerc = (float)HP / HPMax;
 			if (Phase == 0)
 			{
 				if (hpPerc <= 0.7f)

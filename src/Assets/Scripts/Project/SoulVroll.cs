@@ -287,7 +287,7 @@ public class SoulVroll : VrollBoss
 	{
 		if (Phase < 2)
 		{
-			float hpFraction = (float)HP / (float)HPMax;
+			float hpFraction = (float)HP / HPMax;
 			if (Phase == 0)
 			{
 				if (hpFraction <= 0.7f)

@@ -78,7 +78,7 @@ public class RedSkellyess : Enemy
 
 		if (HP > 0 && BurstCount < 2)
 		{
-			float HPDecimal = (float)HP / (float)HPMax;
+			float HPDecimal = (float)HP / HPMax;
 
 			if (BurstCount == 0)
 			{

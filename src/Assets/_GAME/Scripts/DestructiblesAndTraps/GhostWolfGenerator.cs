@@ -39,7 +39,7 @@ public class GhostWolfGenerator : MonoBehaviour {
             GenerateWolf();
 
             wolfCurrent++;
-            float totalProgress = (float)wolfCurrent / (float)wolfLimit;
+            float totalProgress = (float)wolfCurrent / wolfLimit;
             float duration = Mathf.Lerp(durationMax, durationMin, totalProgress);
             yield return new WaitForSeconds(duration);
         }

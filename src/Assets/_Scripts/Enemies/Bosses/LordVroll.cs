@@ -235,7 +235,7 @@ public class LordVroll : VrollBoss
     {
         if(Phase == 0)
         {
-            float percentHp = (float)HP / (float)HPMax;
+            float percentHp = (float)HP / HPMax;
             if (percentHp <= 0.75f)
             {
                 Phase = 1;
@@ -285,11 +285,11 @@ public class LordVroll : VrollBoss
             {
                 case VrollElementalMode.FIRE:
                     GameObject clone = Instantiate(FireballObj);
-                    Vector2 fireballPos = Position + Vector2.right * (float)CharacterAnimation.FacingDir * 0.5f;
+                    Vector2 fireballPos = Position + Vector2.right * CharacterAnimation.FacingDir * 0.5f;
                     fireballPos += Vector2.up * 0.16f;
                     clone.transform.position = fireballPos;
                     Projectile projectile = clone.GetComponent<Projectile>();
-                    projectile.Launch(new Vector2((float)CharacterAnimation.FacingDir, 0.0f), fireballPos, SoundPlayer);
+                    projectile.Launch(new Vector2(CharacterAnimation.FacingDir, 0.0f), fireballPos, SoundPlayer);
                     break;
                 case VrollElementalMode.ICE:
                     Vector2[] meteorSpeeds = new Vector2[3]
@@ -299,11 +299,11 @@ public class LordVroll : VrollBoss
                     for(int i = 0; i < meteorSpeeds.Length; i++)
                     {
                         GameObject iceMeteor = Instantiate(IceMeteorObj);
-                        Vector2 iceMeteorPos = Position + Vector2.right * (float)CharacterAnimation.FacingDir * 0.5f;
+                        Vector2 iceMeteorPos = Position + Vector2.right * CharacterAnimation.FacingDir * 0.5f;
                         iceMeteorPos += Vector2.up * 0.18f;
                         iceMeteor.transform.position = iceMeteorPos;
                         VrollIceMeteor meteorProjectile = iceMeteor.GetComponent<VrollIceMeteor>();
-                        meteorProjectile.Launch(new Vector2((float)CharacterAnimation.FacingDir, 0.0f), iceMeteorPos, SoundPlayer);
+                        meteorProjectile.Launch(new Vector2(CharacterAnimation.FacingDir, 0.0f), iceMeteorPos, SoundPlayer);
                         meteorProjectile.SetMeteorSpeed(meteorSpeeds[i]);
 
                     }
@@ -694,11 +694,11 @@ public class LordVroll : VrollBoss
     {
         int flamingDebrisCount = 6;
         float sweepAngle = 130.0f;
-        float angleIncrement = sweepAngle / (float)flamingDebrisCount;
+        float angleIncrement = sweepAngle / flamingDebrisCount;
         float baseAngle = sweepAngle * -0.5f + angleIncrement * 0.5f + 90.0f;
         for(int i = 0; i < flamingDebrisCount; i++)
         {
-            Quaternion rot = Quaternion.AngleAxis(baseAngle + (float)i * angleIncrement, Vector3.forward);
+            Quaternion rot = Quaternion.AngleAxis(baseAngle + i * angleIncrement, Vector3.forward);
             Vector2 dir = (Vector2)(rot * Vector2.right);
             GameObject clone = Instantiate(FlamingDebrisObj);
             Vector2 position = Position + dir * 0.1f + Vector2.up * 1.15f;
@@ -716,7 +716,7 @@ public class LordVroll : VrollBoss
     {
         float iceBurstSpacingX = 0.75f;
         float edgeExtension = 0.8f;
-        Vector2 iceBurstSpacing = Vector2.right * (float)dir * iceBurstSpacingX;
+        Vector2 iceBurstSpacing = Vector2.right * dir * iceBurstSpacingX;
         Vector2 iceBurstPos = Position + iceBurstSpacing;
         bool spawningBursts = true;
         while(spawningBursts)

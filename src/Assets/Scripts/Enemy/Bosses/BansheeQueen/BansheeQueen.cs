@@ -227,7 +227,7 @@ public class BansheeQueen : Boss
     {
         if (Phase < 2)
         {
-            float hpPerc = (float)HP / (float)HPMax;
+            float hpPerc = (float)HP / HPMax;
             if (Phase == 0)
             {
                 if (hpPerc <= 0.66f)
