@@ -133,7 +133,7 @@ public class DamageCoin : MonoBehaviour {
                             DamageCoinCharacter = thisCollider.transform.parent.parent.GetComponent<Character>();
                         }
                         DestructibleObject thisDO = thisCollider.gameObject.GetComponent<DestructibleObject>();
-                        GargoyleController thisDCP = thisCollider.gameObject.GetComponent<GargoyleController>();
+                        GargoyleController thisGargoyle = thisCollider.gameObject.GetComponent<GargoyleController>();
                         Vector3 DamagePosition = Vector3.zero;
 
                         // Deal damage
@@ -192,9 +192,9 @@ public class DamageCoin : MonoBehaviour {
                             }
                         }
 
-                        if (thisDCP)
+                        if (thisGargoyle)
                         {
-                            bSuccessfulAtack = thisDCP.ApplyDamage(damageCoinData);
+                            bSuccessfulAtack = thisGargoyle.ApplyDamage(damageCoinData);
 
                             if (bSuccessfulAtack)
                             {
@@ -214,7 +214,7 @@ public class DamageCoin : MonoBehaviour {
                             {
                                 Projectile.HitGargoyle();
                             }
-                            DamagePosition = thisDCP.transform.position;
+                            DamagePosition = thisGargoyle.transform.position;
                         }
 
                         if (bSuccessfulAtack)

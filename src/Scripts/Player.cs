@@ -811,29 +811,29 @@ public class Player : PlayableCharacter
 				UpdateStandardAnimations();
 			}
 
-			Renderer rend1 = ManaChargeUpFX.GetComponent<Renderer>();
-			Renderer rend2 = ManaFullChargedFX.GetComponent<Renderer>();
+			Renderer chargeUpRenderer = ManaChargeUpFX.GetComponent<Renderer>();
+			Renderer fullChargedRenderer = ManaFullChargedFX.GetComponent<Renderer>();
 			
 			switch (EquippedWeapon)
 			{
 				case WeaponType.SWORD:
 					
-					rend1.material.SetColor("_TintColor", ManaChargeUpColourStandard);
-					rend2.material.SetColor("_TintColor", ManaChargeUpColourStandard);
+					chargeUpRenderer.material.SetColor("_TintColor", ManaChargeUpColourStandard);
+					fullChargedRenderer.material.SetColor("_TintColor", ManaChargeUpColourStandard);
 					
 					break;
 
 				case WeaponType.FIRE_SWORD:
 					
-					rend1.material.SetColor("_TintColor", ManaChargeUpColourFire);
-					rend2.material.SetColor("_TintColor", ManaChargeUpColourFire);
+					chargeUpRenderer.material.SetColor("_TintColor", ManaChargeUpColourFire);
+					fullChargedRenderer.material.SetColor("_TintColor", ManaChargeUpColourFire);
 					
 					break;
 
 				case WeaponType.ICE_AXE:
 					
-					rend1.material.SetColor("_TintColor", ManaChargeUpColourIce);
-					rend2.material.SetColor("_TintColor", ManaChargeUpColourIce);
+					chargeUpRenderer.material.SetColor("_TintColor", ManaChargeUpColourIce);
+					fullChargedRenderer.material.SetColor("_TintColor", ManaChargeUpColourIce);
 					
 					break;
 			}
